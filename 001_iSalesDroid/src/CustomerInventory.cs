@@ -12,10 +12,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Util;
 using MobileLibrary;
-using OpenHand.Tools.Android;
-using PRD = MobileLibrary.Product;
-using STO = MobileLibrary.Store;
-using VIS = MobileLibrary.Visit;
 
 namespace iSalesDroid
 {

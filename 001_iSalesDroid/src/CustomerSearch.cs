@@ -8,7 +8,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using ISD.Resources;
 using CUS;
 using MobileLibrary;
 using iSalesDroid.Adapters;
@@ -22,7 +21,7 @@ namespace iSalesDroid
 		private Spinner spnDays {
             get {
                 if(_spnDays == null) {
-                    _spnDays = FindViewById<Spinner>(Id.Day);
+                    _spnDays = FindViewById<Spinner>(Resource.Id.spnDays);
                 }
                 return _spnDays;
             }
@@ -36,7 +35,7 @@ namespace iSalesDroid
         private ListView lvwCustomers {
             get {
                 if(_lvwCustomers == null) {
-                    _lvwCustomers = FindViewById<ListView>(Id.CustomerList);
+                    _lvwCustomers = FindViewById<ListView>(Resource.Id.lvwCustomers);
                     _lvwCustomers.Adapter = CustomerListAdapter;
                 }
                 return _lvwCustomers;
@@ -47,7 +46,7 @@ namespace iSalesDroid
         private EditText txtSearch {
             get {
                 if(_txtSearch == null) {
-                    _txtSearch = FindViewById<EditText>(Id.TxtSearch);
+                    _txtSearch = FindViewById<EditText>(Resource.Id.txtSearch);
                 }
                 return _txtSearch;
             }
@@ -93,11 +92,11 @@ namespace iSalesDroid
 		protected override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate(bundle);
-			Title = this.Resources.GetString(ISD.Resources.String.PointManagement);
+			Title = this.Resources.GetString(Resource.String.Title_CustomerSearch);
 			RequestWindowFeature(WindowFeatures.LeftIcon);
-			SetContentView(Layout.CustomerSearch);
+			SetContentView(Resource.Layout.CustomerSearch);
 
-			Window.SetFeatureDrawableResource(WindowFeatures.LeftIcon, Drawable.customers_icon);
+			Window.SetFeatureDrawableResource(WindowFeatures.LeftIcon, Resource.Drawable.customers_icon);
 			StartUp();
 		}
 		
@@ -175,7 +174,7 @@ namespace iSalesDroid
 			// below triggers the first load.
 			IsReportParameter = Intent.GetBooleanExtra("IsReportParameter", false);
 		    var items = new List<string>();
-		    items.Add(this.Resources.GetString(ISD.Resources.String.All));
+		    items.Add(this.Resources.GetString(Resource.String.Common_AllDays));
             items.AddRange(Utils.Days.Values.ToList());
             spnDays.Adapter = new GenericSpinnerAdapter(this, items);
             // The enum DayOfWeek puts Sunday at 0, so Sunday selects "All" and Monday through

@@ -13,9 +13,6 @@ using Android.Widget;
 using iSalesDroid.Adapters;
 using MobileLibrary;
 using ZXing.Mobile;
-using HHT = MobileLibrary.HHT;
-using APP = MobileLibrary.APP;
-using CUS = MobileLibrary.CUS;
 
 namespace iSalesDroid
 {

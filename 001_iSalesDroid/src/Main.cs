@@ -340,14 +340,14 @@ namespace iSalesDroid
                     }
                     else
                     {
-                        StartNewActivity<Visits.CustomerSearch>();
+                        StartNewActivity<CustomerSearch>();
                     }
                     break;
                 #endregion   
 
                 #region Estoque do cliente
                 case ProcessTypes.CustomerInventory:
-                    StartNewActivity<Estoque.CustomerInventory>();
+                    StartNewActivity<CustomerInventory>();
                     break;
                 #endregion
 
@@ -419,7 +419,7 @@ namespace iSalesDroid
 
                 #region Sincronismo
                 case ProcessTypes.Sync:
-                    StartNewActivity<Sync.Sync>();
+                    StartNewActivity<Sync>();
                     break;
                 #endregion
 

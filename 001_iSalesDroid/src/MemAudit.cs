@@ -63,7 +63,7 @@ namespace iSalesDroid
 
         Audit CurrentAudit { get; set; }
 
-        List<CustomerInventory> CustomerInventory { get; set; }
+        List<MEM.CustomerInventory> CustomerInventory { get; set; }
 
         int? SelectedDetailIndex { get; set; }
 
@@ -361,7 +361,7 @@ namespace iSalesDroid
 
             if (CurrentAudit.IdAudit == null)
             {
-                foreach (CustomerInventory customerInventory in CustomerInventory)
+                foreach (MEM.CustomerInventory customerInventory in CustomerInventory)
                 {
                     AuditDetail detail = AuditDetail.GetInstance();
                     detail.IdMem = (int)customerInventory.IdMem;
@@ -469,7 +469,7 @@ namespace iSalesDroid
                 return;
             }
 
-            CustomerInventory memExisting = CustomerInventory.FirstOrDefault(e => e.DsBarcode == barcodeText);
+            MEM.CustomerInventory memExisting = CustomerInventory.FirstOrDefault(e => e.DsBarcode == barcodeText);
 
             // Inventory items with IdRoute 0 are off-route and cannot be audited from this screen.
             if (memExisting != null && memExisting.IdRoute == 0)

@@ -149,7 +149,7 @@ namespace iSalesDroid
 		/// Must be set by the caller before the activity starts; StartUp, the serial spinner and
 		/// validation all enumerate it without a null check.
 		/// </summary>
-		public static System.Collections.Generic.List<CustomerInventory> CustomerInventory { get; set; }
+		public static System.Collections.Generic.List<MEM.CustomerInventory> CustomerInventory { get; set; }
 
 		/// <summary>
 		/// Read only when IsRetrieveAudit is true, and must then be non-null.

@@ -6,23 +6,16 @@ using System.Text;
 using Android.App;
 using Android.Content;
 using MobileLibrary;
-using REP = iSalesDroid.Backend.REP;
-using iSalesDroid.Backend.REP;
+using REP;
 using MobileLibrary.AgentSyncService;
-using CyrivexDbObject = MobileLibrary.CyrivexDbObject;
 using Android.Views;
 using Android.OS;
 using Android.Widget;
-using PRD = iSalesDroid.Backend.PRD;
-using iSalesDroid.Backend.SFA;
-using CUS = iSalesDroid.Backend.CUS;
-using iSalesDroid.Backend.CUS;
+using CUS;
 using iSalesDroid.Adapters;
-using STO = iSalesDroid.Backend.STO;
-using iSalesDroid.Backend.STO;
-using iSalesDroid.Backend.REP.Structures;
-using ORD = iSalesDroid.Backend.ORD;
-using iSalesDroid.Backend.ORD;
+using STO;
+using static REP.Structures;
+using ORD;
 
 namespace iSalesDroid
 {

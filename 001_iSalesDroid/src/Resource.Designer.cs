@@ -41,6 +41,12 @@ namespace iSalesDroid {
 			
 			public const int blue_white = 2130968596;
 			
+			public const int boxes = 2130968605;
+			
+			public const int darkdarkblue = 2130968606;
+			
+			public const int darkgreen = 2130968607;
+			
 			public const int divider_color = 2130968593;
 			
 			public const int divider_color2 = 2130968594;
@@ -63,6 +69,10 @@ namespace iSalesDroid {
 			
 			public const int list_item_focused_start = 2130968588;
 			
+			public const int pelnonex_blue = 2130968608;
+			
+			public const int pelnonex_gold_text = 2130968609;
+			
 			public const int radio_colors = 2130968599;
 			
 			public const int red = 2130968585;
@@ -78,6 +88,8 @@ namespace iSalesDroid {
 			public const int text_shadow_selector = 2130968604;
 			
 			public const int transparent = 2130968582;
+			
+			public const int units = 2130968610;
 			
 			public const int white = 2130968584;
 			
@@ -153,6 +165,12 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f020001
 			public const int ActionBarButton = 2130837505;
 			
+			// aapt resource value: 0x7f02009a
+			public const int ActivityHeaderOtherFunctions = 2130837658;
+			
+			// aapt resource value: 0x7f02009b
+			public const int alert = 2130837659;
+			
 			// aapt resource value: 0x7f020002
 			public const int arrow_gray = 2130837506;
 			
@@ -177,8 +195,14 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f020009
 			public const int badge2 = 2130837513;
 			
+			// aapt resource value: 0x7f02009c
+			public const int Banner = 2130837660;
+			
 			// aapt resource value: 0x7f02000a
 			public const int barcode = 2130837514;
+			
+			// aapt resource value: 0x7f02009d
+			public const int bottommainlist_item_background = 2130837661;
 			
 			// aapt resource value: 0x7f02000b
 			public const int button_bg_blue = 2130837515;
@@ -213,8 +237,20 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f020015
 			public const int cart = 2130837525;
 			
+			// aapt resource value: 0x7f02009e
+			public const int cart_background = 2130837662;
+			
+			// aapt resource value: 0x7f02009f
+			public const int cart_freeitem_background = 2130837663;
+			
+			// aapt resource value: 0x7f0200a0
+			public const int Category = 2130837664;
+			
 			// aapt resource value: 0x7f020016
 			public const int category = 2130837526;
+			
+			// aapt resource value: 0x7f0200a1
+			public const int check = 2130837665;
 			
 			// aapt resource value: 0x7f020017
 			public const int clear = 2130837527;
@@ -228,11 +264,32 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f02001a
 			public const int customerInfo = 2130837530;
 			
+			// aapt resource value: 0x7f0200a2
+			public const int customers_icon = 2130837666;
+			
+			// aapt resource value: 0x7f0200a3
+			public const int DailySales = 2130837667;
+			
+			// aapt resource value: 0x7f0200a4
+			public const int defselector_center = 2130837668;
+			
+			// aapt resource value: 0x7f0200a5
+			public const int discount_cart_background = 2130837669;
+			
 			// aapt resource value: 0x7f02001b
 			public const int divider = 2130837531;
 			
+			// aapt resource value: 0x7f0200a6
+			public const int Document = 2130837670;
+			
 			// aapt resource value: 0x7f02001c
 			public const int download = 2130837532;
+			
+			// aapt resource value: 0x7f0200a7
+			public const int EltatiaLogo = 2130837671;
+			
+			// aapt resource value: 0x7f0200a8
+			public const int Error = 2130837672;
 			
 			// aapt resource value: 0x7f02001d
 			public const int expandable_group_indicator_max_black = 2130837533;
@@ -267,6 +324,9 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f020027
 			public const int fadeout = 2130837543;
 			
+			// aapt resource value: 0x7f0200a9
+			public const int Failed = 2130837673;
+			
 			// aapt resource value: 0x7f020028
 			public const int favorite_product = 2130837544;
 			
@@ -285,6 +345,18 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f02002d
 			public const int HeaderItem = 2130837549;
 			
+			// aapt resource value: 0x7f0200aa
+			public const int ic_add = 2130837674;
+			
+			// aapt resource value: 0x7f0200ab
+			public const int ic_basket = 2130837675;
+			
+			// aapt resource value: 0x7f0200ac
+			public const int ic_products = 2130837676;
+			
+			// aapt resource value: 0x7f0200ad
+			public const int ic_settings_b = 2130837677;
+			
 			// aapt resource value: 0x7f02002e
 			public const int Icon = 2130837550;
 			
@@ -294,8 +366,50 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f020030
 			public const int icon_task_finish = 2130837552;
 			
+			// aapt resource value: 0x7f0200ae
+			public const int Information = 2130837678;
+			
+			// aapt resource value: 0x7f0200af
+			public const int information = 2130837679;
+			
 			// aapt resource value: 0x7f020031
 			public const int iSales = 2130837553;
+			
+			// aapt resource value: 0x7f0200b0
+			public const int ISales_CustomerInfo = 2130837680;
+			
+			// aapt resource value: 0x7f0200b1
+			public const int ISales_CustomerInventory = 2130837681;
+			
+			// aapt resource value: 0x7f0200b2
+			public const int isales_icon_color = 2130837682;
+			
+			// aapt resource value: 0x7f0200b3
+			public const int ISales_MemAudit = 2130837683;
+			
+			// aapt resource value: 0x7f0200b4
+			public const int ISales_MemOrder = 2130837684;
+			
+			// aapt resource value: 0x7f0200b5
+			public const int ISales_Message = 2130837685;
+			
+			// aapt resource value: 0x7f0200b6
+			public const int ISales_Order = 2130837686;
+			
+			// aapt resource value: 0x7f0200b7
+			public const int ISales_Reports = 2130837687;
+			
+			// aapt resource value: 0x7f0200b8
+			public const int ISales_Settings = 2130837688;
+			
+			// aapt resource value: 0x7f0200b9
+			public const int ISales_Survey = 2130837689;
+			
+			// aapt resource value: 0x7f0200ba
+			public const int ISales_Sync = 2130837690;
+			
+			// aapt resource value: 0x7f0200bb
+			public const int ISales_Visit = 2130837691;
 			
 			// aapt resource value: 0x7f020032
 			public const int iSalesText = 2130837554;
@@ -429,6 +543,9 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f02005d
 			public const int main_visit2 = 2130837597;
 			
+			// aapt resource value: 0x7f0200bc
+			public const int mainlist_item_background = 2130837692;
+			
 			// aapt resource value: 0x7f02005e
 			public const int MemGridSelector1 = 2130837598;
 			
@@ -438,20 +555,65 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f020060
 			public const int Menu = 2130837600;
 			
+			// aapt resource value: 0x7f0200bd
+			public const int minus = 2130837693;
+			
+			// aapt resource value: 0x7f0200be
+			public const int nav_customers = 2130837694;
+			
 			// aapt resource value: 0x7f020061
 			public const int navigation_arrow = 2130837601;
+			
+			// aapt resource value: 0x7f0200bf
+			public const int navitemlist_bg_full = 2130837695;
+			
+			// aapt resource value: 0x7f0200c0
+			public const int navitemlist_bottom = 2130837696;
+			
+			// aapt resource value: 0x7f0200c1
+			public const int navitemlist_center = 2130837697;
+			
+			// aapt resource value: 0x7f0200c2
+			public const int navitemlist_circle = 2130837698;
+			
+			// aapt resource value: 0x7f0200c3
+			public const int navitemlist_top = 2130837699;
+			
+			// aapt resource value: 0x7f0200c4
+			public const int notification_done = 2130837700;
+			
+			// aapt resource value: 0x7f0200c5
+			public const int notification_error = 2130837701;
+			
+			// aapt resource value: 0x7f0200c6
+			public const int notification_information = 2130837702;
 			
 			// aapt resource value: 0x7f020062
 			public const int ok = 2130837602;
 			
+			// aapt resource value: 0x7f0200c7
+			public const int Order = 2130837703;
+			
+			// aapt resource value: 0x7f0200c8
+			public const int Penetration = 2130837704;
+			
 			// aapt resource value: 0x7f020063
 			public const int planogram = 2130837603;
+			
+			// aapt resource value: 0x7f0200c9
+			public const int Printer = 2130837705;
 			
 			// aapt resource value: 0x7f020064
 			public const int printer = 2130837604;
 			
+			// aapt resource value: 0x7f0200ca
+			public const int Product = 2130837706;
+			
 			// aapt resource value: 0x7f020065
 			public const int product = 2130837605;
+			
+			// aapt resource value: 0x7f0200cb
+			public const int ProgressBar = 2130837707;
 			
 			// aapt resource value: 0x7f020066
 			public const int promo = 2130837606;
@@ -461,6 +623,9 @@ namespace iSalesDroid {
 			
 			// aapt resource value: 0x7f020068
 			public const int red = 2130837608;
+			
+			// aapt resource value: 0x7f0200cc
+			public const int remove = 2130837708;
 			
 			// aapt resource value: 0x7f020069
 			public const int report_category_brand = 2130837609;
@@ -497,6 +662,24 @@ namespace iSalesDroid {
 			
 			// aapt resource value: 0x7f020074
 			public const int round_layout = 2130837620;
+			
+			// aapt resource value: 0x7f0200cd
+			public const int RouteKpi = 2130837709;
+			
+			// aapt resource value: 0x7f0200ce
+			public const int row_gray_selector = 2130837710;
+			
+			// aapt resource value: 0x7f0200cf
+			public const int sales = 2130837711;
+			
+			// aapt resource value: 0x7f0200d0
+			public const int search_row = 2130837712;
+			
+			// aapt resource value: 0x7f0200d1
+			public const int search_row_ordersent = 2130837713;
+			
+			// aapt resource value: 0x7f0200d2
+			public const int search_row_visited = 2130837714;
 			
 			// aapt resource value: 0x7f020075
 			public const int segment_button = 2130837621;
@@ -579,8 +762,29 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f02008f
 			public const int segment_white_focus = 2130837647;
 			
+			// aapt resource value: 0x7f0200d3
+			public const int selector_navigationlist_cell_allborder = 2130837715;
+			
+			// aapt resource value: 0x7f0200d4
+			public const int selector_navigationlist_cell_bottomborder = 2130837716;
+			
+			// aapt resource value: 0x7f0200d5
+			public const int selector_navigationlist_cell_noborder = 2130837717;
+			
+			// aapt resource value: 0x7f0200d6
+			public const int selector_navigationlist_cell_topborder = 2130837718;
+			
 			// aapt resource value: 0x7f020090
 			public const int SeperatorItem = 2130837648;
+			
+			// aapt resource value: 0x7f0200d7
+			public const int slide_in_top = 2130837719;
+			
+			// aapt resource value: 0x7f0200d8
+			public const int slide_out_top = 2130837720;
+			
+			// aapt resource value: 0x7f0200d9
+			public const int Stock = 2130837721;
 			
 			// aapt resource value: 0x7f020091
 			public const int survey_question_item = 2130837649;
@@ -593,6 +797,15 @@ namespace iSalesDroid {
 			
 			// aapt resource value: 0x7f020094
 			public const int textview_borderless = 2130837652;
+			
+			// aapt resource value: 0x7f0200da
+			public const int Tick = 2130837722;
+			
+			// aapt resource value: 0x7f0200db
+			public const int topmainlist_item_background = 2130837723;
+			
+			// aapt resource value: 0x7f0200dc
+			public const int transparent = 2130837724;
 			
 			// aapt resource value: 0x7f020095
 			public const int upload = 2130837653;
@@ -619,15 +832,63 @@ namespace iSalesDroid {
 		
 		public class Id {
 			
+			public const int accounting_history_invoice_mtdebit = 2131296501;
+			
+			public const int accounting_history_payment_mtcredit = 2131296502;
+			
 			public const int ActionBar = 2131296416;
 			
 			public const int ActionBarItem = 2131296266;
+			
+			public const int AdapterOrderProduct_CurrentlyCounted = 2131296503;
+			
+			public const int AdapterOrderProduct_Visit1 = 2131296504;
+			
+			public const int AdapterOrderProduct_Visit1Order = 2131296505;
+			
+			public const int AdapterOrderProduct_Visit1Stock = 2131296506;
+			
+			public const int AdapterOrderProduct_Visit2 = 2131296507;
+			
+			public const int AdapterOrderProduct_Visit2Order = 2131296508;
+			
+			public const int AdapterOrderProduct_Visit2Stock = 2131296509;
+			
+			public const int AdapterOrderProduct_Visit3 = 2131296510;
+			
+			public const int AdapterOrderProduct_Visit3Order = 2131296511;
+			
+			public const int AdapterOrderProduct_Visit3Stock = 2131296512;
+			
+			public const int AdapterOrderProduct_VisitAverage = 2131296513;
+			
+			public const int AnswerContainer = 2131296514;
 			
 			public const int BarLogo = 2131296262;
 			
 			public const int BarProgress = 2131296265;
 			
 			public const int BarTitle = 2131296263;
+			
+			public const int btn_cancel = 2131296515;
+			
+			public const int btn_save = 2131296516;
+			
+			public const int btnAuditDetail_addEquipment = 2131296517;
+			
+			public const int ButtonShowReportParameters = 2131296518;
+			
+			public const int cellImage = 2131296519;
+			
+			public const int cellInfo = 2131296520;
+			
+			public const int cellTitle = 2131296521;
+			
+			public const int chk_warehouse = 2131296522;
+			
+			public const int chkAuditDetail_isRepairRequired = 2131296523;
+			
+			public const int chkAuditDetail_isRoundoutRequired = 2131296524;
 			
 			public const int Container = 2131296264;
 			
@@ -701,9 +962,29 @@ namespace iSalesDroid {
 			
 			public const int chkWarehouse = 2131296474;
 			
+			public const int CustomerInventory_Brand = 2131296525;
+			
+			public const int CustomerInventory_Category = 2131296526;
+			
+			public const int CustomerInventory_DisplayCounted = 2131296527;
+			
+			public const int CustomerInventory_List = 2131296528;
+			
+			public const int CustomerInventory_Save = 2131296529;
+			
+			public const int CustomerInventory_Size = 2131296530;
+			
 			public const int elvwMain = 2131296308;
 			
+			public const int GrdMain = 2131296531;
+			
 			public const int grdMain = 2131296365;
+			
+			public const int header_1_text1 = 2131296532;
+			
+			public const int header_2_text1 = 2131296533;
+			
+			public const int holder = 2131296534;
 			
 			public const int imgArrow = 2131296321;
 			
@@ -723,6 +1004,14 @@ namespace iSalesDroid {
 			
 			public const int imgText = 2131296479;
 			
+			public const int infoRowCellLayout = 2131296535;
+			
+			public const int infoRowCellText1 = 2131296536;
+			
+			public const int infoRowCellText2 = 2131296537;
+			
+			public const int iSales_btnSave = 2131296538;
+			
 			public const int layInvoicePrinter = 2131296458;
 			
 			public const int layPrinterImage = 2131296471;
@@ -740,6 +1029,18 @@ namespace iSalesDroid {
 			public const int layWaybillPrinter = 2131296461;
 			
 			public const int lbInventory = 2131296404;
+			
+			public const int lbl_basket_total = 2131296539;
+			
+			public const int lbl_discount_amount = 2131296540;
+			
+			public const int lbl_gross_amount = 2131296541;
+			
+			public const int lbl_total_cases = 2131296542;
+			
+			public const int lbl_total_sku = 2131296543;
+			
+			public const int lbl_vat_amount = 2131296544;
 			
 			public const int lblAddress = 2131296316;
 			
@@ -789,11 +1090,21 @@ namespace iSalesDroid {
 			
 			public const int lblLogo = 2131296385;
 			
+			public const int lblMenge1 = 2131296545;
+			
+			public const int lblMenge2 = 2131296546;
+			
+			public const int lblMenge3 = 2131296547;
+			
+			public const int lblMenge4 = 2131296548;
+			
 			public const int lblMessage = 2131296412;
 			
 			public const int lblModel = 2131296383;
 			
 			public const int lblName = 2131296496;
+			
+			public const int lblNetumsatz = 2131296549;
 			
 			public const int lblNotes = 2131296398;
 			
@@ -885,7 +1196,49 @@ namespace iSalesDroid {
 			
 			public const int lblWeek4 = 2131296292;
 			
+			public const int lblWoche1 = 2131296550;
+			
+			public const int lblWoche2 = 2131296551;
+			
+			public const int lblWoche3 = 2131296552;
+			
+			public const int lblWoche4 = 2131296553;
+			
+			public const int ListRowOrderProduct_ImageView_IsFavorite = 2131296554;
+			
+			public const int ListRowOrderProduct_TextView_LastOrder = 2131296555;
+			
+			public const int ListRowOrderProduct_TextView_ProductName = 2131296556;
+			
+			public const int ListRowOrderProduct_TextView_ProposedOrder = 2131296557;
+			
+			public const int ListRowOrderProduct_TextView_Quantity = 2131296558;
+			
+			public const int ListRowOrderProduct_TextView_Stock = 2131296559;
+			
+			public const int ListRowSync_ImageView_Type = 2131296560;
+			
+			public const int ListRowSync_ProgressBar = 2131296561;
+			
+			public const int ListRowSync_TextView_Description = 2131296562;
+			
+			public const int ListRowSyncSentList_Fail = 2131296563;
+			
+			public const int ListRowSyncSentList_Success = 2131296564;
+			
+			public const int ListRowSyncSentList_TableName = 2131296565;
+			
+			public const int ll_basket = 2131296566;
+			
+			public const int ll_controls = 2131296567;
+			
+			public const int ll_products = 2131296568;
+			
+			public const int ll_promotions = 2131296569;
+			
 			public const int llAnswers = 2131296484;
+			
+			public const int llAuditDetail_idProblem = 2131296570;
 			
 			public const int llBarcode = 2131296368;
 			
@@ -923,6 +1276,14 @@ namespace iSalesDroid {
 			
 			public const int llVisit = 2131296278;
 			
+			public const int lvw_basket = 2131296571;
+			
+			public const int lvw_customAttributes = 2131296572;
+			
+			public const int lvw_products = 2131296573;
+			
+			public const int lvw_promotions = 2131296574;
+			
 			public const int lvwAnswers = 2131296486;
 			
 			public const int lvwAudits = 2131296374;
@@ -935,6 +1296,8 @@ namespace iSalesDroid {
 			
 			public const int lvwDetails = 2131296406;
 			
+			public const int lvwInfos = 2131296575;
+			
 			public const int lvwMain = 2131296280;
 			
 			public const int lvwMultimedia = 2131296414;
@@ -943,11 +1306,87 @@ namespace iSalesDroid {
 			
 			public const int lvwPromotions = 2131296421;
 			
+			public const int lvwReportParameter = 2131296576;
+			
+			public const int lvwReports = 2131296577;
+			
+			public const int lvwSurvey = 2131296578;
+			
 			public const int lvwSyncResult = 2131296493;
+			
+			public const int mainItemImage = 2131296579;
+			
+			public const int memOrderButtonAddNew = 2131296580;
+			
+			public const int memOrderButtonCancel = 2131296581;
+			
+			public const int memOrderButtonSave = 2131296582;
+			
+			public const int memOrderButtonShipment = 2131296583;
+			
+			public const int memOrderEditTextComment = 2131296584;
+			
+			public const int memOrderEditTextNotes = 2131296585;
+			
+			public const int memOrderListViewDetails = 2131296586;
+			
+			public const int memOrderSpinnerBusiness = 2131296587;
+			
+			public const int memOrderSpinnerCategory = 2131296588;
+			
+			public const int memOrderSpinnerType = 2131296589;
+			
+			public const int memOrderTextInventory = 2131296590;
+			
+			public const int messagesListView = 2131296591;
 			
 			public const int mmpView = 2131296415;
 			
+			public const int multimedia_lvw_main = 2131296592;
+			
+			public const int multimedia_view_video = 2131296593;
+			
+			public const int navigationItemInformation = 2131296594;
+			
+			public const int navitemlist_image = 2131296595;
+			
+			public const int navitemlist_item = 2131296596;
+			
+			public const int orderBasketProduct = 2131296597;
+			
+			public const int orderBasketQuantity = 2131296598;
+			
+			public const int orderBasketStock = 2131296599;
+			
+			public const int orderBasketText1 = 2131296600;
+			
+			public const int orderBasketText2 = 2131296601;
+			
+			public const int orderBasketText3 = 2131296602;
+			
+			public const int pagerContainer = 2131296603;
+			
 			public const int pbProcess = 2131296480;
+			
+			public const int pbSurveyQuestion = 2131296604;
+			
+			public const int PrinterSettings_btnRefresh = 2131296605;
+			
+			public const int PrinterSettings_btnTestPrinter = 2131296606;
+			
+			public const int PrinterSettings_lblInvoicePrinter = 2131296607;
+			
+			public const int PrinterSettings_lblReportPrinter = 2131296608;
+			
+			public const int PrinterSettings_lblWaybillPrinter = 2131296609;
+			
+			public const int PrinterSettings_spnInvoicePrinter = 2131296610;
+			
+			public const int PrinterSettings_spnReportPrinter = 2131296611;
+			
+			public const int PrinterSettings_spnTestPrinter = 2131296612;
+			
+			public const int PrinterSettings_spnWaybillPrinter = 2131296613;
 			
 			public const int radio1 = 2131296304;
 			
@@ -977,9 +1416,47 @@ namespace iSalesDroid {
 			
 			public const int rlServerUrl = 2131296487;
 			
+			public const int rowInventoryDetailBarcodeRead = 2131296614;
+			
+			public const int rowInventoryDetailComment = 2131296615;
+			
+			public const int rowInventoryDetailCondition = 2131296616;
+			
+			public const int rowInventoryDetailLogo = 2131296617;
+			
+			public const int rowInventoryDetailModel = 2131296618;
+			
+			public const int rowInventoryDetailRecordedLogo = 2131296619;
+			
+			public const int rowInventoryDetailRecordedModel = 2131296620;
+			
+			public const int rowInventoryDetailRecordedSerial = 2131296621;
+			
+			public const int rowInventoryDetailSerial = 2131296622;
+			
+			public const int rowMEMOrderActionBusiness = 2131296623;
+			
+			public const int rowMEMOrderActionCategory = 2131296624;
+			
+			public const int rowMEMOrderActionType = 2131296625;
+			
 			public const int sbQuestions = 2131296481;
 			
 			public const int screen = 2131296261;
+			
+			public const int spn_brand = 2131296626;
+			
+			public const int spn_category = 2131296627;
+			
+			public const int spn_size = 2131296628;
+			
+			public const int spnAuditDetail_dsSerial = 2131296629;
+			
+			public const int spnAuditDetail_idLogo = 2131296630;
+			
+			public const int spnAuditDetail_idModel = 2131296631;
+			
+			public const int spnAuditDetail_idProblem = 2131296632;
 			
 			public const int spnBrand = 2131296287;
 			
@@ -1011,9 +1488,23 @@ namespace iSalesDroid {
 			
 			public const int svMain = 2131296350;
 			
+			public const int tag = 2131296633;
+			
+			public const int tag_first = 2131296634;
+			
+			public const int tAuditDetail_dsBarcode = 2131296635;
+			
+			public const int tAuditDetail_dsComment = 2131296636;
+			
+			public const int tAuditDetail_dsSerial = 2131296637;
+			
+			public const int text1 = 2131296638;
+			
 			public const int tlBasket = 2131296423;
 			
 			public const int tlMain = 2131296351;
+			
+			public const int top_basket_bar = 2131296639;
 			
 			public const int tr1 = 2131296352;
 			
@@ -1027,7 +1518,27 @@ namespace iSalesDroid {
 			
 			public const int tr6 = 2131296363;
 			
+			public const int trDelete = 2131296640;
+			
 			public const int trPrice = 2131296325;
+			
+			public const int tvLabelAmount = 2131296641;
+			
+			public const int tvLabelBalance = 2131296642;
+			
+			public const int tvLabelCurrency = 2131296643;
+			
+			public const int tvLabelDate = 2131296644;
+			
+			public const int tvLabelInvoice = 2131296645;
+			
+			public const int tvLabelProductName = 2131296646;
+			
+			public const int tvSearchAddress = 2131296647;
+			
+			public const int tvSearchChannel = 2131296648;
+			
+			public const int tvSearchTitle = 2131296649;
 			
 			public const int txtAnswer = 2131296485;
 			
@@ -1047,6 +1558,8 @@ namespace iSalesDroid {
 			
 			public const int txtInventory = 2131296405;
 			
+			public const int txtItem = 2131296650;
+			
 			public const int txtLogo = 2131296393;
 			
 			public const int txtModel = 2131296391;
@@ -1056,6 +1569,8 @@ namespace iSalesDroid {
 			public const int txtPassword = 2131296358;
 			
 			public const int txtQuantity = 2131296323;
+			
+			public const int txtQuestion = 2131296651;
 			
 			public const int txtRecordedLogo = 2131296394;
 			
@@ -1135,14 +1650,26 @@ namespace iSalesDroid {
 		
 		public class Layout {
 			
+			// aapt resource value: 0x7f030049
+			public const int AccountingHistoryChildLayout = 2130903113;
+			
+			// aapt resource value: 0x7f03004a
+			public const int AccountingHistoryGroupLayout = 2130903114;
+			
 			// aapt resource value: 0x7f030000
 			public const int AccountingHistoryListItem = 2130903040;
+			
+			// aapt resource value: 0x7f03004b
+			public const int AccountingHistoryPayments = 2130903115;
 			
 			// aapt resource value: 0x7f030001
 			public const int ActionBar = 2130903041;
 			
 			// aapt resource value: 0x7f030002
 			public const int ActionBarItem = 2130903042;
+			
+			// aapt resource value: 0x7f03004c
+			public const int Button = 2130903116;
 			
 			// aapt resource value: 0x7f030003
 			public const int ButtonItem = 2130903043;
@@ -1159,8 +1686,14 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f030007
 			public const int CustomerInfo = 2130903047;
 			
+			// aapt resource value: 0x7f03004d
+			public const int CustomerInfoLayout = 2130903117;
+			
 			// aapt resource value: 0x7f030008
 			public const int CustomerInfoListItem = 2130903048;
+			
+			// aapt resource value: 0x7f03004e
+			public const int CustomerInformationStockDetailRow = 2130903118;
 			
 			// aapt resource value: 0x7f030009
 			public const int CustomerInventory = 2130903049;
@@ -1171,11 +1704,17 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f03000b
 			public const int CustomerMessages = 2130903051;
 			
+			// aapt resource value: 0x7f03004f
+			public const int CustomerPromotions = 2130903119;
+			
 			// aapt resource value: 0x7f03000c
 			public const int CustomerSalesHistory = 2130903052;
 			
 			// aapt resource value: 0x7f03000d
 			public const int CustomerSearch = 2130903053;
+			
+			// aapt resource value: 0x7f030050
+			public const int CustomerSearchCell = 2130903120;
 			
 			// aapt resource value: 0x7f03000e
 			public const int CustomerSearchListItem = 2130903054;
@@ -1191,6 +1730,15 @@ namespace iSalesDroid {
 			
 			// aapt resource value: 0x7f030012
 			public const int ExpandableListViewActivity = 2130903058;
+			
+			// aapt resource value: 0x7f030051
+			public const int Generic = 2130903121;
+			
+			// aapt resource value: 0x7f030052
+			public const int GenericGroupView_1 = 2130903122;
+			
+			// aapt resource value: 0x7f030053
+			public const int GenericGroupView_2 = 2130903123;
 			
 			// aapt resource value: 0x7f030013
 			public const int GridItem = 2130903059;
@@ -1234,6 +1782,21 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f030020
 			public const int ListItemWithArrow = 2130903072;
 			
+			// aapt resource value: 0x7f030054
+			public const int ListRowOrderProduct = 2130903124;
+			
+			// aapt resource value: 0x7f030055
+			public const int ListRowSync = 2130903125;
+			
+			// aapt resource value: 0x7f030056
+			public const int ListRowSyncItem = 2130903126;
+			
+			// aapt resource value: 0x7f030057
+			public const int ListRowSyncSentList = 2130903127;
+			
+			// aapt resource value: 0x7f030058
+			public const int ListView = 2130903128;
+			
 			// aapt resource value: 0x7f030021
 			public const int ListViewActivity = 2130903073;
 			
@@ -1249,6 +1812,9 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f030025
 			public const int MemAudit = 2130903077;
 			
+			// aapt resource value: 0x7f030059
+			public const int MemAuditControlLabels = 2130903129;
+			
 			// aapt resource value: 0x7f030026
 			public const int MemAuditDetail = 2130903078;
 			
@@ -1261,6 +1827,9 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f030029
 			public const int MemOrder = 2130903081;
 			
+			// aapt resource value: 0x7f03005a
+			public const int MemOrderGridHeader = 2130903130;
+			
 			// aapt resource value: 0x7f03002a
 			public const int MemOrderListHeader = 2130903082;
 			
@@ -1269,6 +1838,12 @@ namespace iSalesDroid {
 			
 			// aapt resource value: 0x7f03002c
 			public const int MessageDialog1 = 2130903084;
+			
+			// aapt resource value: 0x7f03005b
+			public const int Messages = 2130903131;
+			
+			// aapt resource value: 0x7f03005c
+			public const int MessagesLayout = 2130903132;
 			
 			// aapt resource value: 0x7f03002d
 			public const int Multimedia = 2130903085;
@@ -1279,8 +1854,26 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f03002f
 			public const int MultimediaPlayer = 2130903087;
 			
+			// aapt resource value: 0x7f03005d
+			public const int MultimediaView = 2130903133;
+			
 			// aapt resource value: 0x7f030030
 			public const int NavigationItem = 2130903088;
+			
+			// aapt resource value: 0x7f03005e
+			public const int NavigationListButtonCell = 2130903134;
+			
+			// aapt resource value: 0x7f03005f
+			public const int NavigationListDetailHeaderCell = 2130903135;
+			
+			// aapt resource value: 0x7f030060
+			public const int NavigationListNavigateCell = 2130903136;
+			
+			// aapt resource value: 0x7f030061
+			public const int NavigationListSeperatorCell = 2130903137;
+			
+			// aapt resource value: 0x7f030062
+			public const int NavListViewItem = 2130903138;
 			
 			// aapt resource value: 0x7f030031
 			public const int Order = 2130903089;
@@ -1294,6 +1887,9 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f030034
 			public const int PrinterSettings = 2130903092;
 			
+			// aapt resource value: 0x7f030063
+			public const int product_search = 2130903139;
+			
 			// aapt resource value: 0x7f030035
 			public const int ProductSearch = 2130903093;
 			
@@ -1303,8 +1899,47 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f030037
 			public const int ReportParameter = 2130903095;
 			
+			// aapt resource value: 0x7f030064
+			public const int ReportParameters = 2130903140;
+			
+			// aapt resource value: 0x7f030065
+			public const int Reports = 2130903141;
+			
 			// aapt resource value: 0x7f030038
 			public const int ReportViewer = 2130903096;
+			
+			// aapt resource value: 0x7f030066
+			public const int Row_Child = 2130903142;
+			
+			// aapt resource value: 0x7f030067
+			public const int Row_InventoryDetail = 2130903143;
+			
+			// aapt resource value: 0x7f030068
+			public const int Row_MainItem = 2130903144;
+			
+			// aapt resource value: 0x7f030069
+			public const int Row_Multimedia = 2130903145;
+			
+			// aapt resource value: 0x7f03006a
+			public const int Row_Navigation = 2130903146;
+			
+			// aapt resource value: 0x7f03006b
+			public const int Row_OrderBasket = 2130903147;
+			
+			// aapt resource value: 0x7f03006c
+			public const int Row_OrderMEMAction = 2130903148;
+			
+			// aapt resource value: 0x7f03006d
+			public const int Row_Seperator = 2130903149;
+			
+			// aapt resource value: 0x7f03006e
+			public const int Row_SurveyAnswerCheck = 2130903150;
+			
+			// aapt resource value: 0x7f03006f
+			public const int Row_SurveyAnswerRadio = 2130903151;
+			
+			// aapt resource value: 0x7f030070
+			public const int SalesHistoryLayout = 2130903152;
 			
 			// aapt resource value: 0x7f030039
 			public const int SeperatorItem = 2130903097;
@@ -1312,11 +1947,38 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f03003a
 			public const int SimpleListItem = 2130903098;
 			
+			// aapt resource value: 0x7f030071
+			public const int SimpleListViewItem = 2130903153;
+			
 			// aapt resource value: 0x7f03003b
 			public const int SplashScreen = 2130903099;
 			
+			// aapt resource value: 0x7f030072
+			public const int Start = 2130903154;
+			
 			// aapt resource value: 0x7f03003c
 			public const int Survey = 2130903100;
+			
+			// aapt resource value: 0x7f030073
+			public const int SurveyAnswer = 2130903155;
+			
+			// aapt resource value: 0x7f030074
+			public const int SurveyAnswerAlpha = 2130903156;
+			
+			// aapt resource value: 0x7f030075
+			public const int SurveyAnswerCheck = 2130903157;
+			
+			// aapt resource value: 0x7f030076
+			public const int SurveyAnswerContainer = 2130903158;
+			
+			// aapt resource value: 0x7f030077
+			public const int SurveyAnswerNumeric = 2130903159;
+			
+			// aapt resource value: 0x7f030078
+			public const int SurveyAnswerRadio = 2130903160;
+			
+			// aapt resource value: 0x7f030079
+			public const int SurveyList = 2130903161;
 			
 			// aapt resource value: 0x7f03003d
 			public const int SurveyQuestionItem = 2130903101;
@@ -1354,6 +2016,9 @@ namespace iSalesDroid {
 			// aapt resource value: 0x7f030048
 			public const int VisitFinalize = 2130903112;
 			
+			// aapt resource value: 0x7f03007a
+			public const int WELRERIO_MEM_AuditDetail = 2130903162;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1364,9 +2029,79 @@ namespace iSalesDroid {
 		
 		public class String {
 			
+			public const int AccountingHeaders = 2131231063;
+			
 			public const int AgentMessages_NoNewMessage = 2131231061;
 			
 			public const int AgentMessages_Title = 2131231062;
+			
+			public const int alertDialogExitMessage = 2131231064;
+			
+			public const int alertDialogExitTitle = 2131231065;
+			
+			public const int app_name = 2131231066;
+			
+			public const int app_title = 2131231067;
+			
+			public const int AppTag = 2131231068;
+			
+			public const int attribute = 2131231069;
+			
+			public const int AUDIT_ADDNEW = 2131231070;
+			
+			public const int AUDIT_AUDIT = 2131231071;
+			
+			public const int AUDIT_AUDITED = 2131231072;
+			
+			public const int AUDIT_CANCELBODY = 2131231073;
+			
+			public const int AUDIT_CANCELCONFIRMATION = 2131231074;
+			
+			public const int AUDIT_CONTEXTTITLE = 2131231075;
+			
+			public const int AUDIT_INFO_8DIGITSBARCODE = 2131231076;
+			
+			public const int AUDIT_INFO_AUDITEXISTS = 2131231077;
+			
+			public const int AUDIT_INFO_CHECK_BC_EXISTS = 2131231078;
+			
+			public const int AUDIT_INFO_MEMNOTFULLYAUDITED = 2131231079;
+			
+			public const int AUDIT_INFO_NODETAILS = 2131231080;
+			
+			public const int AUDIT_INFO_NOTADDED = 2131231081;
+			
+			public const int AUDIT_INFO_SAVED = 2131231082;
+			
+			public const int AUDIT_INFO_WASAUDITED = 2131231083;
+			
+			public const int AUDIT_LOST = 2131231084;
+			
+			public const int AUDIT_MEMTITLE = 2131231085;
+			
+			public const int basket = 2131231086;
+			
+			public const int brandCategory = 2131231087;
+			
+			public const int brandColumn = 2131231088;
+			
+			public const int brands = 2131231089;
+			
+			public const int byBrand = 2131231090;
+			
+			public const int byCategory = 2131231091;
+			
+			public const int cannotEditReward = 2131231092;
+			
+			public const int categories = 2131231093;
+			
+			public const int category = 2131231094;
+			
+			public const int channel = 2131231095;
+			
+			public const int CLEAR = 2131231096;
+			
+			public const int comment = 2131231097;
 			
 			public const int Common_AllDays = 2131230736;
 			
@@ -1436,6 +2171,50 @@ namespace iSalesDroid {
 			
 			public const int Common_spnSizePrompt = 2131230748;
 			
+			public const int confirm_cancelOrder = 2131231098;
+			
+			public const int confirm_exitWithoutSave = 2131231099;
+			
+			public const int ConfirmRegistration = 2131231100;
+			
+			public const int connectionError = 2131231101;
+			
+			public const int contextMenuOptionDelete = 2131231102;
+			
+			public const int contextMenuOptionEdit = 2131231103;
+			
+			public const int ContinueVisit = 2131231104;
+			
+			public const int custAccountingHistory = 2131231105;
+			
+			public const int custDsAddress = 2131231106;
+			
+			public const int custDsChannel = 2131231107;
+			
+			public const int custDsIdentification = 2131231108;
+			
+			public const int custDsPhone = 2131231109;
+			
+			public const int custDsSignboard = 2131231110;
+			
+			public const int custDsTitle = 2131231111;
+			
+			public const int custInfo = 2131231112;
+			
+			public const int custMessages = 2131231113;
+			
+			public const int custMultimedia = 2131231114;
+			
+			public const int customer = 2131231115;
+			
+			public const int customer_option_account_header_invoices = 2131231116;
+			
+			public const int customer_option_account_header_payments = 2131231117;
+			
+			public const int customer_option_account_nodata_message = 2131231118;
+			
+			public const int customer_option_account_title = 2131231119;
+			
 			public const int CustomerGPS_CoordinatesReceivedViaSatellite = 2131231049;
 			
 			public const int CustomerGPS_ReceiveGPS = 2131231050;
@@ -1447,6 +2226,8 @@ namespace iSalesDroid {
 			public const int CustomerGPS_Saved = 2131231052;
 			
 			public const int CustomerGPS_Title = 2131231051;
+			
+			public const int CustomerInfo = 2131231120;
 			
 			public const int CustomerInfo_AccountingHistory = 2131230783;
 			
@@ -1470,6 +2251,8 @@ namespace iSalesDroid {
 			
 			public const int CustomerInfo_btnVisit = 2131230776;
 			
+			public const int CustomerInventory = 2131231121;
+			
 			public const int CustomerInventory_SuccessSave = 2131230803;
 			
 			public const int CustomerInventory_chkDisplayCounted = 2131230797;
@@ -1483,6 +2266,8 @@ namespace iSalesDroid {
 			public const int CustomerInventory_lblWeek3 = 2131230799;
 			
 			public const int CustomerInventory_lblWeek4 = 2131230798;
+			
+			public const int CustomerInventoryActivity_SaveSucceed = 2131231122;
 			
 			public const int CustomerRelated_Last5Payments = 2131230788;
 			
@@ -1508,6 +2293,68 @@ namespace iSalesDroid {
 			
 			public const int CustomerSearch_txtSearchHint = 2131230774;
 			
+			public const int CustomerSignature = 2131231123;
+			
+			public const int custSalesHistory = 2131231124;
+			
+			public const int dailySales = 2131231125;
+			
+			public const int DataTransaction = 2131231126;
+			
+			public const int dateFrom = 2131231127;
+			
+			public const int dateTo = 2131231128;
+			
+			public const int DeletingDataToDownload = 2131231129;
+			
+			public const int DIALOG_CONFIRMATION_INFO = 2131231130;
+			
+			public const int DIALOG_CONFIRMATION_INFO_EXITWITHOUTSAVE = 2131231131;
+			
+			public const int DIALOG_CONFIRMATION_TITLE = 2131231132;
+			
+			public const int DIALOG_CONFIRMATION_TITLE1 = 2131231133;
+			
+			public const int DIALOG_ERROR_RECONNECT = 2131231134;
+			
+			public const int document = 2131231135;
+			
+			public const int efektif_planlanan = 2131231136;
+			
+			public const int efektif_planlanan_disi = 2131231137;
+			
+			public const int efektif_toplam = 2131231138;
+			
+			public const int efektiflik = 2131231139;
+			
+			public const int enter = 2131231140;
+			
+			public const int error = 2131231141;
+			
+			public const int Exit = 2131231142;
+			
+			public const int ExternalStorageFail = 2131231143;
+			
+			public const int filterBy = 2131231144;
+			
+			public const int finalize_action = 2131231145;
+			
+			public const int finalize_without_gps = 2131231146;
+			
+			public const int freeProductNotSpecified = 2131231147;
+			
+			public const int generalError = 2131231148;
+			
+			public const int id = 2131231149;
+			
+			public const int Info = 2131231150;
+			
+			public const int infoMessage = 2131231151;
+			
+			public const int Information = 2131231152;
+			
+			public const int information = 2131231153;
+			
 			public const int InputDialog_Product_Not_Divisible = 2131230761;
 			
 			public const int InputDialog_btnCancel = 2131230759;
@@ -1523,6 +2370,18 @@ namespace iSalesDroid {
 			public const int InputDialog_lblUnit = 2131230757;
 			
 			public const int InputDialog_lblUnitPrice = 2131230755;
+			
+			public const int InventoryHeaders = 2131231154;
+			
+			public const int Loading = 2131231155;
+			
+			public const int loading = 2131231156;
+			
+			public const int LOADING_SAVING = 2131231157;
+			
+			public const int loadingData = 2131231158;
+			
+			public const int LocalDBException = 2131231159;
 			
 			public const int Login_ApplicationFolderError = 2131230772;
 			
@@ -1577,6 +2436,10 @@ namespace iSalesDroid {
 			public const int Main_Survey = 2131231036;
 			
 			public const int Main_Sync = 2131231042;
+			
+			public const int MemAudit = 2131231160;
+			
+			public const int MemAuditCodeSerialMismatch = 2131231161;
 			
 			public const int MemAuditDetail_Another = 2131230927;
 			
@@ -1670,6 +2533,16 @@ namespace iSalesDroid {
 			
 			public const int MemAudit_lblStatus = 2131230868;
 			
+			public const int MemAuditOtherSerial = 2131231162;
+			
+			public const int MemAuditProblemRequired = 2131231163;
+			
+			public const int MemAuditSerialsError = 2131231164;
+			
+			public const int MemAuditTitle = 2131231165;
+			
+			public const int MemOrder = 2131231166;
+			
 			public const int MemOrder_BusinessCategoryNotSelected = 2131230907;
 			
 			public const int MemOrder_Cancelled = 2131230906;
@@ -1712,6 +2585,68 @@ namespace iSalesDroid {
 			
 			public const int MemOrder_spnTypePrompt = 2131230913;
 			
+			public const int memOrderCanceled = 2131231167;
+			
+			public const int memOrderDetailEraze = 2131231168;
+			
+			public const int memOrderErrorBusiness = 2131231169;
+			
+			public const int memOrderErrorCategory = 2131231170;
+			
+			public const int memOrderErrorType = 2131231171;
+			
+			public const int memOrderNoItems = 2131231172;
+			
+			public const int memOrderSaved = 2131231173;
+			
+			public const int memOrderTitle = 2131231174;
+			
+			public const int menu = 2131231175;
+			
+			public const int menu_option_multimedia = 2131231176;
+			
+			public const int Messages = 2131231177;
+			
+			public const int messages = 2131231178;
+			
+			public const int messagesNoMessages = 2131231179;
+			
+			public const int mnuACReports = 2131231180;
+			
+			public const int msgClearingDatabase = 2131231181;
+			
+			public const int msgClearUserInfoSuccessfuly = 2131231182;
+			
+			public const int msgConfirmClearUserInfo = 2131231183;
+			
+			public const int msgErrorClearingDatabase = 2131231184;
+			
+			public const int msgLoginFail = 2131231185;
+			
+			public const int msgNoMessage = 2131231186;
+			
+			public const int msgNoSalesHistory = 2131231187;
+			
+			public const int msgRegisteringVisit = 2131231188;
+			
+			public const int multimedia_msg_notfound = 2131231189;
+			
+			public const int multimedia_msg_notfound_title = 2131231190;
+			
+			public const int NecessaryCountInventory = 2131231191;
+			
+			public const int noResponseFromWebService = 2131231192;
+			
+			public const int NoSurveyFound = 2131231193;
+			
+			public const int NotificationVisitLoaded = 2131231194;
+			
+			public const int number_of_sku_lines = 2131231195;
+			
+			public const int Order = 2131231196;
+			
+			public const int order = 2131231197;
+			
 			public const int Order_AddPromotionProductConfirm = 2131230841;
 			
 			public const int Order_AddRecommendenOrderConfirm = 2131230829;
@@ -1719,6 +2654,8 @@ namespace iSalesDroid {
 			public const int Order_ApplyDiscountPromotionBeforeSaveOrder = 2131230831;
 			
 			public const int Order_ApplyFreePromotionBeforeSaveOrder = 2131230830;
+			
+			public const int order_attribute = 2131231198;
 			
 			public const int Order_Basket = 2131230818;
 			
@@ -1728,6 +2665,12 @@ namespace iSalesDroid {
 			
 			public const int Order_BasketUnitPrice = 2131230850;
 			
+			public const int order_deleteProduct = 2131231199;
+			
+			public const int order_discountPromotionNotSatisfied = 2131231200;
+			
+			public const int order_discountPromotionSatisfied = 2131231201;
+			
 			public const int Order_ErrorCancel = 2131230839;
 			
 			public const int Order_ExistsOptionalDiscountPromotion = 2131230834;
@@ -1736,9 +2679,15 @@ namespace iSalesDroid {
 			
 			public const int Order_FreeProductNotUpdated = 2131230820;
 			
+			public const int order_freeProductPromotionNotSatisfied = 2131231202;
+			
+			public const int order_freeProductPromotionSatisfied = 2131231203;
+			
 			public const int Order_Info = 2131230815;
 			
 			public const int Order_LeastOrderForCustomer = 2131230835;
+			
+			public const int order_minOrderAmount = 2131231204;
 			
 			public const int Order_MissingAttribute = 2131230842;
 			
@@ -1747,6 +2696,12 @@ namespace iSalesDroid {
 			public const int Order_Notes = 2131230812;
 			
 			public const int Order_OrderCancel = 2131230837;
+			
+			public const int order_product_list_last_order_label = 2131231205;
+			
+			public const int order_product_list_proposed_label = 2131231206;
+			
+			public const int order_product_list_stock_label = 2131231207;
 			
 			public const int Order_Products = 2131230816;
 			
@@ -1760,6 +2715,20 @@ namespace iSalesDroid {
 			
 			public const int Order_ReceiveStockFailed = 2131230843;
 			
+			public const int order_recommendations = 2131231208;
+			
+			public const int order_recommended = 2131231209;
+			
+			public const int order_recommended_ExactlyAsRecommended = 2131231210;
+			
+			public const int order_recommended_ToCaseRoundDown = 2131231211;
+			
+			public const int order_recommended_ToCaseRoundUp = 2131231212;
+			
+			public const int order_recommended_ToMinSalesQuantityRoundDown = 2131231213;
+			
+			public const int order_recommended_ToMinSalesQuantityRoundUp = 2131231214;
+			
 			public const int Order_RecommendedOrderConfirm = 2131230819;
 			
 			public const int Order_RecommendedOrders = 2131230822;
@@ -1771,6 +2740,26 @@ namespace iSalesDroid {
 			public const int Order_SelectProductFromProductGroup = 2131230840;
 			
 			public const int Order_ShipmentDate = 2131230811;
+			
+			public const int order_sortBy_brand = 2131231215;
+			
+			public const int order_sortBy_brandDesc = 2131231216;
+			
+			public const int order_sortBy_code = 2131231217;
+			
+			public const int order_sortBy_codeDesc = 2131231218;
+			
+			public const int order_sortBy_mhl = 2131231219;
+			
+			public const int order_sortBy_mhlDesc = 2131231220;
+			
+			public const int order_sortBy_name = 2131231221;
+			
+			public const int order_sortBy_nameDesc = 2131231222;
+			
+			public const int order_sortBy_volume = 2131231223;
+			
+			public const int order_sortBy_volumeDesc = 2131231224;
 			
 			public const int Order_SortingBy = 2131230852;
 			
@@ -1814,6 +2803,8 @@ namespace iSalesDroid {
 			
 			public const int Order_UnsavedOrderConfirm = 2131230813;
 			
+			public const int order_updateStock = 2131231225;
+			
 			public const int Order_WrongShipmentDate = 2131230832;
 			
 			public const int Order_chkDisplayOnlyExistingProducts = 2131230804;
@@ -1829,6 +2820,64 @@ namespace iSalesDroid {
 			public const int Order_lblTotal = 2131230808;
 			
 			public const int Order_lblVat = 2131230807;
+			
+			public const int order_wrongShipmentDate = 2131231226;
+			
+			public const int OrderBasketDiscountStr = 2131231227;
+			
+			public const int OrderBasketGrossStr = 2131231228;
+			
+			public const int OrderBasketPriceStr = 2131231229;
+			
+			public const int orderCancelled = 2131231230;
+			
+			public const int orderDate = 2131231231;
+			
+			public const int orderNotCancelled = 2131231232;
+			
+			public const int orderStatus = 2131231233;
+			
+			public const int orderUpdated = 2131231234;
+			
+			public const int page_search_products = 2131231235;
+			
+			public const int penetration = 2131231236;
+			
+			public const int planlanan = 2131231237;
+			
+			public const int preview = 2131231238;
+			
+			public const int product = 2131231239;
+			
+			public const int product_question = 2131231240;
+			
+			public const int productName = 2131231241;
+			
+			public const int productNo = 2131231242;
+			
+			public const int products = 2131231243;
+			
+			public const int promotions = 2131231244;
+			
+			public const int quantity = 2131231245;
+			
+			public const int records_saved = 2131231246;
+			
+			public const int refreshData = 2131231247;
+			
+			public const int RefreshingData = 2131231248;
+			
+			public const int RegisiteringDownloadingData = 2131231249;
+			
+			public const int Registration = 2131231250;
+			
+			public const int Registration2 = 2131231251;
+			
+			public const int RegistrationSuccess = 2131231252;
+			
+			public const int rejected = 2131231253;
+			
+			public const int Reports = 2131231254;
 			
 			public const int Reports_AllEffectiveVisits = 2131230933;
 			
@@ -1892,11 +2941,17 @@ namespace iSalesDroid {
 			
 			public const int Reports_Category = 2131230964;
 			
+			public const int reports_Category = 2131231255;
+			
 			public const int Reports_Customer = 2131230984;
+			
+			public const int reports_DailySales = 2131231256;
 			
 			public const int Reports_DateFrom = 2131230985;
 			
 			public const int Reports_DateTo = 2131230986;
+			
+			public const int reports_Document = 2131231257;
 			
 			public const int Reports_EffectiveVisitScheduled = 2131230934;
 			
@@ -1920,15 +2975,25 @@ namespace iSalesDroid {
 			
 			public const int Reports_NameStock = 2131230973;
 			
+			public const int reports_Order = 2131231258;
+			
 			public const int Reports_OrderStatus = 2131230987;
+			
+			public const int reports_Penetration = 2131231259;
+			
+			public const int reports_Product = 2131231260;
 			
 			public const int Reports_RefreshData = 2131230979;
 			
 			public const int Reports_RefreshingData = 2131230988;
 			
+			public const int reports_RouteKpi = 2131231261;
+			
 			public const int Reports_Size = 2131230978;
 			
 			public const int Reports_Sizes = 2131230977;
+			
+			public const int reports_Stock = 2131231262;
 			
 			public const int Reports_StockType = 2131230981;
 			
@@ -1948,6 +3013,36 @@ namespace iSalesDroid {
 			
 			public const int Reports_btnPrepareReport = 2131230930;
 			
+			public const int routeKpi = 2131231263;
+			
+			public const int saving = 2131231264;
+			
+			public const int sel_no_sales_reason = 2131231265;
+			
+			public const int ServerAddressInDetail = 2131231266;
+			
+			public const int Settings = 2131231267;
+			
+			public const int signboard = 2131231268;
+			
+			public const int size = 2131231269;
+			
+			public const int sortBy = 2131231270;
+			
+			public const int stock = 2131231271;
+			
+			public const int stockType = 2131231272;
+			
+			public const int subtotal = 2131231273;
+			
+			public const int success = 2131231274;
+			
+			public const int Survey = 2131231275;
+			
+			public const int SurveyNeedsAnswers = 2131231276;
+			
+			public const int SurveyNeedsQA = 2131231277;
+			
 			public const int Surveys_ListTitle = 2131230995;
 			
 			public const int Surveys_MissingAnswer = 2131230993;
@@ -1961,6 +3056,8 @@ namespace iSalesDroid {
 			public const int Surveys_ThereIsNoSurvey = 2131230994;
 			
 			public const int Surveys_lblQuestion = 2131230989;
+			
+			public const int Sync = 2131231278;
 			
 			public const int Sync_DeletingOldData = 2131231000;
 			
@@ -2020,6 +3117,10 @@ namespace iSalesDroid {
 			
 			public const int Sync_rbUpload = 2131230998;
 			
+			public const int syncErrorMessage = 2131231279;
+			
+			public const int title = 2131231280;
+			
 			public const int Title_AccountingHistory = 2131231056;
 			
 			public const int Title_CustomerSearch = 2131231054;
@@ -2033,6 +3134,26 @@ namespace iSalesDroid {
 			public const int Title_ProductSearch = 2131231055;
 			
 			public const int Title_SalesHistory = 2131231059;
+			
+			public const int total = 2131231281;
+			
+			public const int total_time_worked = 2131231282;
+			
+			public const int unit = 2131231283;
+			
+			public const int UpdateProcess = 2131231284;
+			
+			public const int UploadError = 2131231285;
+			
+			public const int Visit = 2131231286;
+			
+			public const int visit_finalize = 2131231287;
+			
+			public const int visit_no_pos = 2131231288;
+			
+			public const int visit_no_survey = 2131231289;
+			
+			public const int VisitActivity_CustomerInventory = 2131231290;
 			
 			public const int VisitFinalize_DistinctSku = 2131231027;
 			
@@ -2049,6 +3170,12 @@ namespace iSalesDroid {
 			public const int VisitFinalize_VisitDuration = 2131231026;
 			
 			public const int VisitFinalize_btnFinalize = 2131231025;
+			
+			public const int Warning = 2131231291;
+			
+			public const int warning = 2131231292;
+			
+			public const int yapilan = 2131231293;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

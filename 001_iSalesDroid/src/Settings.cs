@@ -19,7 +19,6 @@ using MobileLibrary;
 
 using iSalesDroid.Adapters;
 
-using CUS = MobileLibrary.Business.Framework.Customer;
 
 namespace iSalesDroid
 {

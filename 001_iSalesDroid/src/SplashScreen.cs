@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 
 using Android.OS;
 using Android.App;
+using Android.Views;
 using Android.Widget;
 using Android.Content;
 using Android.Content.PM;

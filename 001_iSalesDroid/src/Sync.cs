@@ -85,8 +85,8 @@ namespace iSalesDroid
 			base.OnCreate(bundle);
 			
 			RequestWindowFeature(WindowFeatures.LeftIcon);
-			SetContentView(ISD.Resources.Layout.Sync);
-			Window.SetFeatureDrawableResource(WindowFeatures.LeftIcon, ISD.Resources.Drawable.EltatiaLogo);
+			SetContentView(Resource.Layout.Sync);
+			Window.SetFeatureDrawableResource(WindowFeatures.LeftIcon, Resource.Drawable.EltatiaLogo);
 			StartUp();
 		}
 
@@ -95,7 +95,7 @@ namespace iSalesDroid
 			// Back is blocked while a transfer runs, because the worker thread keeps updating this
 			// activity's views and lists.
 			if(DataProcessing) {
-				Utils.NotificationShow(this, ISD.Resources.String.InProgress, ISD.Resources.String.Warning);
+				Utils.NotificationShow(this, Resource.String.Sync_OngoingProcess, Resource.String.Warning);
 			} else {
 				base.OnBackPressed();
 			}
@@ -103,45 +103,45 @@ namespace iSalesDroid
 
 		private void StartUp()
 		{
-			Title = this.Resources.GetString(ISD.Resources.String.DataTransaction);
+			Title = this.Resources.GetString(Resource.String.DataTransaction);
 			DataProcessing = false;
-			llContainer = FindViewById<LinearLayout>(ISD.Resources.Id.Container);
-			rlServerUrl = FindViewById<RelativeLayout>(ISD.Resources.Id.ServerUrl);
+			llContainer = FindViewById<LinearLayout>(Resource.Id.llContainer);
+			rlServerUrl = FindViewById<RelativeLayout>(Resource.Id.rlServerUrl);
 			
 			// The new address is shown only after Save succeeds; on failure the field keeps the
 			// old value and the errors are listed one per line.
 			rlServerUrl.Click += (sender, e) => {
-				Utils.TextViewDialogShow(this, Resources.GetString(ISD.Resources.String.ServerAddressInDetail), txtServerUrl.Text, Android.Text.InputTypes.TextVariationUri, 
+				Utils.TextViewDialogShow(this, Resources.GetString(Resource.String.ServerAddressInDetail), txtServerUrl.Text, Android.Text.InputTypes.TextVariationUri, 
 					(text) => {
 						WebServiceUrl.DsValue = text;
 						if(!WebServiceUrl.Save()) {
-							Utils.NotificationShow(this, String.Join("\n", WebServiceUrl.Errors), ISD.Resources.String.Error);
+							Utils.NotificationShow(this, String.Join("\n", WebServiceUrl.Errors), Resource.String.Common_Error);
 						} else {
 							txtServerUrl.Text = WebServiceUrl.DsValue;
 						}
 					});
 			};
 			
-			lvwMain = FindViewById<ListView>(ISD.Resources.Id.ListAnality);
-			lvwSyncResult = FindViewById<ListView>(ISD.Resources.Id.SyncListView);
+			lvwMain = FindViewById<ListView>(Resource.Id.lvwMain);
+			lvwSyncResult = FindViewById<ListView>(Resource.Id.lvwSyncResult);
 			
 			lvwSyncResult.ItemClick += (s, e) => {
 				// Only rows with at least one failed item open the error text; fully successful
 				// rows ignore taps.
 				if(SentListData[e.Position].MtFail != 0) {
-					Utils.NotificationShow(this, ISD.Resources.String.Error, SentListData[e.Position].DsError);
+					Utils.NotificationShow(this, Resource.String.Common_Error, SentListData[e.Position].DsError);
 				}
 			};
 			
-			rbDownload = FindViewById<RadioButton>(ISD.Resources.Id.RadioDownload);
-			rbUpload = FindViewById<RadioButton>(ISD.Resources.Id.RadioUpload);
+			rbDownload = FindViewById<RadioButton>(Resource.Id.rbDownload);
+			rbUpload = FindViewById<RadioButton>(Resource.Id.rbUpload);
 			
-			btnStartProcess = FindViewById<Button>(ISD.Resources.Id.Start);
+			btnStartProcess = FindViewById<Button>(Resource.Id.btnStartProcess);
 			
 			// Synchronization starts when button clicked
 			btnStartProcess.Click += (sender, e) => {
 				if(!Utils.CheckInternetConnection(this)) {
-					Utils.NotificationShow(this, ISD.Resources.String.ServerUnAvailable, ISD.Resources.String.Error);
+					Utils.NotificationShow(this, Resource.String.Common_NoInternetConnection, Resource.String.Common_Error);
 					return;
 				}
 				
@@ -167,7 +167,7 @@ namespace iSalesDroid
 				}
 			};			
 
-			txtServerUrl = FindViewById<TextView>(ISD.Resources.Id.ServerUrlText);
+			txtServerUrl = FindViewById<TextView>(Resource.Id.txtServerUrl);
 
 			txtServerUrl.Text = WebServiceUrl.DsValue;
 			
@@ -189,22 +189,22 @@ namespace iSalesDroid
 			// Downloading is refused during an ongoing visit or while unsent data exists, because
 			// the download replaces local data.
 			if(UIFacade.VisitDetail.Continues) {
-				Utils.NotificationShow(this, ISD.Resources.String.ContinuesVisit, ISD.Resources.String.Error);
+				Utils.NotificationShow(this, Resource.String.Sync_OngoingVisit, Resource.String.Common_Error);
 			} else if(DataBlock.DatabaseContainsUnsentData()) {
-				Utils.NotificationShow(this, ISD.Resources.String.WouldBeLostDataAvailableDownloadingIsNotPossible, ISD.Resources.String.Error);
+				Utils.NotificationShow(this, Resource.String.Sync_UnsentDataExists, Resource.String.Common_Error);
 			} else {
 				// The log order differs for a new database, but DeleteSentData runs in both cases
 				// before the request is built.
 				if(!Parameter.IsDbJustCreated) {
-					AddInformationLog(this.Resources.GetString(ISD.Resources.String.RegisiteringDownloadingData), 1, 1, true);
+					AddInformationLog(this.Resources.GetString(Resource.String.RegisiteringDownloadingData), 1, 1, true);
 				} else {
-					AddInformationLog(this.Resources.GetString(ISD.Resources.String.DeletingDataToDownload), 0, 1, true);
+					AddInformationLog(this.Resources.GetString(Resource.String.DeletingDataToDownload), 0, 1, true);
 				}
 				
 				DataBlock.DeleteSentData();
 				
 				if(!Parameter.IsDbJustCreated) {
-					AddInformationLog(this.Resources.GetString(ISD.Resources.String.DeletingDataToDownload), 0, 1, true);
+					AddInformationLog(this.Resources.GetString(Resource.String.DeletingDataToDownload), 0, 1, true);
 				}
 				
 				var transferRequest = new ReceiverRequest {
@@ -220,10 +220,10 @@ namespace iSalesDroid
 					service.Url = Utils.SfaWebServiceUrl;
 					// Five minutes, given in milliseconds as the web service proxy expects.
 					service.Timeout = 5*60*1000; // 5 min
-					AddInformationLog(this.Resources.GetString(ISD.Resources.String.UpdateProcess), 1, 1, true);
+					AddInformationLog(this.Resources.GetString(Resource.String.UpdateProcess), 1, 1, true);
 					try {
 						var receiverResult = service.Receive(transferRequest);
-						AddInformationLog(this.Resources.GetString(ISD.Resources.String.DownloadingProcess), 0, 100);
+						AddInformationLog(this.Resources.GetString(Resource.String.Sync_ReceivingData), 0, 100);
 						if(String.IsNullOrEmpty(receiverResult.ErrorMessage)) {
 							// These handlers are added on every download run and never removed, so
 							// a second run in the same activity adds more. Each event advances or
@@ -234,7 +234,7 @@ namespace iSalesDroid
 							};
 							DownloadProcessor.DataProcessingError += (sender, e) => {
 								AddInformationLog(e.ErrorMessage, 1, 1);
-								Utils.NotificationShow(this, e.ErrorMessage, ISD.Resources.String.Error);
+								Utils.NotificationShow(this, e.ErrorMessage, Resource.String.Common_Error);
 								TransactionOk = false;
 							};
 							DownloadProcessor.DataProcessStarted += (sender, e) => {
@@ -248,12 +248,12 @@ namespace iSalesDroid
 							}
 						} else {
 							AddInformationLog(receiverResult.ErrorMessage, 1, 1);
-							Utils.NotificationShow(this, receiverResult.ErrorMessage, ISD.Resources.String.Error);
+							Utils.NotificationShow(this, receiverResult.ErrorMessage, Resource.String.Common_Error);
 							TransactionOk = false;
 						}
 					} catch(Exception ex) {
 						AddInformationLog(ex.Message, 1, 1);
-						Utils.NotificationShow(this, ex.Message, ISD.Resources.String.Error);
+						Utils.NotificationShow(this, ex.Message, Resource.String.Common_Error);
 						TransactionOk = false;
 					}
 				}
@@ -261,12 +261,12 @@ namespace iSalesDroid
 				// The cache is cleared and rebuilt only after a fully successful download; the
 				// activity closes once the user dismisses the notice.
 				if(TransactionOk) {
-					AddInformationLog(this.Resources.GetString(ISD.Resources.String.ClearingCachingData), 0, 10, true);
+					AddInformationLog(this.Resources.GetString(Resource.String.Sync_RefreshingCache), 0, 10, true);
 					try {
 						UIFacade.ClearGlobalProperties();
 						Utils.ProActiveCache();
-						AddInformationLog(this.Resources.GetString(ISD.Resources.String.DownloadFinisheds), 1, 1);
-						Utils.NotificationShow(this, ISD.Resources.String.DowenloadFinished, ISD.Resources.String.Info, () => {
+						AddInformationLog(this.Resources.GetString(Resource.String.Sync_Done), 1, 1);
+						Utils.NotificationShow(this, Resource.String.Sync_TransferFinishedSuccessfully, Resource.String.Info, () => {
 							this.InvokeWithinThread(() => {
 								this.Finish();
 							});
@@ -297,11 +297,11 @@ namespace iSalesDroid
 			ErrorList = new List<string>();
 			
 			if(Parameter.IsDbJustCreated) {
-				Utils.NotificationShow(this, ISD.Resources.String.UploadError, ISD.Resources.String.Error);
+				Utils.NotificationShow(this, Resource.String.UploadError, Resource.String.Common_Error);
 			} else if(UIFacade.VisitDetail.Continues) {
-				Utils.NotificationShow(this, ISD.Resources.String.ContinuesVisit, ISD.Resources.String.Error);
+				Utils.NotificationShow(this, Resource.String.Sync_OngoingVisit, Resource.String.Common_Error);
 			} else {
-				AddInformationLog(this.Resources.GetString(ISD.Resources.String.PreparingUploadData), 0, 9);
+				AddInformationLog(this.Resources.GetString(Resource.String.Sync_PreparingData), 0, 9);
 				var sendRequest = new SenderRequest();
 				sendRequest.IdAgent = Utils.SfaAgentId;
 				// MtValue is nullable; .Value throws if ID_RECONCILIATION has no value, and that
@@ -313,7 +313,7 @@ namespace iSalesDroid
 				sendRequest.DsCulture = CultureInfo.CurrentCulture.Name;
 				sendRequest.TerminalData = UploadProcessor.PrepareData();
 				
-				AddInformationLog(this.Resources.GetString(ISD.Resources.String.DeletingDataToDownload), 0, 1);
+				AddInformationLog(this.Resources.GetString(Resource.String.DeletingDataToDownload), 0, 1);
 				
 				// An empty payload means nothing is prepared to send, and it is reported as an
 				// upload error without contacting the server.
@@ -321,11 +321,11 @@ namespace iSalesDroid
 					using(var service = new MobileLibrary.AgentSyncService.Transfer()) {
 						service.Url = Utils.SfaWebServiceUrl;
 						try {
-							AddInformationLog(this.Resources.GetString(ISD.Resources.String.SendingProcess), 0, 1, true);
+							AddInformationLog(this.Resources.GetString(Resource.String.Sync_SendingData), 0, 1, true);
 							SendResult = service.Send(sendRequest);
 							if(String.IsNullOrEmpty(SendResult.ErrorMessage)) {
 								if(SendResult.ResultData != null) {
-									AddInformationLog(this.Resources.GetString(ISD.Resources.String.RefreshingData), 0, 1);
+									AddInformationLog(this.Resources.GetString(Resource.String.RefreshingData), 0, 1);
 									// Local records are updated from the server's result before
 									// the counts are shown.
 									UploadProcessor.UpdateData(SendResult.ResultData);
@@ -348,16 +348,16 @@ namespace iSalesDroid
 								}
 							} else {
 								AddInformationLog(SendResult.ErrorMessage, 1, 1);
-								Utils.NotificationShow(this, SendResult.ErrorMessage, ISD.Resources.String.Error);
+								Utils.NotificationShow(this, SendResult.ErrorMessage, Resource.String.Common_Error);
 							}
 						} catch(Exception e) {
 							AddInformationLog(e.Message, 1, 1);
-							Utils.NotificationShow(this, e.Message, ISD.Resources.String.Error);
+							Utils.NotificationShow(this, e.Message, Resource.String.Common_Error);
 						}
 					}
 				} else {
-					AddInformationLog(this.Resources.GetString(ISD.Resources.String.UploadError), 1, 1);
-					Utils.NotificationShow(this, ISD.Resources.String.UploadError, ISD.Resources.String.Error);
+					AddInformationLog(this.Resources.GetString(Resource.String.UploadError), 1, 1);
+					Utils.NotificationShow(this, Resource.String.UploadError, Resource.String.Common_Error);
 				}
 			}
 			
@@ -409,13 +409,13 @@ namespace iSalesDroid
 				// no row.
 				var dataArray = SendResult.ResultData.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
-				AddItemToSentList(dataArray, "ORH", ISD.Resources.String.OrderHeaders);
-				AddItemToSentList(dataArray, "INH", ISD.Resources.String.InventoryHeaders);
-				AddItemToSentList(dataArray, "ACC", ISD.Resources.String.AccountingHeaders);
-				AddItemToSentList(dataArray, "SCH", ISD.Resources.String.Collection);
-				AddItemToSentList(dataArray, "VIS", ISD.Resources.String.Visits);
-				AddItemToSentList(dataArray, "SUR", ISD.Resources.String.Surveys);
-				AddItemToSentList(dataArray, "SCB", ISD.Resources.String.CustomerSignature);
+				AddItemToSentList(dataArray, "ORH", Resource.String.Sync_TransferNodeOrder);
+				AddItemToSentList(dataArray, "INH", Resource.String.InventoryHeaders);
+				AddItemToSentList(dataArray, "ACC", Resource.String.AccountingHeaders);
+				AddItemToSentList(dataArray, "SCH", Resource.String.Sync_TransferNodeCollection);
+				AddItemToSentList(dataArray, "VIS", Resource.String.Sync_TransferNodeVisit);
+				AddItemToSentList(dataArray, "SUR", Resource.String.Sync_TransferNodeSurvey);
+				AddItemToSentList(dataArray, "SCB", Resource.String.CustomerSignature);
 				
 				this.InvokeWithinThread(() => {
 					lvwSyncResult.Visibility = ViewStates.Visible;
@@ -424,9 +424,9 @@ namespace iSalesDroid
 				});
 				
 				if(DataSentWithErrors) {
-					Utils.NotificationShow(this, ISD.Resources.String.DataUploadingFinishedInError, ISD.Resources.String.Error);
+					Utils.NotificationShow(this, Resource.String.Sync_TransferUploadFail, Resource.String.Common_Error);
 				} else {
-					Utils.NotificationShow(this, ISD.Resources.String.DowenloadFinished, ISD.Resources.String.Info);	
+					Utils.NotificationShow(this, Resource.String.Sync_TransferFinishedSuccessfully, Resource.String.Info);	
 				}
 			}
 		}

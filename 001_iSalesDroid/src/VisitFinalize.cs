@@ -9,14 +9,8 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using CUS = MobileLibrary.Entities.Customer;
-using ORD = MobileLibrary.Entities.Order;
-using MEM = MobileLibrary.Entities.Merchandising;
-using APP = MobileLibrary.Entities.Application;
-
 using MobileLibrary;
-using MobileLibrary.Entities;
-using MobileLibrary.UIFacade;
+using static MobileLibrary.UIFacade;
 
 using iSalesDroid.Adapters;
 

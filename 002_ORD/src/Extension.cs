@@ -119,6 +119,19 @@ public static class Extension
 
 		return p_Str;
 	}
+
+	/// <summary>
+	/// Raises the trailing number of a sequence by one and keeps its width: "102" gives "103", "A0099" gives "A0100"
+	/// </summary>
+	public static string Increment(this string value)
+	{
+		int start = value.Length;
+		while (start > 0 && char.IsDigit(value[start - 1]))
+			start--;
+		string digits = value.Substring(start);
+		long number = digits.Length == 0 ? 0 : long.Parse(digits);
+		return value.Substring(0, start) + (number + 1).ToString().PadLeft(digits.Length, '0');
+	}
 	#endregion
 
 	#region Object
@@ -355,6 +368,14 @@ public static class Extension
 			_dialog.Dispose();
 			_dialog = null;
 		}
+	}
+
+	/// <summary>
+	/// The form called on an activity: disposes the given dialog the same way
+	/// </summary>
+	public static void DisposeDialog(this Activity _this, Dialog _dialog)
+	{
+		_dialog.DisposeDialog();
 	}
 
 	/// <summary>

@@ -20,7 +20,7 @@ namespace iSalesDroid.Adapters
 
         public string DsEntryInfo { get; set; }
 
-        public STO.CustomerInfoTaskStatus IdTaskStatus { get; set; }
+        public CustomerInfoTaskStatus IdTaskStatus { get; set; }
 
         public ItemType IdItemType { get; set; }
 

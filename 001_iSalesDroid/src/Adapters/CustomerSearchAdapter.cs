@@ -12,14 +12,14 @@ namespace iSalesDroid.Adapters
 	/// Customer search results are colour coded by visit and by whether an order is still stored on
 	/// the device.
 	/// </summary>
-	public class CustomerSearchAdapter : BaseAdapter<CustomerSearch>
+	public class CustomerSearchAdapter : BaseAdapter<CUS.CustomerSearch>
 	{
 		#region Properties
 
-		private List<CustomerSearch> DataList { get; set; }
+		private List<CUS.CustomerSearch> DataList { get; set; }
 		private Context AdapterContext { get; set; }
 		private LayoutInflater Inflater { get; set; }
-		private CustomerSearch SelectedItem { get; set; }
+		private CUS.CustomerSearch SelectedItem { get; set; }
         private List<int> CustomerIDsHasUnsentOrder { get; set; }
 
 		#endregion
@@ -28,7 +28,7 @@ namespace iSalesDroid.Adapters
 
 		public CustomerSearchAdapter () { }
 
-		public CustomerSearchAdapter (Context _adapterContext, List<CustomerSearch> _dataList)
+		public CustomerSearchAdapter (Context _adapterContext, List<CUS.CustomerSearch> _dataList)
 		{
 			AdapterContext = _adapterContext;
 			DataList = _dataList;
@@ -43,7 +43,7 @@ namespace iSalesDroid.Adapters
 
 		#region Methods
 
-		public override CustomerSearch this [int position]
+		public override CUS.CustomerSearch this [int position]
 		{
 			get { return DataList[position]; }
 		}

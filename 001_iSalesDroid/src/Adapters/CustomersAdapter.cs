@@ -4,10 +4,6 @@ using Android.Widget;
 
 using iSalesDroid.Adapters;
 
-using MobileLibrary.Entities;
-using MobileLibrary.UIFacade;
-
-using CUS = MobileLibrary.Entities.Customer;
 
 namespace iSalesDroid.Adapters
 {
@@ -19,7 +15,7 @@ namespace iSalesDroid.Adapters
 	{
 		Normal,Required,Finished
 	}
-	public enum SyncItemType { ProcessItem, ProcessButton, ServerUrl, RadioButton, Errors, Seperator }
+	public enum SyncItemType { Group, ProcessItem, ProcessButton, ServerUrl, RadioButton, Errors, Seperator }
 	/// <summary>
 	/// Both enums start with None, so a default value means no process.
 	/// </summary>

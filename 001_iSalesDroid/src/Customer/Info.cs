@@ -12,11 +12,6 @@ using MobileLibrary;
 using System;
 using System.Collections.Generic;
 using ZXing.Mobile;
-using APP = MobileLibrary.APP;
-using HHT = MobileLibrary.HHT;
-using CUS = MobileLibrary.CUS;
-using PRD = MobileLibrary.PRD;
-using TMR = MobileLibrary.TMR;
 
 namespace iSalesDroid.Customer
 {

@@ -8,8 +8,6 @@ using iSalesDroid.Adapters;
 using MobileLibrary;
 using System;
 using System.Linq;
-using CUS = MobileLibrary.CUS;
-using HHT = MobileLibrary.HHT;
 
 namespace iSalesDroid.Customer
 {

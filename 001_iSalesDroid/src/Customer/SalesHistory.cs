@@ -9,8 +9,6 @@ using MobileLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CUS = MobileLibrary.CUS;
-using HHT = MobileLibrary.HHT;
 
 namespace iSalesDroid.Customer
 {

@@ -1380,8 +1380,8 @@ namespace iSalesDroid.Order
             if (MobileLibrary.UIFacade.Visit.SelectedCustomer.IdMainCustomer != null)
             {
                 // The order is billed to the main customer only when that customer's account type
-                // is Main. Otherwise the selected customer is billed.
-                if (CUS.Customer.GetInstance(MobileLibrary.UIFacade.Visit.SelectedCustomer.IdMainCustomer).IdAccountType == CUS.Customer.AccountTypes.Main)
+                // is MainAccount_FullDependent. Otherwise the selected customer is billed.
+                if (CUS.Customer.GetInstance(MobileLibrary.UIFacade.Visit.SelectedCustomer.IdMainCustomer).IdAccountType == CUS.Customer.AccountTypes.MainAccount_FullDependent)
                 {
                     OrderHeader.IdCustomer = MobileLibrary.UIFacade.Visit.SelectedCustomer.IdMainCustomer;
                 }

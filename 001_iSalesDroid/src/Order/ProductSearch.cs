@@ -4,8 +4,6 @@ using Android.Views;
 using Android.Widget;
 using MobileLibrary;
 using PRD;
-using SP.SalesLib.Popups;
-using SP.SalesLib.Spinner;
 using System;
 using System.Collections.Generic;
 using System.Linq;

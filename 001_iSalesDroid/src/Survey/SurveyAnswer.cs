@@ -14,7 +14,6 @@ using Android.Content.PM;
 
 using MobileLibrary;
 
-using SUR = MobileLibrary.Business.Framework.Survey;
 
 using iSalesDroid.Adapters;
 

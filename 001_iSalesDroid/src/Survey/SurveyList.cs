@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 
 using Android.OS;
 using Android.App;
+using Android.Views;
 using Android.Widget;
 using Android.Content;
 using Android.Graphics;
@@ -12,7 +13,6 @@ using Android.Content.PM;
 
 using MobileLibrary;
 
-using SUR = MobileLibrary.Business.Framework.Survey;
 
 using iSalesDroid.Adapters;
 

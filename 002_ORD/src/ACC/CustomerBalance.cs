@@ -3,7 +3,6 @@ using Mono.Data.Sqlite;
 using System.Data.Common;
 using MobileLibrary;
 using System.Data;
-using CALC;
 using CUS;
 
 namespace ACC

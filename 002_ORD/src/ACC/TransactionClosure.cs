@@ -59,7 +59,7 @@ namespace ACC
         /// A null idTransaction returns every valid closure. A value limits the result to that
         /// parent transaction.
         /// </summary>
-        public static List<TransactionClosure> RetrieveAll(int? idTransaction)
+        public static List<TransactionClosure> RetrieveAll(int? idTransaction = null)
         {
             List<TransactionClosure> result = new List<TransactionClosure>();
 

@@ -6,7 +6,6 @@ using System.Web.Services.Description;
 using HHT;
 
 using MobileLibrary;
-using MobileLibrary.Localization;
 
 using Mono.Data.Sqlite;
 
@@ -165,7 +164,7 @@ namespace CUS
 		{
 			ActionResult<bool?> result = ActionResult<bool?>.Empty;
 
-			UIFacade.Visit = HHT.Visit.Retrieve((int)customer.IdCustomer);
+			UIFacade.Visit = CUS.Visit.Retrieve((int)customer.IdCustomer);
 			// Ziyareti baslat
 			UIFacade.VisitDetail = HHT.VisitDetail.GetInstance();
 			// A visit detail that still continues yields a null result, which tells callers no new
@@ -198,7 +197,7 @@ namespace CUS
 
 				// Reloaded after saving so IdVisit holds the stored key before it is copied to the
 				// detail.
-				UIFacade.Visit = HHT.Visit.GetInstance(UIFacade.Visit.IdVisit);
+				UIFacade.Visit = CUS.Visit.GetInstance(UIFacade.Visit.IdVisit);
 				UIFacade.VisitDetail.IdVisit = UIFacade.Visit.IdVisit;
 				UIFacade.VisitDetail.DtVisitStart = UIFacade.SelectedCustomerTimeStamp;
 				UIFacade.VisitDetail.Save();

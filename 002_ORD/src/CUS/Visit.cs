@@ -173,7 +173,7 @@ namespace CUS
             return retVal;
         }
 
-        public static Visit GetInstance(int? idVisit)
+        public static Visit GetInstance(int? idVisit = null)
         {
             return new Visit(idVisit);
         }

@@ -6,7 +6,6 @@ using System.Linq;
 using CUS;
 using PRD;
 using MobileLibrary;
-using MobileLibrary.UIFacade;
 using Mono.Data.Sqlite;
 
 namespace HHT
@@ -51,8 +50,8 @@ namespace HHT
 
             // Prices come from the customer currently being visited when there is one, otherwise
             // from the given customer.
-            if (Visit.SelectedCustomer != null)
-                priceList = Visit.SelectedCustomer.PriceList;
+            if (UIFacade.Visit.SelectedCustomer != null)
+                priceList = UIFacade.Visit.SelectedCustomer.PriceList;
             else  
                 priceList = customer.PriceList;
 

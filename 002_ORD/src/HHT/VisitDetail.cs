@@ -46,7 +46,7 @@ namespace HHT
 			return vd;
 		}
 		
-		public static VisitDetail GetInstance(int? idVisitDetail)
+		public static VisitDetail GetInstance(int? idVisitDetail = null)
 		{
 			return new VisitDetail(idVisitDetail);
 		}

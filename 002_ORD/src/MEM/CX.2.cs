@@ -43,7 +43,7 @@ namespace MEM
         /// Only rows with VALID = 1 are returned. A null id drops the audit filter and returns
         /// valid details of every audit.
         /// </summary>
-        public static List<AuditDetail> RetrieveAll(int? idAudit)
+        public static List<AuditDetail> RetrieveAll(int? idAudit = null)
         {
             List<AuditDetail> objs = new List<AuditDetail>();
 
@@ -67,7 +67,7 @@ namespace MEM
         /// <summary>
         /// A null id gives a fresh, unsaved detail; any other id loads that record through GetIt.
         /// </summary>
-        public static AuditDetail GetInstance(long? idAuditDetail)
+        public static AuditDetail GetInstance(long? idAuditDetail = null)
         {
             return new AuditDetail(idAuditDetail);
         }

@@ -102,7 +102,7 @@ namespace MEM
         /// </summary>
         /// <param name="idOrderDetail">Id order detail</param>
         /// <returns>OrderDetail object, a new one if idOrderDetail is null</returns>
-        public static OrderDetail GetInstance(long? idOrderDetail)
+        public static OrderDetail GetInstance(long? idOrderDetail = null)
         {
             return new OrderDetail(idOrderDetail);
         }

@@ -9,8 +9,6 @@ using PRM;
 using PRD;
 using APP;
 using CUS;
-using MobileLibrary.Localization;
-using MobileLibrary.UIFacade;
 
 namespace ORD
 {
@@ -774,13 +772,13 @@ namespace ORD
                             {
                                 if ((orderHeader.IdOrderStatus == OrderStatuses.Open))
                                 {
-                                    Visit.MtOrder += (orderHeader.MtTotalAmount - orderHeader.MtTotalAmountPrevious);
+                                    UIFacade.Visit.MtOrder += (orderHeader.MtTotalAmount - orderHeader.MtTotalAmountPrevious);
                                 }
                                 else if ((orderHeader.IdOrderStatus == OrderStatuses.Cancelled))
                                 {
-                                    Visit.MtOrder -= (orderHeader.MtTotalAmount);
+                                    UIFacade.Visit.MtOrder -= (orderHeader.MtTotalAmount);
                                 }
-                                if (!Visit.Save(localTransaction))
+                                if (!UIFacade.Visit.Save(localTransaction))
                                 {
                                     save = false;
                                     orderHeader.Errors.Add("Ziyaret kaydı güncellenemedi");

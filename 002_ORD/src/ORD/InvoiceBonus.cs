@@ -64,7 +64,7 @@ namespace ORD
     /// <summary>
     /// A null idInvoice returns bonus rows of every invoice.
     /// </summary>
-    public static List<InvoiceBonus> RetrieveAll(Int32? idInvoice)
+    public static List<InvoiceBonus> RetrieveAll(Int32? idInvoice = null)
     {
       List<InvoiceBonus> _InvoiceBonus = new List<InvoiceBonus>();
 

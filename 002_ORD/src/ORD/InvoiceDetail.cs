@@ -252,7 +252,7 @@ namespace ORD
         /// Returns valid lines only; a null id returns the valid lines of every invoice instead of
         /// none.
         /// </summary>
-        public static List<InvoiceDetail> RetrieveAll(int? idInvoice)
+        public static List<InvoiceDetail> RetrieveAll(int? idInvoice = null)
         {
             List<InvoiceDetail> details = new List<InvoiceDetail>();
 

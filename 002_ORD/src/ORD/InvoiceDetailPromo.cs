@@ -92,7 +92,7 @@ namespace ORD
         /// Returns valid promotions only; a null id returns the valid promotions of every invoice
         /// line rather than none.
         /// </summary>
-        public static List<InvoiceDetailPromo> RetrieveAll(int? idInvoiceDetail)
+        public static List<InvoiceDetailPromo> RetrieveAll(int? idInvoiceDetail = null)
         {
             List<InvoiceDetailPromo> promotions = new List<InvoiceDetailPromo>();
 

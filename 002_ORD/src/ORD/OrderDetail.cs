@@ -297,7 +297,7 @@ namespace ORD
         /// Returns only lines with VALID = 1. A null idOrder adds no order filter, so valid lines
         /// from every order come back.
         /// </summary>
-        public static List<OrderDetail> RetrieveAll(int? idOrder)
+        public static List<OrderDetail> RetrieveAll(int? idOrder = null)
         {
             List<OrderDetail> orderDetails = new List<OrderDetail>();
             using (SqliteCommand dbCommand = SfaDb.GetSqlStringCommand("SELECT * FROM ORD_ORDER_DETAIL WHERE VALID = 1 "))
@@ -322,7 +322,7 @@ namespace ORD
 
         #region --- Constructor
 
-        public static OrderDetail GetInstance(long? idOrderDetail) { return new OrderDetail(idOrderDetail); }
+        public static OrderDetail GetInstance(long? idOrderDetail = null) { return new OrderDetail(idOrderDetail); }
 
         private OrderDetail(SqliteDataReader reader) { this.Initialize(reader); }
 

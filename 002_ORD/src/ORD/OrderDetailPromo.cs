@@ -100,7 +100,7 @@ namespace ORD
         /// Returns only rows with VALID = 1. A null idOrderDetail returns the valid promotions of
         /// every line.
         /// </summary>
-        public static List<OrderDetailPromo> RetrieveAll(int? idOrderDetail)
+        public static List<OrderDetailPromo> RetrieveAll(int? idOrderDetail = null)
         {
             List<OrderDetailPromo> orderDetailPromos = new List<OrderDetailPromo>();
             using (SqliteCommand dbCommand = SfaDb.GetSqlStringCommand("SELECT * FROM ORD_ORDER_DETAIL_PROMO WHERE VALID = 1"))
@@ -123,7 +123,7 @@ namespace ORD
 
         #region --- Constructor
 
-        public static OrderDetailPromo GetInstance(long? idOrderDetailPromo) { return new OrderDetailPromo(idOrderDetailPromo); }
+        public static OrderDetailPromo GetInstance(long? idOrderDetailPromo = null) { return new OrderDetailPromo(idOrderDetailPromo); }
 
         private OrderDetailPromo(SqliteDataReader reader) { this.Initialize(reader); }
 

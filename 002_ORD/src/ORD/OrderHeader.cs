@@ -422,7 +422,7 @@ namespace ORD
         #endregion
 
         #region Instance Methods
-        public static OrderHeader GetInstance(Int32? idOrder)
+        public static OrderHeader GetInstance(Int32? idOrder = null)
         {
             return new OrderHeader(idOrder);
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using MobileLibrary;
-using MobileLibrary.UIFacade;
+using static MobileLibrary.UIFacade;
 using Mono.Data.Sqlite;
 
 namespace PRD

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Mono.Data.Sqlite;
 using MobileLibrary;
 using System.Data.Common;
-using MobileLibrary.Common;
 
 namespace PRM
 {

@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using Mono.Data.Sqlite;
 using System.Collections.Generic;
-using BRANELOR_Lib;
 using MobileLibrary;
 using CUS;
-using SCU;
 using System.Linq;
 using System.Text;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 using MobileLibrary;
-using MobileLibrary.Common;
 
 namespace PRM
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Mono.Data.Sqlite;
 using MobileLibrary;
 using System.Text;
-using MobileLibrary.Common;
 using PRD;
 
 namespace PRM

@@ -1,7 +1,6 @@
 using System;
 using Mono.Data.Sqlite;
 using MobileLibrary;
-using MobileLibrary.Common;
 
 namespace PRM
 {

@@ -3,10 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 
-using Cyrivex;
 using MobileLibrary;
-using MobileLibrary.Localization;
-using MobileLibrary.Metadata;
 
 namespace REP
 {
@@ -116,7 +113,7 @@ namespace REP
             return result;
         }
 
-        public static OnlineBrand GetInstance(int? idOnlineBrand)
+        public static OnlineBrand GetInstance(int? idOnlineBrand = null)
         {
             return new OnlineBrand(idOnlineBrand);
         }

@@ -4,10 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 
-using Cyrivex;
 using MobileLibrary;
-using MobileLibrary.Localization;
-using MobileLibrary.Metadata;
 
 namespace REP
 {
@@ -118,7 +115,7 @@ namespace REP
             return result.OrderBy(k => k.DsBrand).ToList();
         }
 
-        public static OnlineDailySales GetInstance(int? idOnlineDailySales)
+        public static OnlineDailySales GetInstance(int? idOnlineDailySales = null)
         {
             return new OnlineDailySales(idOnlineDailySales);
         }

@@ -4,10 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 
-using Cyrivex;
 using MobileLibrary;
-using MobileLibrary.Localization;
-using MobileLibrary.Metadata;
 
 namespace REP
 {
@@ -127,7 +124,7 @@ namespace REP
             return result.OrderBy(k => k.DsOrderStatus).ToList();
         }
 
-        public static OnlineDocument GetInstance(int? idOnlineDocument)
+        public static OnlineDocument GetInstance(int? idOnlineDocument = null)
         {
             return new OnlineDocument(idOnlineDocument);
         }

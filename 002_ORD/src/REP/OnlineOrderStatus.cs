@@ -4,10 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 
-using Cyrivex;
 using MobileLibrary;
-using MobileLibrary.Localization;
-using MobileLibrary.Metadata;
 
 namespace REP
 {
@@ -137,7 +134,7 @@ namespace REP
             return result.OrderBy(k => k.DsOrderStatus).ToList();
         }
 
-        public static OnlineOrderStatus GetInstance(int? idOnlineOrderStatu)
+        public static OnlineOrderStatus GetInstance(int? idOnlineOrderStatu = null)
         {
             return new OnlineOrderStatus(idOnlineOrderStatu);
         }

@@ -96,7 +96,7 @@ namespace REP
         /// A null id gives an empty, uninitialised entity; any other id loads that row through
         /// GetIt.
         /// </summary>
-        public static OnlinePenetration GetInstance(int? idOnlinePenetration)
+        public static OnlinePenetration GetInstance(int? idOnlinePenetration = null)
         {
             return new OnlinePenetration(idOnlinePenetration);
         }

@@ -4,10 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 
-using Cyrivex;
 using MobileLibrary;
-using MobileLibrary.Localization;
-using MobileLibrary.Metadata;
 
 namespace REP
 {
@@ -93,7 +90,7 @@ namespace REP
             return result.OrderBy(k => k.DsCategory).ToList();
         }
 
-        public static OnlineProduct GetInstance(int? idOnlineProduct)
+        public static OnlineProduct GetInstance(int? idOnlineProduct = null)
         {
             return new OnlineProduct(idOnlineProduct);
         }

@@ -91,7 +91,7 @@ namespace REP
         /// A null id gives an empty entity; any other id is widened to long and loaded through
         /// GetIt.
         /// </summary>
-        public static OnlineRouteKpi GetInstance(int? idOnlineKpi)
+        public static OnlineRouteKpi GetInstance(int? idOnlineKpi = null)
         {
             return new OnlineRouteKpi(idOnlineKpi);
         }

@@ -133,7 +133,7 @@ namespace STO
         /// <summary>
         /// A null id gives a fresh empty detail; otherwise the stored row with that id is loaded.
         /// </summary>
-        public static CustomerBalanceDetail GetInstance(Int32? IdCustomerBalanceDetail)
+        public static CustomerBalanceDetail GetInstance(Int32? IdCustomerBalanceDetail = null)
         {
             return new CustomerBalanceDetail(IdCustomerBalanceDetail);
         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Mono.Data.Sqlite;
-using CommonLibrary;
 
 namespace SUR
 {
@@ -49,7 +48,7 @@ namespace SUR
             return Answers;
         }
 
-        public static Answer GetInstance(long? idAnswer)
+        public static Answer GetInstance(long? idAnswer = null)
         {
             return new Answer(idAnswer);
         }

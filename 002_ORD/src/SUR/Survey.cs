@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Mono.Data.Sqlite;
-using CommonLibrary;
 
 namespace SUR
 {

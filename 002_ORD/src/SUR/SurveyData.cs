@@ -90,7 +90,7 @@ namespace SUR
           return list;
         }
 
-        public static SurveyData GetInstance(long? idSurveyData)
+        public static SurveyData GetInstance(long? idSurveyData = null)
         {
           return new SurveyData(idSurveyData);
         }
