@@ -64,14 +64,9 @@ namespace Android.App
 		public void RunOnUiThread(Action action) { if (HostRun == null || Device.IsCurrentRun(HostRun)) Device.RunOnUi(action); }
 
 		public void RegisterForContextMenu(View view) => ContextMenuViews.Add(view);
-		public void UnregisterForContextMenu(View view) => ContextMenuViews.Remove(view);
-		public void OpenContextMenu(View view) => Device.ShowContextMenu(view, null);
 
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
-		protected virtual void OnStart() { }
 		protected virtual void OnResume() { }
-		protected virtual void OnPause() { }
-		protected virtual void OnStop() { }
 		protected virtual void OnDestroy() { }
 		protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
 		public virtual void OnBackPressed() => Finish();
@@ -79,10 +74,7 @@ namespace Android.App
 		public virtual bool OnContextItemSelected(IMenuItem item) => false;
 
 		internal void PerformCreate(Bundle b) => OnCreate(b);
-		internal void PerformStart() => OnStart();
 		internal void PerformResume() => OnResume();
-		internal void PerformPause() => OnPause();
-		internal void PerformStop() => OnStop();
 		internal void PerformDestroy() => OnDestroy();
 		internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 	}
@@ -104,7 +96,6 @@ namespace Android.App
 			}
 		}
 
-		public IListAdapter ListAdapter { get => ListView.Adapter; set => ListView.Adapter = value; }
 	}
 
 	public class ExpandableListActivity : Activity
@@ -123,8 +114,6 @@ namespace Android.App
 				return listView;
 			}
 		}
-
-		public void SetListAdapter(IExpandableListAdapter adapter) => ExpandableListView.SetAdapter(adapter);
 	}
 
 	public class TabActivity : Activity
@@ -148,23 +137,17 @@ namespace Android.App
 
 		public Context Context { get; }
 		public Window Window { get; } = new Window();
-		public bool IsShowing { get; internal set; }
+		internal bool IsShowing { get; set; }
 		internal string TitleText { get; set; }
 		internal bool Cancelable { get; set; } = true;
-
-		public event EventHandler DismissEvent;
-		public event EventHandler CancelEvent;
 
 		public void SetContentView(int layoutResID) => ContentView = Device.Inflate(Context, layoutResID, null, false);
 		public void SetContentView(View view) => ContentView = view;
 		public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 		public View FindViewById(int id) => ContentView?.FindViewById(id);
-		public bool RequestWindowFeature(int featureId) => true;
 
 		public virtual void SetTitle(string title) => TitleText = title;
-		public virtual void SetTitle(int titleId) => TitleText = Context.GetString(titleId);
 		public void SetCancelable(bool flag) => Cancelable = flag;
-		public void SetCanceledOnTouchOutside(bool cancel) { }
 
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
 
@@ -179,8 +162,6 @@ namespace Android.App
 			});
 		}
 
-		public virtual void Hide() => Device.RunOnUi(() => { IsShowing = false; Device.RemoveDialog(this); });
-
 		public virtual void Dismiss()
 		{
 			Device.RunOnUi(() =>
@@ -188,7 +169,6 @@ namespace Android.App
 				if (!IsShowing) return;
 				IsShowing = false;
 				Device.RemoveDialog(this);
-				DismissEvent?.Invoke(this, EventArgs.Empty);
 			});
 		}
 
@@ -197,7 +177,6 @@ namespace Android.App
 			Device.RunOnUi(() =>
 			{
 				if (!IsShowing) return;
-				CancelEvent?.Invoke(this, EventArgs.Empty);
 				Dismiss();
 			});
 		}
@@ -222,7 +201,6 @@ namespace Android.App
 		protected internal AlertDialog(Context context) : base(context) { }
 
 		public void SetMessage(string message) => Message = message;
-		public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => Buttons[whichButton] = (text, handler);
 
 		// A tap on a button: its listener runs, then the dialog closes.
 		internal void ClickButton(int which)
@@ -252,10 +230,8 @@ namespace Android.App
 
 			public Builder(Context context) { this.context = context; d = new AlertDialog(context); }
 
-			public Context Context => context;
-
 			public Builder SetTitle(string title) { d.SetTitle(title); return this; }
-			public Builder SetTitle(int titleId) { d.SetTitle(titleId); return this; }
+			public Builder SetTitle(int titleId) { d.SetTitle(context.GetString(titleId)); return this; }
 			public Builder SetMessage(string message) { d.Message = message; return this; }
 			public Builder SetMessage(int messageId) { d.Message = context.GetString(messageId); return this; }
 			public Builder SetIcon(int iconId) { d.Icon = iconId; return this; }
@@ -301,16 +277,6 @@ namespace Android.App
 	{
 		public ProgressDialog(Context context) : base(context) { }
 
-		public bool Indeterminate { get; set; } = true;
-
-		public static ProgressDialog Show(Context context, string title, string message)
-		{
-			var d = new ProgressDialog(context);
-			d.SetTitle(title);
-			d.SetMessage(message);
-			d.Show();
-			return d;
-		}
 	}
 
 	public class DatePickerDialog : AlertDialog
@@ -326,15 +292,10 @@ namespace Android.App
 			Buttons[ButtonNegative] = ("Cancel", null);
 		}
 
-		public void UpdateDate(int year, int monthOfYear, int dayOfMonth) => Date = new DateTime(year, monthOfYear + 1, dayOfMonth);
-
 		public class DateSetEventArgs : EventArgs
 		{
 			public DateSetEventArgs(DateTime date) { Date = date; }
 			public DateTime Date { get; }
-			public int Year => Date.Year;
-			public int MonthOfYear => Date.Month - 1;
-			public int DayOfMonth => Date.Day;
-		}
+			}
 	}
 }

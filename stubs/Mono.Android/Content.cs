@@ -17,7 +17,6 @@ namespace Android.Content
 		public virtual void StartActivity(Intent intent) => Device.StartActivity(this, intent, -1);
 		public virtual string PackageName => Device.PackageName;
 		public virtual PM.PackageManager PackageManager => new PM.PackageManager();
-		public virtual Context ApplicationContext => this;
 	}
 
 	public class Intent : Java.Lang.Object
@@ -32,9 +31,9 @@ namespace Android.Content
 		public Intent(string action) { Action = action; }
 		public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
 
-		public Type Component { get; set; }
-		public string Action { get; set; }
-		public Android.Net.Uri Data { get; set; }
+		internal Type Component { get; set; }
+		internal string Action { get; set; }
+		internal Android.Net.Uri Data { get; set; }
 
 		Intent Put(string name, object value) { Extras[name] = value; return this; }
 		public Intent PutExtra(string name, int value) => Put(name, value);
@@ -82,23 +81,14 @@ namespace Android.Content.PM
 		Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048,
 	}
 
-	[Flags]
-	public enum PackageInfoFlags
-	{
-		Activities = 1, Receivers = 2, Services = 4, Providers = 8, MetaData = 128,
-	}
-
 	public class PackageManager : Java.Lang.Object
 	{
-		public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => GetPackageInfo(packageName, (int)flags);
-		public PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo { PackageName = packageName, VersionName = Device.VersionName, VersionCode = Device.VersionCode };
+		public PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo { VersionName = Device.VersionName };
 	}
 
 	public class PackageInfo : Java.Lang.Object
 	{
-		public string PackageName { get; set; }
-		public string VersionName { get; set; }
-		public int VersionCode { get; set; }
+		public string VersionName { get; internal set; }
 	}
 }
 
@@ -110,7 +100,6 @@ namespace Android.Content.Res
 		internal static Resources Current => Device.Resources;
 
 		public string GetString(int id) => Device.ResourceString(id);
-		public string GetString(int id, params object[] formatArgs) => string.Format(GetString(id), formatArgs);
 		public Android.Graphics.Color GetColor(int id) => Device.ResourceColor(id);
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable(id);
 	}

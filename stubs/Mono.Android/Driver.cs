@@ -308,7 +308,7 @@ namespace Android.Host
 					var marks = "";
 					if (v is AbsSpinner s && s.SelectedItemPosition == i) marks += " *";
 					if (v is AbsListView l && l.IsItemChecked(i)) marks += " checked";
-					if (v is ListView lv && !(v is ExpandableListView) && !lv.RowEnabled(i)) marks += " disabled";
+					if (v is ListView lv ? !(v is ExpandableListView) && !lv.RowEnabled(i) : av.RawAdapter is IListAdapter la && !la.IsEnabled(i)) marks += " disabled";
 					if (v is ExpandableListView ex) { var p = ex.FlatPositions()[i]; marks += p.Child < 0 ? (ex.Expanded.Contains(p.Group) ? " (open)" : " (closed)") : ""; if (p.Child >= 0) marks = "  " + marks; }
 					sb.AppendLine(indent + "  [" + i + "] " + RowText(rows[i]) + marks);
 				}
@@ -322,7 +322,8 @@ namespace Android.Host
 		internal static string RowText(View row) => string.Join(" | ", Visible(row).Select(x =>
 			x is CompoundButton cb ? (cb.Checked ? "[x]" : "[ ]") + (cb.Text != "" ? " " + cb.Text : "")
 			: x is CheckedTextView ct ? (ct.Checked ? "[x] " : "[ ] ") + ct.Text
-			: x is TextView tv ? (tv.Text != "" ? tv.Text : null) : null).Where(s => s != null).Select(s => s.Replace("\n", "\\n")));
+			: x is TextView tv ? (tv.Text != "" ? tv.Text : null)
+			: x is ProgressBar pb && !pb.Indeterminate ? "[" + pb.Progress + "/" + pb.Max + "]" : null).Where(s => s != null).Select(s => s.Replace("\n", "\\n")));
 
 		static void DumpDialog(Dialog d, StringBuilder sb)
 		{

@@ -6,11 +6,8 @@ namespace Android.Graphics
 	public struct Color
 	{
 		public Color(int argb) { Argb = argb; }
-		public Color(int r, int g, int b) : this(r, g, b, 255) { }
-		public Color(int r, int g, int b, int a) { Argb = (a << 24) | (r << 16) | (g << 8) | b; }
 
 		internal int Argb { get; }
-		public int ToArgb() => Argb;
 
 		public static Color Black => new Color(unchecked((int)0xFF000000));
 		public static Color Blue => new Color(unchecked((int)0xFF0000FF));
@@ -19,9 +16,8 @@ namespace Android.Graphics
 		public static Color Red => new Color(unchecked((int)0xFFFF0000));
 		public static Color SlateGray => new Color(unchecked((int)0xFF708090));
 		public static Color White => new Color(unchecked((int)0xFFFFFFFF));
-		public static Color Transparent => new Color(0);
 
-		public static Color ParseColor(string colorString)
+		internal static Color ParseColor(string colorString)
 		{
 			var hex = colorString.TrimStart('#');
 			var v = Convert.ToUInt32(hex, 16);
@@ -43,7 +39,6 @@ namespace Android.Graphics
 	public static class BitmapFactory
 	{
 		public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) => new Bitmap();
-		public static Bitmap DecodeFile(string pathName) => new Bitmap();
 	}
 }
 

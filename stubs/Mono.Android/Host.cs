@@ -57,8 +57,8 @@ namespace Android.Host
 		public static bool IsRunning => run != null && run.Running;
 		public static Exception Crash => run?.Crash;
 		public static IReadOnlyList<string> OutsideIntents => run?.Outside.ToList() ?? new List<string>();
-		public static Activity CurrentActivity => Ui(() => run.Stack.LastOrDefault());
-		public static Dialog CurrentDialog => Ui(() => run.Dialogs.LastOrDefault());
+		public static Activity CurrentActivity => IsRunning ? Ui(() => run.Stack.LastOrDefault()) : null;
+		public static Dialog CurrentDialog => IsRunning ? Ui(() => run.Dialogs.LastOrDefault()) : null;
 
 		// ---- start and stop ----
 
@@ -275,19 +275,15 @@ namespace Android.Host
 		static void Launch(Intent intent, Activity caller, int requestCode)
 		{
 			var r = run;
-			var previous = r.Stack.LastOrDefault();
 			var a = (Activity)Activator.CreateInstance(intent.Component);
 			a.Intent = intent;
 			a.Caller = caller;
 			a.RequestCode = requestCode;
-			previous?.PerformPause();
 			r.Stack.Add(a);
 			a.HostRun = r;
 			a.PerformCreate(null);
 			if (a.IsFinishing) return;
-			a.PerformStart();
 			a.PerformResume();
-			previous?.PerformStop();
 		}
 
 		internal static void Finish(Activity a)
@@ -303,19 +299,13 @@ namespace Android.Host
 			if (a.Destroyed) return;
 			a.Destroyed = true;
 			var wasTop = r.Stack.LastOrDefault() == a;
-			if (wasTop) a.PerformPause();
 			r.Stack.Remove(a);
 			foreach (var d in r.Dialogs.Where(d => d.Context == a).ToList()) { d.IsShowing = false; r.Dialogs.Remove(d); }
 			if (r.Menu?.Activity == a) r.Menu = null;
 			if (a.RequestCode >= 0 && a.Caller != null && r.Stack.Contains(a.Caller))
 				a.Caller.PerformActivityResult(a.RequestCode, a.ResultCode, a.ResultData);
 			var top = r.Stack.LastOrDefault();
-			if (wasTop && top != null && !top.IsFinishing)
-			{
-				top.PerformStart();
-				top.PerformResume();
-			}
-			a.PerformStop();
+			if (wasTop && top != null && !top.IsFinishing) top.PerformResume();
 			a.PerformDestroy();
 			if (r.Stack.Count == 0) Post(() => EndWhenEmpty(r));
 		}
@@ -434,7 +424,6 @@ namespace Android.Host
 		internal static OS.IBinder WindowToken { get; } = new OS.Binder();
 		internal static string PackageName => app?.GetName().Name.ToLowerInvariant() ?? "app";
 		internal static string VersionName => app?.GetName().Version.ToString(3) ?? "1.0.0";
-		internal static int VersionCode => app?.GetName().Version.Major ?? 1;
 
 		public static string StoragePath
 		{

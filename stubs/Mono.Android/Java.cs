@@ -60,15 +60,10 @@ namespace Java.IO
 	{
 		readonly string path;
 
-		public File(string path) { this.path = path; }
+		internal File(string path) { this.path = path; }
 		public File(File parent, string child) { path = System.IO.Path.Combine(parent.path, child); }
-		public File(string parent, string child) { path = System.IO.Path.Combine(parent, child); }
 
-		public string AbsolutePath => System.IO.Path.GetFullPath(path);
-		public string Path => path;
-		public string Name => System.IO.Path.GetFileName(path);
 		public bool Exists() => System.IO.File.Exists(path) || System.IO.Directory.Exists(path);
-		public bool IsDirectory => System.IO.Directory.Exists(path);
 
 		public bool Mkdirs()
 		{

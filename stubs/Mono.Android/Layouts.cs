@@ -197,7 +197,7 @@ namespace Android.Host
 		static System.Type ViewType(string tag)
 		{
 			if (tag.Contains('.'))
-				return app?.GetType(tag) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(tag)).FirstOrDefault(x => x != null)
+				return app?.GetType(tag, false, true) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(tag, false, true)).FirstOrDefault(x => x != null)
 					?? throw new InvalidOperationException("Binary XML: Error inflating class " + tag);
 			var own = typeof(View).Assembly;
 			return new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select(ns => own.GetType(ns + tag)).FirstOrDefault(x => x != null && typeof(View).IsAssignableFrom(x) && !x.IsAbstract);
@@ -230,8 +230,6 @@ namespace Android.Host
 			{
 				var text = Attr(e, "text");
 				if (text != null) tv.Text = ResolveText(text);
-				var hint = Attr(e, "hint");
-				if (hint != null) tv.Hint = ResolveText(hint);
 			}
 			if (view is ProgressBar pb)
 			{

@@ -183,7 +183,6 @@ namespace Android.Webkit
 		internal string Data { get; private set; }
 
 		public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) => Data = data;
-		public void LoadData(string data, string mimeType, string encoding) => Data = data;
 
 		internal override string Describe() => "\"" + Device.HtmlText(Data) + "\"";
 	}
@@ -220,7 +219,6 @@ namespace Android.Bluetooth
 	{
 		BluetoothAdapter() { }
 		public static BluetoothAdapter DefaultAdapter => new BluetoothAdapter();
-		public bool IsEnabled => true;
 		public ICollection<BluetoothDevice> BondedDevices => Device.PairedDevices().Select(p => new BluetoothDevice(p.Name, p.Address)).ToList();
 	}
 
@@ -241,9 +239,6 @@ namespace Android.Bluetooth
 
 		internal BluetoothSocket(BluetoothDevice device) { this.device = device; }
 
-		public bool IsConnected => stream != null;
-		public BluetoothDevice RemoteDevice => device;
-
 		public void Connect()
 		{
 			if (stream != null) return;
@@ -252,7 +247,6 @@ namespace Android.Bluetooth
 		}
 
 		public System.IO.Stream OutputStream => stream ?? throw new System.IO.IOException("socket not connected");
-		public System.IO.Stream InputStream => System.IO.Stream.Null;
 
 		public void Close()
 		{

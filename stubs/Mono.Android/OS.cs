@@ -35,9 +35,6 @@ namespace Android.OS
 		protected abstract TResult RunInBackground(params TParams[] @params);
 		protected virtual void OnPreExecute() { }
 		protected virtual void OnPostExecute(TResult result) { }
-		protected virtual void OnProgressUpdate(params TProgress[] values) { }
-
-		protected void PublishProgress(params TProgress[] values) => Device.Post(() => OnProgressUpdate(values));
 
 		public AsyncTask<TParams, TProgress, TResult> Execute(params TParams[] @params)
 		{

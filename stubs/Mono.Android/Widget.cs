@@ -34,12 +34,10 @@ namespace Android.Widget
 			}
 		}
 
-		public string Hint { get; set; }
 		public InputTypes InputType { get; set; } = InputTypes.ClassText;
 		internal Color? TextColor { get; private set; }
 		internal IInputFilter[] Filters { get; private set; } = new IInputFilter[0];
 
-		public void SetText(int resid) => Text = Context.GetString(resid);
 		public void SetTextColor(Color color) => TextColor = color;
 		public void SetTextAppearance(Context context, int resId) { }
 		public void SetFilters(IInputFilter[] filters) => Filters = filters ?? new IInputFilter[0];
@@ -118,7 +116,7 @@ namespace Android.Widget
 		public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
 		public bool Checked { get; set; }
-		public void Toggle() => Checked = !Checked;
+		internal void Toggle() => Checked = !Checked;
 
 		internal override string Describe() => base.Describe() + (Checked ? " checked" : "");
 	}
@@ -130,7 +128,6 @@ namespace Android.Widget
 
 		public void SetImageBitmap(Bitmap bm) { }
 		public void SetImageResource(int resId) { }
-		public void SetImageDrawable(Drawable drawable) { }
 		public void SetAlpha(int alpha) { }
 	}
 
@@ -241,15 +238,10 @@ namespace Android.Widget
 
 		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
-		public int CheckedRadioButtonId { get; private set; } = -1;
-
-		public void Check(int id) => (FindViewById(id) as RadioButton)?.Toggle();
-
 		internal void ChildChecked(CompoundButton button)
 		{
 			if (!button.Checked) return;
 			foreach (var other in Children.OfType<RadioButton>().Where(b => b != button)) other.Checked = false;
-			CheckedRadioButtonId = button.Id;
 			CheckedChange?.Invoke(this, new CheckedChangeEventArgs(button.Id));
 		}
 
@@ -325,9 +317,6 @@ namespace Android.Widget
 		readonly int resource;
 		int dropDownResource;
 
-		public ArrayAdapter(Context context, int textViewResourceId) : this(context, textViewResourceId, new List<T>()) { }
-		public ArrayAdapter(Context context, int textViewResourceId, T[] objects) : this(context, textViewResourceId, (IList<T>)objects) { }
-
 		public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects)
 		{
 			Context = context;
@@ -340,8 +329,6 @@ namespace Android.Widget
 		public override T this[int position] => items[position];
 		public override long GetItemId(int position) => position;
 
-		public void Add(T item) { items.Add(item); NotifyDataSetChanged(); }
-		public void Clear() { items.Clear(); NotifyDataSetChanged(); }
 		public void SetDropDownViewResource(int resource) => dropDownResource = resource;
 
 		public override View GetView(int position, View convertView, ViewGroup parent) => Bind(position, convertView, parent, resource);
@@ -386,7 +373,6 @@ namespace Android.Widget
 		public event EventHandler<ItemClickEventArgs> ItemClick;
 		public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-		public event EventHandler<NothingSelectedEventArgs> NothingSelected;
 
 		internal abstract IAdapter RawAdapter { get; }
 
@@ -425,8 +411,7 @@ namespace Android.Widget
 
 		internal void FireItemSelected(View view, int position, long id)
 		{
-			if (position < 0) NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
-			else ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
+			if (position >= 0) ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
 		}
 
 		public class ItemClickEventArgs : EventArgs
@@ -457,12 +442,6 @@ namespace Android.Widget
 			public long Id { get; }
 		}
 
-		public class NothingSelectedEventArgs : EventArgs
-		{
-			public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
-			public AdapterView Parent { get; }
-		}
-
 		public class AdapterContextMenuInfo : Java.Lang.Object, IContextMenuContextMenuInfo
 		{
 			public AdapterContextMenuInfo(View targetView, int position, long id) { TargetView = targetView; Position = position; Id = id; }
@@ -481,9 +460,9 @@ namespace Android.Widget
 		public int CheckedItemPosition { get; private set; } = -1;
 		readonly HashSet<int> checkedItems = new HashSet<int>();
 
-		public bool IsItemChecked(int position) => checkedItems.Contains(position);
+		internal bool IsItemChecked(int position) => checkedItems.Contains(position);
 
-		public void SetItemChecked(int position, bool value)
+		internal void SetItemChecked(int position, bool value)
 		{
 			if (ChoiceMode == ChoiceMode.Single)
 			{
@@ -534,7 +513,6 @@ namespace Android.Widget
 
 		internal override IAdapter RawAdapter => adapter;
 		public override int Count => HeaderViews.Count + (adapter?.Count ?? 0);
-		public int HeaderViewsCount => HeaderViews.Count;
 
 		public void AddHeaderView(View v) => HeaderViews.Add(v);
 
@@ -570,10 +548,8 @@ namespace Android.Widget
 		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
 		public void SetAdapter(IExpandableListAdapter adapter) { expandableAdapter = adapter; Expanded.Clear(); }
-		public IExpandableListAdapter ExpandableListAdapter => expandableAdapter;
 		public bool ExpandGroup(int groupPos) => Expanded.Add(groupPos);
-		public bool CollapseGroup(int groupPos) => Expanded.Remove(groupPos);
-		public bool IsGroupExpanded(int groupPosition) => Expanded.Contains(groupPosition);
+		internal bool CollapseGroup(int groupPos) => Expanded.Remove(groupPos);
 
 		public override int Count => FlatPositions().Count;
 
@@ -707,15 +683,12 @@ namespace Android.Widget
 			}
 		}
 
-		public string CurrentTabTag => current >= 0 ? Tabs[current].Tag : null;
-
 		public class TabSpec : Java.Lang.Object
 		{
 			internal TabSpec(string tag) { Tag = tag; }
 			public string Tag { get; }
 			internal string Label { get; private set; }
 			internal int ContentId { get; private set; } = -1;
-			public TabSpec SetIndicator(string label) { Label = label; return this; }
 			public TabSpec SetIndicator(string label, Drawable icon) { Label = label; return this; }
 			public TabSpec SetContent(int viewId) { ContentId = viewId; return this; }
 		}
@@ -744,10 +717,8 @@ namespace Android.Widget
 		internal bool Playing { get; private set; }
 
 		public void SetVideoURI(Android.Net.Uri uri) => VideoUri = uri;
-		public void SetVideoPath(string path) => VideoUri = Android.Net.Uri.Parse(path);
 		public void SetMediaController(MediaController controller) { }
 		public void Start() => Playing = true;
-		public void StopPlayback() => Playing = false;
 
 		internal override string Describe() => "video " + VideoUri + (Playing ? " playing" : "");
 	}

@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using Android.Host;
+using Android.Widget;
+using MobileLibrary;
+using Xunit;
+
+namespace iSalesDroid.Tests
+{
+	/// <summary>
+	/// J1–J4: start, log in, clear user info and exit, driven through the real screens.
+	/// </summary>
+	public class StartTests : StorageTest
+	{
+		static void Start()
+		{
+			Device.Start(typeof(SplashScreen).Assembly);
+		}
+
+		static string Screen => Device.CurrentActivity?.GetType().Name;
+
+		static void LogIn(string agent, string password)
+		{
+			Device.TypeText("txtUsername", agent);
+			Device.TypeText("txtPassword", password);
+			Device.Tap("btnLogin");
+		}
+
+		/// <summary>What a download leaves behind: the agent's credentials and the transfer date.</summary>
+		static void StoreCredentials()
+		{
+			Start();
+			Device.Stop();
+			SfaDb.OpenConnection();
+			Execute("insert into APP_PARAMETER (ID_KEY, DS_KEY, DS_VALUE, MT_VALUE, DT_VALUE) values "
+				+ "(50, 'ID_AGENT', '', 1001, null), (51, 'DS_PASSWORD', 'secret', null, null), (52, 'DT_LAST_TRANSFER', '', null, '2026-12-01 08:00:00')");
+			SfaDb.CloseConnection();
+			Start();
+		}
+
+		public override void Dispose()
+		{
+			Device.Stop();
+			base.Dispose();
+		}
+
+		[Fact]
+		public void StartCreatesTheStorageAndTheDatabaseThenOpensLogin()
+		{
+			Start();
+
+			Assert.Equal("Login", Screen);
+			Assert.True(File.Exists(Path.Combine(Root, "iSalesDroidFiles", "data.db3")));
+			Assert.Equal("COM1", APP.Parameter.GetInstance("PRINTER_PORT_INVOICE").DsValue);
+			Assert.DoesNotContain("lblClearUserInfo", Device.Show());
+		}
+
+		[Fact]
+		public void StartShowsTheFailureAndEndsOnOk()
+		{
+			File.WriteAllText(Path.Combine(Root, "iSalesDroidFiles"), "");
+
+			Start();
+
+			Assert.Contains("message: \"The local database could not be opened", Device.Show());
+			Device.DialogAction("positive");
+			Assert.False(Device.IsRunning);
+		}
+
+		[Fact]
+		public void FreshDatabaseLetsAnyAgentInWithOnlySyncAndSettings()
+		{
+			Start();
+			LogIn("7", "anything");
+
+			Assert.Equal("Main", Screen);
+			var main = Device.Show();
+			Assert.Contains("[0] Visit disabled", main);
+			Assert.Contains("[7] Reports disabled", main);
+			Assert.Contains("[9] Sync\n", main.Replace("\r", ""));
+			Assert.Contains("[10] Settings\n", main.Replace("\r", ""));
+			Assert.Equal(7, Utils.SfaAgentId);
+		}
+
+		[Fact]
+		public void StoredCredentialsMustMatch()
+		{
+			StoreCredentials();
+			Assert.Equal("1001", Device.FindView<EditText>("txtUsername").Text);
+
+			LogIn("1001", "Secret");
+			Assert.Equal("Login", Screen);
+			Assert.Contains("Wrong agent id or password.", Device.Show());
+			Device.DialogAction("positive");
+
+			LogIn("1002", "secret");
+			Assert.Equal("Login", Screen);
+			Device.DialogAction("positive");
+
+			LogIn("1001", "secret");
+			Assert.Equal("Main", Screen);
+			var main = Device.Show().Replace("\r", "");
+			Assert.Contains("[0] Visit\n", main);
+			Assert.Contains("[1] Shelf stock disabled", main);
+			Assert.Contains("[7] Reports\n", main);
+			Assert.Contains("[8] Messages disabled", main);
+		}
+
+		[Fact]
+		public void OpenVisitTurnsEveryTileOnAndIsRestoredWithItsNotice()
+		{
+			StoreCredentials();
+			Device.Stop();
+			SfaDb.OpenConnection();
+			Execute("insert into CUS_CUSTOMER (ID_CUSTOMER, DS_TITLE) values (7, 'Corner Shop')");
+			Execute("insert into CUS_VISIT (ID_VISIT, ID_CUSTOMER, DT_VISIT_START, VR_FL_SENT) values (3, 7, '2026-12-14 09:00:00', 0)");
+			Execute("insert into HHT_VISIT_DETAIL (ID_VISIT_DETAIL, ID_VISIT, DT_VISIT_START) values (4, 3, '2026-12-14 09:00:00')");
+			SfaDb.CloseConnection();
+			Start();
+
+			LogIn("1001", "secret");
+
+			var main = Device.Show().Replace("\r", "");
+			Assert.Contains("The open visit to Corner Shop was restored.", main);
+			Assert.Contains("[0] Continue visit\n", main);
+			Assert.DoesNotContain("disabled", main);
+		}
+
+		[Fact]
+		public void ClearUserInfoRecreatesTheDatabaseOnlyWhenConfirmed()
+		{
+			StoreCredentials();
+			Device.Tap("lblClearUserInfo");
+			Device.DialogAction("negative");
+			Assert.Equal(1001, APP.Parameter.GetInstance("ID_AGENT").MtValue);
+
+			Device.Tap("lblClearUserInfo");
+			Device.DialogAction("positive");
+
+			Assert.Contains("User info cleared.", Device.Show());
+			Device.DialogAction("positive");
+			Assert.DoesNotContain("lblClearUserInfo", Device.Show());
+			Assert.Equal("", Device.FindView<EditText>("txtUsername").Text);
+			Assert.Null(APP.Parameter.GetInstance("ID_AGENT").MtValue);
+			Assert.Equal(0L, Scalar("select count(*) from APP_PARAMETER where ID_KEY >= 50"));
+		}
+
+		[Fact]
+		public void BackOnMainAsksThenEnds()
+		{
+			Start();
+			LogIn("7", "");
+
+			Device.Back();
+			Device.DialogAction("negative");
+			Assert.Equal("Main", Screen);
+
+			Device.Back();
+			Device.DialogAction("positive");
+			Assert.False(Device.IsRunning);
+		}
+
+		[Fact]
+		public void BackOnLoginEnds()
+		{
+			Start();
+
+			Device.Back();
+
+			Assert.False(Device.IsRunning);
+		}
+	}
+}
