@@ -345,6 +345,13 @@ namespace iSalesDroid
 									}
 									
 									ShowSentList();
+									
+									// The failed records are listed on a screen of their own.
+									if(ErrorList.Any()) {
+										this.InvokeWithinThread(() => {
+											StartActivity(new Android.Content.Intent(this, typeof(SyncErrors)).PutStringArrayListExtra("ErrorList", ErrorList));
+										});
+									}
 								}
 							} else {
 								AddInformationLog(SendResult.ErrorMessage, 1, 1);

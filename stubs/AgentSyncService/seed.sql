@@ -1,7 +1,6 @@
--- Seed of the back-office replacement's store: one agent (1001 / "1234", route 11) with its customers, catalogue,
--- prices, promotions, survey, equipment, messages, history and settings.
--- Tables named like the device's carry the device's own definitions (002_ORD/src/MobileLibrary/SfaDbCreator.cs):
--- each is sent to the device as one block, columns in this order. SRV_* tables are the back office's own.
+-- Stands in for the back office's data: one agent (1001, password "1234", route 11) with customers, catalogue, prices, promotions, survey, equipment, messages, history, settings.
+-- Tables named like the device's have the device's own definitions (002_ORD/src/MobileLibrary/SfaDbCreator.cs) and are sent
+-- to it, one block each in this column order; the SRV_ tables are the back office's own.
 
 CREATE TABLE APP_PARAMETER ( ID_KEY int null, DS_KEY nvarchar(30), DS_VALUE nvarchar(120) null, MT_VALUE int null, DT_VALUE datetime null );
 CREATE TABLE ACC_CUSTOMER_BALANCE ( ID_CUSTOMER int NOT NULL, MT_DEBIT numeric(10,2) null, MT_CREDIT numeric(10,2) null, MT_OVERDUED_AMOUNT numeric(10,2) null );

@@ -1,5 +1,6 @@
 #!/bin/sh
-# Starts the back-office replacement (AgentSyncService.asmx under xsp4) on 127.0.0.1:PORT in the background and prints its URL.
+# Starts the back-office replacement (AgentSyncService.asmx) on 127.0.0.1:PORT in the background and prints its URL.
+# It is hosted by bin/AgentSyncService.exe, which takes xsp4's arguments: Debian's xsp4 4.2 does not load on Mono 6.8.
 # Usage: start.sh PORT. Its store is $AGENTSYNC_DB (default /tmp/agentsync-PORT.db3), made from seed.sql when missing;
 # its pid goes to /tmp/agentsync-PORT.pid and its log to /tmp/agentsync-PORT.log. stop.sh PORT stops it.
 set -e
@@ -10,7 +11,7 @@ LOG="/tmp/agentsync-$PORT.log"
 URL="http://127.0.0.1:$PORT/AgentSyncService.asmx"
 export AGENTSYNC_DB="${AGENTSYNC_DB:-/tmp/agentsync-$PORT.db3}"
 
-if [ ! -f "$DIR/bin/AgentSyncService.dll" ] || [ -n "$(find "$DIR/src" "$DIR/AgentSyncService.csproj" -newer "$DIR/bin/AgentSyncService.dll" 2>/dev/null)" ]; then
+if [ ! -f "$DIR/bin/AgentSyncService.exe" ] || [ -n "$(find "$DIR/src" "$DIR/AgentSyncService.csproj" -newer "$DIR/bin/AgentSyncService.exe" 2>/dev/null)" ]; then
   dotnet build "$DIR/AgentSyncService.csproj" -nologo -v q >"$LOG" 2>&1 || { cat "$LOG" >&2; exit 1; }
 fi
 
@@ -19,7 +20,7 @@ if [ -f "$PIDFILE" ] && kill -0 "$(cat "$PIDFILE")" 2>/dev/null; then
   exit 1
 fi
 
-nohup xsp4 --address 127.0.0.1 --port "$PORT" --root "$DIR" --nonstop >>"$LOG" 2>&1 </dev/null &
+nohup mono "$DIR/bin/AgentSyncService.exe" --address 127.0.0.1 --port "$PORT" --root "$DIR" >>"$LOG" 2>&1 </dev/null &
 echo $! >"$PIDFILE"
 
 # The first request compiles the page, so the wait is generous.

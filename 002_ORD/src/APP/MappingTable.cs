@@ -87,11 +87,13 @@ namespace APP
                             {
                                 vDsTable = iDsTable.Replace("'", "''");
                                 cmd.CommandText = "PRAGMA table_info('" + vDsTable + "')";
+                                // Newer SQLite reports some declared types in upper case ("INT"), so
+                                // types are stored in lower case, as the type lookups expect.
                                 using (SqliteDataReader reader = SfaDb.ExecuteReader(cmd))
                                     while (reader.Read())
                                         sqls.Add(
                                             "INSERT INTO APP_MAPPING_TABLE('TABLE_NAME','COLUMN_NAME','DATA_TYPE','ORDINAL_POSITION') VALUES('" +
-                                            vDsTable + "','" + reader["name"].ToString().Replace("'", "''") + "','" + reader["type"].ToString().Replace("'", "''") + "'," + reader["cid"].ToString() + ")"
+                                            vDsTable + "','" + reader["name"].ToString().Replace("'", "''") + "','" + reader["type"].ToString().ToLowerInvariant().Replace("'", "''") + "'," + reader["cid"].ToString() + ")"
 
                                             );
                             }

@@ -86,12 +86,19 @@ namespace MobileLibrary
 		public static List<PRD.PriceList> SfaDealerPriceList = new List<PRD.PriceList>();
 
 		/// <summary>
-		/// Loads the parameters and the product, customer and dealer price caches from the database,
-		/// once it is opened and again after each download.
+		/// Loads the parameters, the lookup caches and the product, customer and dealer price caches
+		/// from the database, once it is opened and again after each download.
 		/// </summary>
 		public static void ProActiveCache()
 		{
 			APP.Parameter.LoadCache();
+			CUS.Channel.LoadCache();
+			CUS.DynamicVolume.LoadCache();
+			PRD.Unit.LoadCache();
+			PRD.ProductGroup.LoadCache();
+			PRM.Promotion.LoadCache();
+			PRM.PromotionReward.LoadCache();
+			ORD.ReturnReason.LoadCache();
 			SfaProductCache = PRD.ProductCache.RetrieveAll();
 			SfaCustomerSearch = CUS.CustomerSearch.Search("0");
 			SfaDealerPriceList = PRD.PriceList.RetrieveByPriceListType(APP.Parameter.GetInstance("ID_PRICE_LIST_DEFAULT").MtValue.GetValueOrDefault());
