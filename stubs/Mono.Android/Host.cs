@@ -41,7 +41,9 @@ namespace Android.Host
 			public bool CrashReported;
 			public int PoolBaseline;
 			public readonly List<Activity> Stack = new List<Activity>();
-			public readonly List<Dialog> Dialogs = new List<Dialog>();
+			public readonly List<Dialog> AllDialogs = new List<Dialog>();
+			// A dialog is drawn in its activity's window, so it shows only while that activity is on top.
+			public IEnumerable<Dialog> Dialogs => AllDialogs.Where(d => !(d.Context is Activity) || d.Context == Stack.LastOrDefault());
 			public ContextMenu Menu;
 			public readonly List<string> Outside = new List<string>();
 			public TaskCompletionSource<string> Scan;
@@ -300,7 +302,7 @@ namespace Android.Host
 			a.Destroyed = true;
 			var wasTop = r.Stack.LastOrDefault() == a;
 			r.Stack.Remove(a);
-			foreach (var d in r.Dialogs.Where(d => d.Context == a).ToList()) { d.IsShowing = false; r.Dialogs.Remove(d); }
+			foreach (var d in r.AllDialogs.Where(d => d.Context == a).ToList()) { d.IsShowing = false; r.AllDialogs.Remove(d); }
 			if (r.Menu?.Activity == a) r.Menu = null;
 			if (a.RequestCode >= 0 && a.Caller != null && r.Stack.Contains(a.Caller))
 				a.Caller.PerformActivityResult(a.RequestCode, a.ResultCode, a.ResultData);
@@ -334,8 +336,8 @@ namespace Android.Host
 
 		// ---- dialogs and menus ----
 
-		internal static void ShowDialog(Dialog d) { if (!run.Dialogs.Contains(d)) run.Dialogs.Add(d); }
-		internal static void RemoveDialog(Dialog d) => run?.Dialogs.Remove(d);
+		internal static void ShowDialog(Dialog d) { if (!run.AllDialogs.Contains(d)) run.AllDialogs.Add(d); }
+		internal static void RemoveDialog(Dialog d) => run?.AllDialogs.Remove(d);
 
 		internal sealed class MenuItem : IMenuItem
 		{

@@ -10,22 +10,8 @@ namespace iSalesDroid.Tests
 	/// <summary>
 	/// J1–J4: start, log in, clear user info and exit, driven through the real screens.
 	/// </summary>
-	public class StartTests : StorageTest
+	public class StartTests : DeviceTest
 	{
-		static void Start()
-		{
-			Device.Start(typeof(SplashScreen).Assembly);
-		}
-
-		static string Screen => Device.CurrentActivity?.GetType().Name;
-
-		static void LogIn(string agent, string password)
-		{
-			Device.TypeText("txtUsername", agent);
-			Device.TypeText("txtPassword", password);
-			Device.Tap("btnLogin");
-		}
-
 		/// <summary>What a download leaves behind: the agent's credentials and the transfer date.</summary>
 		static void StoreCredentials()
 		{
@@ -36,12 +22,6 @@ namespace iSalesDroid.Tests
 				+ "(50, 'ID_AGENT', '', 1001, null), (51, 'DS_PASSWORD', 'secret', null, null), (52, 'DT_LAST_TRANSFER', '', null, '2026-12-01 08:00:00')");
 			SfaDb.CloseConnection();
 			Start();
-		}
-
-		public override void Dispose()
-		{
-			Device.Stop();
-			base.Dispose();
 		}
 
 		[Fact]
