@@ -94,6 +94,20 @@ namespace iSalesDroid.Tests
 			Device.DialogAction("positive");
 		}
 
+		/// <summary>
+		/// Downloaded, with a visit to the customer open (started as the customer card starts it),
+		/// and the program started again: on Main with the restored visit's tiles on.
+		/// </summary>
+		protected static void Visiting(int idCustomer)
+		{
+			Downloaded();
+			Device.Ui(() => CUS.Functions.VisitStart(CUS.Customer.GetInstance(idCustomer)));
+			Device.Stop();
+			Start();
+			LogIn(Agent, Password);
+			Device.DialogAction("positive");
+		}
+
 		public override void Dispose()
 		{
 			Device.Stop();
