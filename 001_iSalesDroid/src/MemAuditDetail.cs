@@ -491,12 +491,10 @@ namespace iSalesDroid
 					if (Problems.ElementAt(spnProblem.SelectedItemPosition).Key == 0)
 						validation.Add(Resources.GetString(Resource.String.MemAuditProblemRequired));
 
-				// IdProblem here is the static from a previous run or the caller, not the current
-				// spinner choice, which is only read further down.
 				if (!validation.Any())
-					if (IdProblem == AuditProblems.Swapped)
+					if (Problems.Any() && Problems.ElementAt(spnProblem.SelectedItemPosition).Key.ObjectToEnum<AuditProblems>() == AuditProblems.Swapped)
 					{
-						var inventory = CustomerInventory.Where(e => e.DsSerial == DsSerial).ToList();
+						var inventory = CustomerInventory.Where(e => e.DsSerial == txtSerial.Text).ToList();
 						if (inventory.Any())
 						{
 							if (inventory[0].IdRoute > 0)

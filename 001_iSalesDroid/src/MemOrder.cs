@@ -447,6 +447,7 @@ namespace iSalesDroid
             else
             {
                 orderDetail = OrderDetail.GetInstance();
+                orderDetail.MtLineNumber = OrderHeader.OrderDetails.Count;
             }
                 
             // Ids are narrowed to Int16; CheckOrderDetail has already rejected id 0, the

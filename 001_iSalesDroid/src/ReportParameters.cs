@@ -1737,11 +1737,11 @@ namespace iSalesDroid
                         // plus TRY, which shows the order's total amount instead of a quantity.
                         // Any unit not listed falls through to kilograms.
                         if (IdUnit == PRD.Units.Pi)
-                            quantity = entry.MtQuantityRc.Value;
+                            quantity = entry.MtQuantityPi.Value;
                         else if (IdUnit == PRD.Units.Cs)
                             quantity = entry.MtQuantityCs.Value;
                         else if (IdUnit == PRD.Units.Rc)
-                            quantity = entry.MtQuantityPi.Value;
+                            quantity = entry.MtQuantityRc.Value;
                         else if (IdUnit == PRD.Units.TRY)
                             quantity = entry.MtAmountTotal.Value;
                         else
@@ -1795,11 +1795,11 @@ namespace iSalesDroid
                         // Unlike the Order report there is no TRY branch here, so choosing TRY
                         // shows kilograms.
                         if (IdUnit == PRD.Units.Pi)
-                            quantity = entry.MtQuantityRc.Value;
+                            quantity = entry.MtQuantityPi.Value;
                         else if (IdUnit == PRD.Units.Cs)
                             quantity = entry.MtQuantityCs.Value;
                         else if (IdUnit == PRD.Units.Rc)
-                            quantity = entry.MtQuantityPi.Value;
+                            quantity = entry.MtQuantityRc.Value;
                         else
                             quantity = entry.MtQuantityKg.Value;
 
@@ -1839,7 +1839,7 @@ namespace iSalesDroid
                         // negative and any other value, including empty, maps to the affirmative.
                         datas.AppendLine(string.Format(REP.OnlineDocument.DataPattern, entry.IdOrder, entry.DtOrder.ToShortDateString(), EncodeJsString(entry.DsInvoiceNo),
                             entry.DtInvoice.HasValue ? entry.DtInvoice.Value.ToShortDateString() : string.Empty, entry.IdCustomer, EncodeJsString(entry.DsTitle), entry.MtTotalAmount.Value.ToString().Replace(",", "."),
-                            entry.MtDebit.HasValue ? entry.MtDebit.Value.ToString().Replace(",", ".") : string.Empty, EncodeJsString(entry.DsOrderStatus), EncodeJsString(entry.DsCreditControlStatus),
+                            entry.MtDebit.HasValue ? entry.MtDebit.Value.ToString().Replace(",", ".") : string.Empty, EncodeJsString(entry.DsOrderStatus),
                             entry.DsProcessedByLegacy == "0" ? "Нет" : "Да"
                         ));
 
@@ -1905,8 +1905,7 @@ namespace iSalesDroid
                     else
                     {
                         // When filtering by brand, rows are used ungrouped, one per downloaded
-                        // row. Each row's label still comes from DsCategory, which the refresh
-                        // never fills, because the daily-sales download only stores brand fields.
+                        // row, each labelled with its brand.
                         list = this.DailySalesList.Where(k => this.CheckedBrandIdList.Contains(k.IdBrand)).ToList();
                     }
 
@@ -1918,7 +1917,7 @@ namespace iSalesDroid
                         totalKg += entry.MtTotalMtdKg.Value;
                         totalSalesKg += entry.MtSalesKg.Value;
 
-                        datas.AppendLine(string.Format(REP.OnlineDailySales.DataPattern, EncodeJsString(entry.DsCategory), Math.Round(entry.MtSalesRc.Value, 2).ToString().Replace(",", "."),
+                        datas.AppendLine(string.Format(REP.OnlineDailySales.DataPattern, EncodeJsString(FilterByIndex == 0 ? entry.DsCategory : entry.DsBrand), Math.Round(entry.MtSalesRc.Value, 2).ToString().Replace(",", "."),
                          entry.MtTotalMtd.Value.ToString().Replace(",", "."), entry.MtTotalMtdKg.Value.ToString().Replace(",", "."),
                          entry.MtMtdSalesPlan.Value.ToString().Replace(",", "."), entry.MtMtdSalesPlanKg.Value.ToString().Replace(",", "."), entry.MtRcVsDailyTarget.Value.ToString().Replace(",", "."), entry.MtKgVsDailyTarget.Value.ToString().Replace(",", "."),
                          Math.Round(entry.MtSalesKg.Value, 2).ToString().Replace(",", "."), Math.Round(entry.MtDropSize.Value, 2).ToString().Replace(",", ".")
@@ -1984,11 +1983,9 @@ namespace iSalesDroid
                     for (int i = 0; i < list.Count; i++)
                     {
                         REP.OnlineBrand item = list[i];
-                        // Unit selection maps to quantity columns as written here: Pi reads
-                        // MtQuantityRc and Rc reads MtQuantityPi, and every other unit falls
-                        // through to kilograms. The same mapping is used in the Order and Product
-                        // reports, so change all three together.
-                        if (IdUnit == PRD.Units.Pi)
+                        // Each unit reads its own quantity column, and every other unit falls
+                        // through to kilograms, as in the Order and Product reports.
+                        if (IdUnit == PRD.Units.Rc)
                         {
                             quantity = item.MtQuantityRc.Value;
                             total += item.MtQuantityRc.Value;
@@ -2000,7 +1997,7 @@ namespace iSalesDroid
                             total += item.MtQuantityCs.Value;
                             totalNeeded += item.MtQuantityCs.Value;
                         }
-                        else if (IdUnit == PRD.Units.Rc)
+                        else if (IdUnit == PRD.Units.Pi)
                         {
                             quantity = item.MtQuantityPi.Value;
                             total += item.MtQuantityPi.Value;

@@ -54,7 +54,8 @@ namespace iSalesDroid
             {
                 IdEntry     = (int)ListItems.PrinterSettings,
                 DsEntry     = "Printer Settings",
-				Image       = BitmapFactory.DecodeResource(Resources, Resource.Drawable.Printer)
+				Image       = BitmapFactory.DecodeResource(Resources, Resource.Drawable.Printer),
+                IdItemType  = ItemType.Navigation
             });
 
             // The adapter is built from the local list, so each entry's IdEntry is the row id that

@@ -9,7 +9,7 @@ namespace iSalesDroid
 	{
 		Normal,First,Last,One
 	}
-	public enum ItemType { None, Default, Seperator, Navigation, HeaderDetail, Action, Button, OrderSummary, OrderItem, Save, Cancel, Spinner, Child }
+	public enum ItemType { None, Default, Seperator, Navigation, HeaderDetail, Action, Button, OrderSummary, OrderItem, Save, Cancel, Spinner, Child = None }
 
 	/// <summary>
 	/// Values are explicit, so reordering or adding members does not change them.

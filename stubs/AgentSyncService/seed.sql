@@ -20,6 +20,8 @@ CREATE TABLE MEM_LOGO_TYPE ( ID_LOGO_TYPE smallint NOT NULL, DS_LOGO_TYPE nvarch
 CREATE TABLE MEM_MODEL ( ID_MODEL smallint NOT NULL, DS_MODEL nvarchar(150) null );
 CREATE TABLE MEM_MODEL_CATEGORY ( ID_MODEL_CATEGORY smallint NOT NULL, DS_MODEL_CATEGORY nvarchar(60) null, DS_MODEL_CLASS nvarchar(60) null );
 CREATE TABLE MEM_MODEL_TYPE ( ID_MODEL_TYPE smallint NOT NULL, DS_MODEL_TYPE nvarchar(40) null );
+CREATE TABLE MEM_SUPPLIER ( ID_SUPPLIER smallint NOT NULL, DS_SUPPLIER nvarchar(100) null );
+CREATE TABLE MEM_WEAR_RATE ( ID_WEAR_RATE smallint NOT NULL, DS_WEAR_RATE nvarchar(100) null );
 CREATE TABLE PRD_BRAND ( ID_BRAND int, ID_CATEGORY int null, DS_BRAND nvarchar(40) null );
 CREATE TABLE PRD_CATEGORY ( ID_CATEGORY int, DS_CATEGORY nvarchar(40) null, MT_DOCUMENT_PRINT_ORDER smallint null );
 CREATE TABLE PRD_CATEGORY_SUB_DETAIL ( ID_CATEGORY_SUB_DETAIL int, ID_CATEGORY_DETAIL int null, DS_CATEGORY_SUB_DETAIL nvarchar(40) null, ID_CATEGORY int null );
@@ -173,6 +175,8 @@ INSERT INTO MEM_AUDIT_PROBLEM VALUES (0, 'Not applicable'), (1, 'Code not found'
  (5, 'Mismatch'), (6, 'Swapped'), (7, 'Swap'), (8, 'Converted'), (9, 'Found'), (10, 'Not merchandised');
 INSERT INTO MEM_MODEL_CATEGORY VALUES (1, 'Cooler', 'Refrigeration'), (2, 'Display rack', 'Merchandising');
 INSERT INTO MEM_MODEL_TYPE VALUES (1, 'Single door'), (2, 'Double door');
+INSERT INTO MEM_SUPPLIER VALUES (1, 'Polar Cooling Ltd'), (2, 'Shelfline Displays');
+INSERT INTO MEM_WEAR_RATE VALUES (1, 'New'), (2, 'Used'), (3, 'Worn');
 INSERT INTO MEM_BUSINESS_CATEGORY VALUES (1, 'Beverages'), (2, 'Snacks');
 INSERT INTO MEM_INVENTORY VALUES (1, 1, 1, 5), (1, 2, 1, 2), (2, 1, 2, 4);
 INSERT INTO MEM_CUSTOMER_INVENTORY VALUES (11, 2001, 1, '10000001', 'SN-100001', 1, 1), (11, 2001, 2, '10000002', 'SN-100002', 2, 2), (0, 2001, 3, '10000003', 'SN-100003', 1, 2);

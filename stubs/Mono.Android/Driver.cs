@@ -346,7 +346,7 @@ namespace Android.Host
 		internal static string HtmlText(string html)
 		{
 			if (html == null) return "";
-			var s = Regex.Replace(html, @"<(script|style)[^>]*>.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+			var s = Regex.Replace(html, @"<(script|style|title)[^>]*>.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 			s = Regex.Replace(s, @"<(br|/p|/tr|/div|/h\d|/li)[^>]*>", "\n", RegexOptions.IgnoreCase);
 			s = Regex.Replace(s, @"<(/td|/th)[^>]*>", " ", RegexOptions.IgnoreCase);
 			s = WebUtility.HtmlDecode(Regex.Replace(s, "<[^>]+>", ""));

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Graphics;
 using Android.Host;
@@ -184,7 +185,22 @@ namespace Android.Webkit
 
 		public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) => Data = data;
 
-		internal override string Describe() => "\"" + Device.HtmlText(Data) + "\"";
+		internal override string Describe() => "\"" + Device.HtmlText(Data) + (Settings.JavaScriptEnabled ? Grid(Data) : "") + "\"";
+
+		// No script runs here: a grid that the page's script would build from its columns (title: '…')
+		// and rows (data.push({…});) is shown as a line of titles and a line per row, values joined by " | ".
+		static string Grid(string html)
+		{
+			if (html == null) return "";
+			var lines = new List<string>();
+			var titles = Regex.Matches(html, @"\btitle:\s*('(?:[^'\\]|\\.)*')").Cast<Match>().Select(m => JsValue(m.Groups[1].Value)).ToList();
+			if (titles.Count > 0) lines.Add(string.Join(" | ", titles));
+			foreach (Match row in Regex.Matches(html, @"data\.push\(\{(.*?)\}\);"))
+				lines.Add(string.Join(" | ", Regex.Matches(row.Groups[1].Value, @"\w+:\s*('(?:[^'\\]|\\.)*'|[^,]*)").Cast<Match>().Select(m => JsValue(m.Groups[1].Value.Trim()))));
+			return string.Concat(lines.Select(l => "\n" + l));
+		}
+
+		static string JsValue(string s) => Regex.Unescape(s.Length > 1 && s[0] == '\'' ? s.Substring(1, s.Length - 2) : s).Trim();
 	}
 }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Android.Host;
 using MobileLibrary;
 
@@ -17,12 +18,9 @@ namespace iSalesDroid.Tests
 		static readonly string Store = Path.Combine(Path.GetTempPath(), "isales-backoffice-" + Port + ".db3");
 		static bool started;
 
-		static string Script(string name)
+		static string Script(string name, [CallerFilePath] string here = null)
 		{
-			var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "stubs", "AgentSyncService", name)))
-				dir = dir.Parent;
-			return Path.Combine(dir.FullName, "stubs", "AgentSyncService", name);
+			return Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", "AgentSyncService", name);
 		}
 
 		static void Run(string script)

@@ -75,7 +75,7 @@ namespace iSalesDroid.Adapters
             {
                 convertView = Inflater.Inflate(Resource.Layout.NavigationListSeperatorCell, null);
             }
-            else if (SelectedItem.IdItemType == ItemType.Button || SelectedItem.IdItemType == ItemType.Action)
+            else if (SelectedItem.IdItemType == ItemType.None || SelectedItem.IdItemType == ItemType.Button || SelectedItem.IdItemType == ItemType.Action)
             {
                 convertView = Inflater.Inflate(Resource.Layout.NavigationListButtonCell, null);
                 convertView.FindViewById<TextView>(Resource.Id.cellTitle).Text = SelectedItem.DsEntry;

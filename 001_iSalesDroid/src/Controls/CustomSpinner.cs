@@ -6,12 +6,18 @@ using Android.Widget;
 namespace iSalesDroid
 {
 	/// <summary>
-	/// Spinner for the filter screens: ItemSelectedNew reports every change of the selected entry,
-	/// whether the user picked it or the code set it through SetAdapter or SetSelectedItem.
+	/// Spinner for the filter screens: ItemSelectedNew reports an entry the user picks. A selection
+	/// the code makes through SetAdapter or SetSelectedItem is not reported, so the callers run
+	/// their own search after it.
 	/// </summary>
 	public class CustomSpinner : Spinner
 	{
 		public event EventHandler<AdapterView.ItemSelectedEventArgs> ItemSelectedNew;
+
+		/// <summary>
+		/// The position the code selected last, until its selection is heard of.
+		/// </summary>
+		private int? CodeSelection { get; set; }
 
 		public CustomSpinner(Context context) : base(context)
 		{
@@ -24,11 +30,12 @@ namespace iSalesDroid
 		}
 
 		/// <summary>
-		/// A new adapter selects its first entry, so the handlers hear of position 0.
+		/// A new adapter selects its first entry.
 		/// </summary>
 		public void SetAdapter(ISpinnerAdapter adapter)
 		{
 			this.Adapter = adapter;
+			this.CodeSelection = this.SelectedItemPosition;
 		}
 
 		/// <summary>
@@ -37,11 +44,14 @@ namespace iSalesDroid
 		public void SetSelectedItem(int position)
 		{
 			this.SetSelection(position);
+			this.CodeSelection = this.SelectedItemPosition;
 		}
 
 		private void OnItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
 		{
-			if (this.ItemSelectedNew != null)
+			var byCode = this.CodeSelection == e.Position;
+			this.CodeSelection = null;
+			if (!byCode && this.ItemSelectedNew != null)
 				this.ItemSelectedNew(this, e);
 		}
 	}

@@ -169,7 +169,7 @@ namespace iSalesDroid.Customer
 						UIFacade.Visit.DsLatitude = MtLatitude;
 						UIFacade.Visit.DsLongitude = MtLongitude;
 					}
-					var result = CUS.Functions.VisitStart(Customer);					
+					var result = CUS.Functions.VisitStart(Customer, UIFacade.Visit.DsLatitude, UIFacade.Visit.DsLongitude);					
 					this.LoadingHide();
 					if (result.Value.GetValueOrDefault())
 					{
