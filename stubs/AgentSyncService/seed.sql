@@ -22,6 +22,9 @@ CREATE TABLE MEM_MODEL_CATEGORY ( ID_MODEL_CATEGORY smallint NOT NULL, DS_MODEL_
 CREATE TABLE MEM_MODEL_TYPE ( ID_MODEL_TYPE smallint NOT NULL, DS_MODEL_TYPE nvarchar(40) null );
 CREATE TABLE MEM_SUPPLIER ( ID_SUPPLIER smallint NOT NULL, DS_SUPPLIER nvarchar(100) null );
 CREATE TABLE MEM_WEAR_RATE ( ID_WEAR_RATE smallint NOT NULL, DS_WEAR_RATE nvarchar(100) null );
+CREATE TABLE ORD_GROUP_CODE_TITLE ( DS_GROUP_CODE_TITLE1 nvarchar(30) null, DS_GROUP_CODE_TITLE2 nvarchar(30) null, DS_GROUP_CODE_TITLE3 nvarchar(30) null, DS_GROUP_CODE_TITLE4 nvarchar(30) null, DS_GROUP_CODE_TITLE5 nvarchar(30) null, DS_PARAMETER nvarchar(5) null );
+CREATE TABLE ORD_GROUP_CODE_VALUE ( DS_TITLE nvarchar(30) null, ID_CODE_VALUE int null, DS_VALUE nvarchar(30) null, MT_ORDER smallint null );
+CREATE TABLE PRD_FAVORITE_DETAIL ( ID_FAVORITE_DETAIL int NOT NULL, ID_FAVORITE int null, ID_PRODUCT int null, ID_PRODUCT_GROUP int null, MT_QUANTITY smallint null, ID_UNIT smallint null );
 CREATE TABLE PRD_BRAND ( ID_BRAND int, ID_CATEGORY int null, DS_BRAND nvarchar(40) null );
 CREATE TABLE PRD_CATEGORY ( ID_CATEGORY int, DS_CATEGORY nvarchar(40) null, MT_DOCUMENT_PRINT_ORDER smallint null );
 CREATE TABLE PRD_CATEGORY_SUB_DETAIL ( ID_CATEGORY_SUB_DETAIL int, ID_CATEGORY_DETAIL int null, DS_CATEGORY_SUB_DETAIL nvarchar(40) null, ID_CATEGORY int null );
@@ -146,6 +149,11 @@ INSERT INTO PRM_PROMOTION_REWARD VALUES
  (1, 1, 1, NULL, NULL, 5, 5, NULL, NULL, NULL, NULL, NULL, '00000', 100),
  (2, 2, 2, 2, NULL, NULL, NULL, 2, 1, NULL, NULL, NULL, '00000', 100);
 
+-- Order attributes: a delivery slot (mandatory) and a payment kind. Favourite list 1 (customer 2001): Fizz Cola 1.5L, 2 cases.
+INSERT INTO ORD_GROUP_CODE_TITLE VALUES ('Delivery slot', 'Payment', NULL, NULL, NULL, '10000');
+INSERT INTO ORD_GROUP_CODE_VALUE VALUES ('ORD_GROUPCODE1', 1, 'Morning', 1), ('ORD_GROUPCODE1', 2, 'Afternoon', 2), ('ORD_GROUPCODE2', 3, 'Cash', 1), ('ORD_GROUPCODE2', 4, 'Credit', 2);
+INSERT INTO PRD_FAVORITE_DETAIL VALUES (1, 1, 3, NULL, 2, 2);
+
 -- Survey 1 covers customer 2001 only: one question of each answer kind (1 check, 2 radio, 3 numeric, 4 text).
 INSERT INTO SUR_SURVEY VALUES (1, 'Store check', '2020-01-01 00:00:00', '2099-12-31 00:00:00', 1, 1, 1, 1);
 INSERT INTO SUR_SURVEY_QUESTION VALUES
@@ -160,6 +168,7 @@ INSERT INTO HHT_MESSAGE VALUES (1, 'New season price list is valid from Monday.'
 
 INSERT INTO CUS_COVERAGE (ID_COVERAGE, ID_PROMOTION, ID_MESSAGE, ID_SURVEY, ID_CUSTOMER, FL_EXCLUDE) VALUES
  (1, 1, NULL, NULL, NULL, 0), (2, 2, NULL, NULL, NULL, 0), (3, NULL, NULL, 1, 2001, 0), (4, NULL, 3, NULL, 2001, 0);
+INSERT INTO CUS_COVERAGE (ID_COVERAGE, ID_FAVORITE, ID_CUSTOMER, FL_EXCLUDE) VALUES (5, 1, 2001, 0);
 
 -- The last four visits of customer 2001: products sold and shelf stock, "idProduct;quantity" in pieces, joined by '@'.
 INSERT INTO HHT_CUSTOMER_VISIT_STATISTICS VALUES

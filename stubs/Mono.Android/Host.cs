@@ -84,7 +84,9 @@ namespace Android.Host
 			app = activity.Assembly;
 			ResetResources();
 			var r = new Run();
-			r.PoolBaseline = PoolBusy();
+			// The pool work already running (the test runner's, timers an earlier run left ticking) is not the
+			// app's: the least of a few samples leaves out callbacks that only happened to be running.
+			r.PoolBaseline = Enumerable.Range(0, 10).Min(i => { Thread.Sleep(2); return PoolBusy(); });
 			r.UiThread = new Thread(() => UiLoop(r)) { IsBackground = true, Name = "main" };
 			r.WorkerThread = new Thread(() => WorkerLoop(r)) { IsBackground = true, Name = "AsyncTask #1" };
 			run = r;
