@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using Android.Host;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace iSalesDroid.Tests
@@ -195,22 +193,13 @@ namespace iSalesDroid.Tests
 			Execute("insert into MEM_AUDIT (ID_AUDIT, DT_AUDIT, ID_CUSTOMER, DS_COMMENT, VR_FL_SENT) values (1, '2026-12-14 10:00:00', 2001, 'checked', 0)");
 			Execute("insert into MEM_AUDIT_DETAIL (ID_AUDIT_DETAIL, ID_AUDIT, ID_MEM, DS_BARCODE, ID_RESULT, VALID) values (1, 1, 1, '10000001', 1, 1), (2, 1, 2, '10000002', 3, 1)");
 
-			Device.Item("GrdMain", 9);
-			Device.Check("rbUpload");
-			Device.Tap("btnStartProcess");
+			Upload();
 
 			Assert.Contains("The transfer finished successfully.", Shown);
-			using (var db = new SqliteConnection("Data Source=" + Path.Combine(Path.GetTempPath(), "isales-backoffice-" + BackOffice.Port + ".db3")))
-			{
-				db.Open();
-				using (var cmd = new SqliteCommand("select group_concat(DS_TAG || ':' || DS_VALUES, ';') from SRV_UPLOAD where DS_DOCUMENT like 'MAH %'", db))
-				{
-					var uploaded = (string)cmd.ExecuteScalar();
-					Assert.Contains("MAH:", uploaded);
-					Assert.Contains("~2001~checked", uploaded);
-					Assert.Contains("~10000002~", uploaded);
-				}
-			}
+			var uploaded = (string)BackOffice.Scalar("select group_concat(DS_TAG || ':' || DS_VALUES, ';') from SRV_UPLOAD where DS_DOCUMENT like 'MAH %'");
+			Assert.Contains("MAH:", uploaded);
+			Assert.Contains("~2001~checked", uploaded);
+			Assert.Contains("~10000002~", uploaded);
 		}
 	}
 }

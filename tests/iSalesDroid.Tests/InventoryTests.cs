@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using Android.Host;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace iSalesDroid.Tests
@@ -19,17 +17,6 @@ namespace iSalesDroid.Tests
 			foreach (var digit in quantity)
 				Device.Tap("btn" + digit);
 			Device.Tap("btnOK");
-		}
-
-		static object BackOfficeScalar(string sql)
-		{
-			var store = Path.Combine(Path.GetTempPath(), "isales-backoffice-" + BackOffice.Port + ".db3");
-			using (var connection = new SqliteConnection("Data Source=" + store))
-			{
-				connection.Open();
-				using (var cmd = new SqliteCommand(sql, connection))
-					return cmd.ExecuteScalar();
-			}
 		}
 
 		[Fact]
@@ -105,15 +92,13 @@ namespace iSalesDroid.Tests
 			Execute("insert into STO_CUSTOMER_BALANCE (ID_CUSTOMER_BALANCE, ID_CUSTOMER, DT_COUNTING, VR_FL_SENT) values (1, 2001, '2026-12-14 09:10:00', 0)");
 			Execute("insert into STO_CUSTOMER_BALANCE_DETAIL (ID_CUSTOMER_BALANCE_DETAIL, ID_CUSTOMER_BALANCE, ID_PRODUCT, ID_UNIT, MT_SHELF_QUANTITY, VALID) values (1, 1, 1, 2, 12, 1), (2, 1, 4, 2, 5, 0)");
 
-			Device.Item("GrdMain", 9);
-			Device.Check("rbUpload");
-			Device.Tap("btnStartProcess");
+			Upload();
 
 			Assert.Contains("Shelf stock counts | 1 | 0", Shown);
 			Assert.Equal(1, Convert.ToInt32(Scalar("select VR_FL_SENT from STO_CUSTOMER_BALANCE")));
-			Assert.Contains("-1~2001~", (string)BackOfficeScalar("select DS_VALUES from SRV_UPLOAD where DS_TAG = 'SCB'"));
-			Assert.Equal(1L, BackOfficeScalar("select count(*) from SRV_UPLOAD where DS_TAG = 'SBD'"));
-			Assert.EndsWith("-1~1~1~2~12~1", (string)BackOfficeScalar("select DS_VALUES from SRV_UPLOAD where DS_TAG = 'SBD'"));
+			Assert.Contains("-1~2001~", (string)BackOffice.Scalar("select DS_VALUES from SRV_UPLOAD where DS_TAG = 'SCB'"));
+			Assert.Equal(1L, BackOffice.Scalar("select count(*) from SRV_UPLOAD where DS_TAG = 'SBD'"));
+			Assert.EndsWith("-1~1~1~2~12~1", (string)BackOffice.Scalar("select DS_VALUES from SRV_UPLOAD where DS_TAG = 'SBD'"));
 		}
 	}
 }

@@ -269,9 +269,7 @@ namespace iSalesDroid.Tests
 			SaveFavouriteOrder();
 			Device.Ui(() => CUS.Functions.VisitFinalize(null));
 
-			Device.Item("GrdMain", 9);
-			Device.Check("rbUpload");
-			Device.Tap("btnStartProcess");
+			Upload();
 
 			Assert.Contains("Orders | 1 | 0", Shown);
 			Assert.Equal(1L, Scalar("select count(*) from ORD_ORDER_HEADER where VR_FL_SENT = 1"));

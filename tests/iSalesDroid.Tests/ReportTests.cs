@@ -33,9 +33,7 @@ namespace iSalesDroid.Tests
 			Downloaded();
 			Execute("insert into ORD_ORDER_HEADER (ID_ORDER, DT_ORDER, ID_ORDER_STATUS, ID_CUSTOMER, ID_ROUTE, MT_TOTAL_AMOUNT, VR_FL_SENT) values (1, '" + Today + "', 1, 2001, 11, 72, 0)");
 			Execute("insert into ORD_ORDER_DETAIL (ID_ORDER_DETAIL, ID_ORDER, ID_ORDER_DETAIL_TYPE, ID_PRODUCT, ID_UNIT, MT_QUANTITY, VALID) values (1, 1, 1, 1, 2, 2, 1), (2, 1, 1, 5, 1, 10, 1)");
-			Device.Item("GrdMain", 9);
-			Device.Check("rbUpload");
-			Device.Tap("btnStartProcess");
+			Upload();
 			Device.DialogAction("positive");
 			Device.Back();
 

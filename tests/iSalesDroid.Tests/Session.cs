@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using Android.Host;
 using MobileLibrary;
+using Mono.Data.Sqlite;
 
 namespace iSalesDroid.Tests
 {
@@ -33,6 +34,17 @@ namespace iSalesDroid.Tests
 				p.WaitForExit();
 				if (p.ExitCode != 0)
 					throw new InvalidOperationException(script + " failed with " + p.ExitCode);
+			}
+		}
+
+		/// <summary>Reads one value from the service's own store (what it keeps of an upload).</summary>
+		public static object Scalar(string sql)
+		{
+			using (var db = new SqliteConnection("Data Source=" + Store))
+			{
+				db.Open();
+				using (var cmd = new SqliteCommand(sql, db))
+					return cmd.ExecuteScalar();
 			}
 		}
 
@@ -79,6 +91,14 @@ namespace iSalesDroid.Tests
 			Device.Tap("rlServerUrl");
 			Device.TypeText("EditText", BackOffice.Url);
 			Device.DialogAction("positive");
+		}
+
+		/// <summary>From Main: the Sync tile, upload, Start.</summary>
+		protected static void Upload()
+		{
+			Device.Item("GrdMain", 9);
+			Device.Check("rbUpload");
+			Device.Tap("btnStartProcess");
 		}
 
 		/// <summary>A fresh device, logged in as the seeded agent, with the back office's data downloaded: on Main.</summary>

@@ -1,9 +1,7 @@
-using System.IO;
 using System.Linq;
 using Android.Host;
 using Android.Views;
 using Android.Widget;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace iSalesDroid.Tests
@@ -135,17 +133,10 @@ namespace iSalesDroid.Tests
 			var customer = CUS.Customer.GetInstance(2001);
 			CUS.Functions.SurveySave(Answered(customer, "7", "text"), customer);
 
-			Device.Item("GrdMain", 9);
-			Device.Check("rbUpload");
-			Device.Tap("btnStartProcess");
+			Upload();
 
 			Assert.Equal(0L, Scalar("select count(*) from SUR_SURVEY_DATA where VR_FL_SENT = 0"));
-			using (var db = new SqliteConnection("Data Source=" + Path.Combine(Path.GetTempPath(), "isales-backoffice-" + BackOffice.Port + ".db3")))
-			{
-				db.Open();
-				using (var cmd = new SqliteCommand("select count(*) from SRV_UPLOAD where DS_TAG = 'SUR' and DS_VALUES like '%~2001~%'", db))
-					Assert.Equal(5L, cmd.ExecuteScalar());
-			}
+			Assert.Equal(5L, BackOffice.Scalar("select count(*) from SRV_UPLOAD where DS_TAG = 'SUR' and DS_VALUES like '%~2001~%'"));
 		}
 	}
 }

@@ -10,13 +10,6 @@ namespace iSalesDroid.Tests
 	/// </summary>
 	public class SyncTests : DeviceTest
 	{
-		static void Upload()
-		{
-			Device.Item("GrdMain", 9);
-			Device.Check("rbUpload");
-			Device.Tap("btnStartProcess");
-		}
-
 		/// <summary>A closed visit to the seeded customer, not sent yet; a note with the field separator spoils its line.</summary>
 		static void ClosedVisit(int idVisit, string note)
 		{
