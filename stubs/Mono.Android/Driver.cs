@@ -130,6 +130,15 @@ namespace Android.Host
 
 		public static void Select(string id, int position) => Command(() =>
 		{
+			// A radio group's buttons may have no ids of their own: the Nth one is tapped.
+			if (Find(id) is RadioGroup g)
+			{
+				var buttons = g.Children.OfType<RadioButton>().ToList();
+				if (position < 0 || position >= buttons.Count) throw new DeviceCommandException(id + " has no button " + position);
+				CheckEnabled(buttons[position], id);
+				buttons[position].PerformClick();
+				return;
+			}
 			var v = Find<AbsSpinner>(id);
 			CheckEnabled(v, id);
 			if (position < 0 || position >= v.Count) throw new DeviceCommandException(id + " has no item " + position);
