@@ -443,8 +443,9 @@ namespace iSalesDroid
             new StartUpTask(this, () =>
             {
                 // Rebinds and notifies only when a visit was restored. Otherwise the state set in
-                // OnResume stays.
-                if (UIFacade.VisitDetail.IdVisitDetail.HasValue && UIFacade.VisitDetail.IdVisit.HasValue)
+                // OnResume stays. With no agent id the task leaves VisitDetail unset, as in
+                // CreateAndBindGridItems.
+                if (UIFacade.VisitDetail != null && UIFacade.VisitDetail.IdVisitDetail.HasValue && UIFacade.VisitDetail.IdVisit.HasValue)
                 {
                     CreateAndBindGridItems();
 

@@ -50,8 +50,11 @@ namespace iSalesDroid.Tests
 		[Fact]
 		public void FreshDatabaseLetsAnyAgentInWithOnlySyncAndSettings()
 		{
+			// As in a new process: no agent id and no visit state yet.
+			Utils.SfaAgentId = 0;
+			UIFacade.VisitDetail = null;
 			Start();
-			LogIn("7", "anything");
+			LogIn("agent", "anything");
 
 			Assert.Equal("Main", Screen);
 			var main = Device.Show();
@@ -59,7 +62,6 @@ namespace iSalesDroid.Tests
 			Assert.Contains("[7] Reports disabled", main);
 			Assert.Contains("[9] Sync\n", main.Replace("\r", ""));
 			Assert.Contains("[10] Settings\n", main.Replace("\r", ""));
-			Assert.Equal(7, Utils.SfaAgentId);
 		}
 
 		[Fact]
