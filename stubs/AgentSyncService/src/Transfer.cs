@@ -3,7 +3,7 @@ using System;
 using System.Data;
 using System.Web.Services;
 using System.Web.Services.Protocols;
-using System.Xml.Serialization;
+using MobileLibrary.AgentSyncService;
 
 namespace AgentSyncService
 {
@@ -81,46 +81,5 @@ namespace AgentSyncService
 					return table;
 				}
 		}
-	}
-
-	[Serializable]
-	[XmlType(Namespace = Transfer.ServiceNamespace)]
-	public class ReceiverRequest
-	{
-		public int IdAgent { get; set; }
-		public string DsPassword { get; set; }
-		public string DsVersion { get; set; }
-		public string IdApplication { get; set; }
-		public string DsCulture { get; set; }
-		public bool FlOnlyChanged { get; set; }
-	}
-
-	[Serializable]
-	[XmlType(Namespace = Transfer.ServiceNamespace)]
-	public class ReceiverResponse
-	{
-		public string ErrorMessage { get; set; }
-		public string TerminalData { get; set; }
-	}
-
-	[Serializable]
-	[XmlType(Namespace = Transfer.ServiceNamespace)]
-	public class SenderRequest
-	{
-		public int IdAgent { get; set; }
-		public int IdReconciliation { get; set; }
-		public string DsPassword { get; set; }
-		public string DsVersion { get; set; }
-		public string IdApplication { get; set; }
-		public string DsCulture { get; set; }
-		public string TerminalData { get; set; }
-	}
-
-	[Serializable]
-	[XmlType(Namespace = Transfer.ServiceNamespace)]
-	public class SenderResponse
-	{
-		public string ErrorMessage { get; set; }
-		public string ResultData { get; set; }
 	}
 }
