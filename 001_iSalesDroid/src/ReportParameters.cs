@@ -1432,6 +1432,7 @@ namespace iSalesDroid
                                 entry = REP.OnlineDailySales.GetInstance();
                                 entry.IdBrand = Extension.ToInt32(dr["ID_BRAND"]);
                                 entry.DsBrand = dr["DS_BRAND"].ToString();
+                                entry.FillCategory();
                                 entry.MtSalesRc = Extension.ToDecimal(dr["MT_SALES_RC"]);
                                 entry.MtDropSize = Extension.ToDecimal(dr["MT_DROP_SIZE"]);
                                 entry.MtMtdSalesPlan = Extension.ToDecimal(dr["MT_MTD_SALES_PLAN"]);
@@ -1882,9 +1883,8 @@ namespace iSalesDroid
 
                     if (FilterByIndex == 0)
                     {
-                        // Grouping by category uses IdCategory and DsCategory, which the
-                        // daily-sales refresh does not set, so every cached row falls into the
-                        // same group.
+                        // Grouping by category uses IdCategory and DsCategory, the category of
+                        // each row's brand.
                         list = this.DailySalesList.Where(k => this.CheckedCategoryIdList.Contains(k.IdCategory)).GroupBy(k => new { k.IdCategory, k.DsCategory }).Select(k => new REP.OnlineDailySales()
                         {
                             MtSalesRc = k.Sum(f => f.MtSalesRc),

@@ -104,7 +104,8 @@ INSERT INTO ACC_TRANSACTION_HISTORY VALUES
  (2001, 9002, datetime('now', 'localtime', 'start of day', '-10 days'), 1, 'COL-501', NULL, 150, 0, 2, datetime('now', 'localtime', 'start of day', '-10 days')),
  (2001, 9003, datetime('now', 'localtime', 'start of day', '-5 days'), 1, 'INV-1002', 80.5, NULL, 80.5, 1, datetime('now', 'localtime', 'start of day', '+25 days'));
 
-INSERT INTO PRD_UNIT VALUES (1, 'Piece', 'PC'), (2, 'Case', 'CS');
+-- Units 4 (raw case) and 5 (the home currency) are the reports' measures; no product is sold in them.
+INSERT INTO PRD_UNIT VALUES (1, 'Piece', 'PC'), (2, 'Case', 'CS'), (3, 'Package', 'PK'), (4, 'Raw case', 'RC'), (5, 'TRY', 'TRY');
 INSERT INTO PRD_CATEGORY VALUES (1, 'Beverages', 1), (2, 'Snacks', 2);
 INSERT INTO PRD_BRAND VALUES (1, 1, 'Fizz'), (2, 1, 'Aqua'), (3, 2, 'Crunch');
 INSERT INTO PRD_CATEGORY_SUB_DETAIL VALUES (1, NULL, '0.5 L', 1), (2, NULL, '1.5 L', 1), (3, NULL, '100 g', 2);
@@ -115,7 +116,7 @@ INSERT INTO PRD_PRODUCT VALUES
  (4, 'Aqua Still 0.5L', 'Aqua still water 0.5 L', 'AQ-001', 1, 2, 2, 8, 1, 2, NULL, 1, NULL, 1, NULL, NULL, NULL, NULL, 1, 0, '11100', 1),
  (5, 'Crunch Salted 100g', 'Crunch salted chips 100 g', 'CR-001', 1, 2, 2, 8, 1, 3, NULL, 2, NULL, 3, NULL, NULL, NULL, NULL, 1, 0, '11100', 1),
  (6, 'Crunch Paprika 100g', 'Crunch paprika chips 100 g', 'CR-002', 1, 2, 2, 8, 1, 3, NULL, 2, NULL, 3, NULL, NULL, NULL, NULL, 1, 0, '11100', 1);
--- Piece rows are the small unit, case rows the sales unit; MT_STOCK is the van, MT_STOCK_DEALER the dealer's stock.
+-- Piece rows are the small unit, case rows the sales unit, package rows a pack of 2 to 5 pieces; MT_STOCK is the van, MT_STOCK_DEALER the dealer's stock.
 INSERT INTO PRD_PRODUCT_UNIT VALUES
  (11, 1, 1, '8690000000011', 1, 0, 1, 0.05, 0.05, 200, 0, 400, 0.5, 0.55),
  (12, 1, 2, '8690000000012', 0, 1, 20, 1, 1, 10, 0, 20, 10, 11),
@@ -128,13 +129,21 @@ INSERT INTO PRD_PRODUCT_UNIT VALUES
  (51, 5, 1, '8690000000051', 1, 0, 1, 0.04, 0.02, 250, 0, 500, 0.1, 0.11),
  (52, 5, 2, '8690000000052', 0, 1, 25, 1, 0.5, 10, 0, 20, 2.5, 2.8),
  (61, 6, 1, '8690000000061', 1, 0, 1, 0.04, 0.02, 250, 0, 500, 0.1, 0.11),
- (62, 6, 2, '8690000000062', 0, 1, 25, 1, 0.5, 10, 0, 20, 2.5, 2.8);
+ (62, 6, 2, '8690000000062', 0, 1, 25, 1, 0.5, 10, 0, 20, 2.5, 2.8),
+ (13, 1, 3, '8690000000013', 0, 0, 4, 0.2, 0.2, 50, 0, 100, 2, 2.2),
+ (23, 2, 3, '8690000000023', 0, 0, 4, 0.2, 0.2, 50, 0, 100, 2, 2.2),
+ (33, 3, 3, '8690000000033', 0, 0, 2, 0.2, 0.3, 50, 0, 100, 3, 3.2),
+ (43, 4, 3, '8690000000043', 0, 0, 4, 0.2, 0.2, 50, 0, 100, 2, 2.08),
+ (53, 5, 3, '8690000000053', 0, 0, 5, 0.2, 0.1, 50, 0, 100, 0.5, 0.55),
+ (63, 6, 3, '8690000000063', 0, 0, 5, 0.2, 0.1, 50, 0, 100, 0.5, 0.55);
 -- List 1 is the default (dealer) list; customer 2003 buys on list 2.
 INSERT INTO PRD_PRICE_LIST VALUES
  (1, 1, 1, 1.25), (1, 1, 2, 25), (1, 2, 1, 1.25), (1, 2, 2, 25), (1, 3, 1, 2.4), (1, 3, 2, 24),
  (1, 4, 1, 0.6), (1, 4, 2, 12), (1, 5, 1, 1.1), (1, 5, 2, 27.5), (1, 6, 1, 1.1), (1, 6, 2, 27.5),
  (2, 1, 1, 1.2), (2, 1, 2, 24), (2, 2, 1, 1.2), (2, 2, 2, 24), (2, 3, 1, 2.3), (2, 3, 2, 23),
- (2, 4, 1, 0.55), (2, 4, 2, 11), (2, 5, 1, 1.05), (2, 5, 2, 26.25), (2, 6, 1, 1.05), (2, 6, 2, 26.25);
+ (2, 4, 1, 0.55), (2, 4, 2, 11), (2, 5, 1, 1.05), (2, 5, 2, 26.25), (2, 6, 1, 1.05), (2, 6, 2, 26.25),
+ (1, 1, 3, 5), (1, 2, 3, 5), (1, 3, 3, 4.8), (1, 4, 3, 2.4), (1, 5, 3, 5.5), (1, 6, 3, 5.5),
+ (2, 1, 3, 4.8), (2, 2, 3, 4.8), (2, 3, 3, 4.6), (2, 4, 3, 2.2), (2, 5, 3, 5.25), (2, 6, 3, 5.25);
 INSERT INTO PRD_PRODUCT_GROUP VALUES (1, 'Fizz drinks', 1), (2, 'Crunch chips', 1);
 INSERT INTO PRD_PRODUCT_GROUP_DETAIL VALUES (1, NULL, 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0), (2, NULL, 3, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0);
 
@@ -192,5 +201,6 @@ INSERT INTO MEM_CUSTOMER_INVENTORY VALUES (11, 2001, 1, '10000001', 'SN-100001',
 
 -- The dealer's current stock, answered by ReceiveDealerStock, and route 11's monthly sales plan (raw cases) per brand.
 INSERT INTO SRV_DEALER_STOCK VALUES (11, 960, 0), (12, 48, 0), (21, 480, 0), (22, 24, 0), (31, 300, 0), (32, 30, 0),
- (41, 0, 0), (42, 0, 0), (51, 750, 0), (52, 30, 0), (61, 500, 0), (62, 20, 0);
+ (41, 0, 0), (42, 0, 0), (51, 750, 0), (52, 30, 0), (61, 500, 0), (62, 20, 0),
+ (13, 240, 0), (23, 120, 0), (33, 150, 0), (43, 0, 0), (53, 150, 0), (63, 100, 0);
 INSERT INTO SRV_SALES_PLAN VALUES (11, 1, 600, 6000), (11, 2, 200, 2000), (11, 3, 150, 750);

@@ -133,6 +133,7 @@ namespace iSalesDroid.Tests
 			Assert.Equal(0m, Number("select MT_STOCK_DEALER from PRD_PRODUCT_UNIT where ID_PRODUCT_UNIT = 41"));
 			Assert.Equal(960m, Number("select MT_STOCK_DEALER from PRD_PRODUCT_UNIT where ID_PRODUCT_UNIT = 11"));
 			Device.Tab(1);
+			Assert.Contains("FZ-001 - Fizz Cola 0.5L | Stock:   240 |", Shown);
 			Device.Check("chk_warehouse");
 			Assert.DoesNotContain("AQ-001", Shown);
 		}

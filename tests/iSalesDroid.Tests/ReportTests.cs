@@ -27,8 +27,8 @@ namespace iSalesDroid.Tests
 				+ "(2, '" + Today + "', 2003, 'Cedar Grocery Co', 24, 2, 1, 1, 20, 10, '" + Today + "', 'INVOICED', 'Received')");
 		}
 
-		[Fact]
-		public void OrderReportFetchesTheUploadedOrderAndShowsIt()
+		/// <summary>Downloaded, then today's order of 2001 uploaded: 2 cases of Fizz Cola 0.5L (Beverages) and 10 pieces of Crunch Salted (Snacks).</summary>
+		static void UploadedOrder()
 		{
 			Downloaded();
 			Execute("insert into ORD_ORDER_HEADER (ID_ORDER, DT_ORDER, ID_ORDER_STATUS, ID_CUSTOMER, ID_ROUTE, MT_TOTAL_AMOUNT, VR_FL_SENT) values (1, '" + Today + "', 1, 2001, 11, 72, 0)");
@@ -36,7 +36,12 @@ namespace iSalesDroid.Tests
 			Upload();
 			Device.DialogAction("positive");
 			Device.Back();
+		}
 
+		[Fact]
+		public void OrderReportFetchesTheUploadedOrderAndShowsIt()
+		{
+			UploadedOrder();
 			OpenReport(3);
 			Device.Tap("ButtonShowReportParameters");
 
@@ -94,30 +99,46 @@ namespace iSalesDroid.Tests
 		}
 
 		[Fact]
-		public void DailySalesByBrandAndRouteKpiBuildTheirRows()
+		public void DailySalesGroupsTheUploadedSalesByCategoryOrListsThemByBrand()
 		{
-			Downloaded();
-			Execute("insert into REP_ONLINE_DAILY_SALES (ID_BRAND, DS_BRAND, MT_SALES_RC, MT_DROP_SIZE, MT_MTD_SALES_PLAN, MT_MTD_SALES_PLAN_KG, MT_TOTAL_MTD, MT_TOTAL_MTD_KG, "
-				+ "MT_RC_VS_DAILY_TARGET, MT_KG_VS_DAILY_TARGET, MT_SALES_CS, MT_SALES_KG, DT_TRANSFER) values (1, 'Fizz', 2, 2, 270, 2700, 2, 20, 10, 10, 2, 20, '" + Today + "')");
+			UploadedOrder();
 			Execute("insert into REP_ONLINE_ROUTE_KPI (MT_VISIT_SCHEDULED, MT_ALL_VISIT_DONE, MT_ALL_EFFECTIVE_VISIT, MT_EFF_VISIT_SCHEDULED, MT_EFF_VISIT_UNSCHEDULED, DT_TRANSFER) "
 				+ "values (20, 15, 9, 7, 2, '" + Today + "')");
 
 			OpenReport(6);
+			Device.Item("lvwReportParameter", 2);
+			Device.Tap("ButtonShowReportParameters");
+			var refreshed = Shown;
+			Device.Back();
+			Device.Back();
+			Device.Item("lvwReports", 6);
+			Device.Item("lvwReportParameter", 1);
+			Device.DialogAction("1");
+			Device.DialogAction("positive");
+			Device.Tap("ButtonShowReportParameters");
+			var stored = Shown;
+			Device.Back();
 			Device.Item("lvwReportParameter", 0);
 			Device.DialogAction("1");
 			Device.Tap("ButtonShowReportParameters");
-			var sales = Shown;
+			var brands = Shown;
 			Device.Back();
 			Device.Back();
 			Device.Item("lvwReports", 0);
 			Device.Tap("ButtonShowReportParameters");
 
-			Assert.Contains("\\nFizz | 2 | 2 | 20 | 270 | 2700 | 10 | 10 | 20 | 2\\n", sales);
+			Assert.Contains("\\nBeverages | 2.00 | 2.00 | 20.0 | ", refreshed);
+			Assert.Contains("\\nSnacks | 0.20 | 0.20 | 1.0 | ", refreshed);
+			Assert.Contains("\\nTotal | 2.20 | 2.20 | 21.0 | ", refreshed);
+			Assert.Contains("\\nBeverages | 2 | 2 | 20 | ", stored);
+			Assert.DoesNotContain("Snacks", stored);
+			Assert.Contains("\\nTotal | 2 | 2 | 20 | ", stored);
+			Assert.Contains("\\nCrunch | 0.2 | 0.2 | 1 | ", brands);
 			Assert.Contains("Visits done | 15\\nEffective visits | 9\\nEffective scheduled visits | 7\\nEffective unscheduled visits | 2\\nEffectiveness (%) | 35", Shown);
 		}
 
 		[Fact]
-		public void StockReportListsTheVanStockOfTheChosenBrand()
+		public void StockReportListsTheVanStockOfTheChosenBrandInCasesOrRawCases()
 		{
 			Downloaded();
 			OpenReport(2);
@@ -125,8 +146,14 @@ namespace iSalesDroid.Tests
 			Device.Item("lvwReportParameter", 1);
 			Device.DialogAction("3");
 			Device.Tap("ButtonShowReportParameters");
+			var cases = Shown;
+			Device.Back();
+			Device.Item("lvwReportParameter", 4);
+			Device.DialogAction("1");
+			Device.Tap("ButtonShowReportParameters");
 
-			Assert.Contains("Product no | Product | Quantity\\nCR-001 | Crunch Salted 100g | 10\\nCR-002 | Crunch Paprika 100g | 10\"", Shown);
+			Assert.Contains("Product no | Product | Quantity\\nCR-001 | Crunch Salted 100g | 10\\nCR-002 | Crunch Paprika 100g | 10\"", cases);
+			Assert.Contains("\\nCR-001 | Crunch Salted 100g | 5\\n", Shown);
 		}
 
 		[Fact]

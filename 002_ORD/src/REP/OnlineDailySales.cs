@@ -111,8 +111,28 @@ namespace REP
                 }
             }
 
+            result.ForEach(k => k.FillCategory());
             // Sorted by brand text.
             return result.OrderBy(k => k.DsBrand).ToList();
+        }
+
+        /// <summary>
+        /// Sets the category of the row's brand (PRD_BRAND) and the category's name.
+        /// </summary>
+        public void FillCategory()
+        {
+            using (SqliteCommand cmd = SfaDb.GetSqlStringCommand("SELECT B.ID_CATEGORY, C.DS_CATEGORY FROM PRD_BRAND B INNER JOIN PRD_CATEGORY C ON C.ID_CATEGORY = B.ID_CATEGORY WHERE B.ID_BRAND = @ID_BRAND"))
+            {
+                SfaDb.AddInParameter(cmd, "ID_BRAND", DbType.Int32, IdBrand);
+                using (SqliteDataReader rdr = SfaDb.ExecuteReader(cmd))
+                {
+                    if (rdr.Read())
+                    {
+                        IdCategory = rdr["ID_CATEGORY"].ToInt32();
+                        DsCategory = rdr["DS_CATEGORY"].ToString();
+                    }
+                }
+            }
         }
 
         public static OnlineDailySales GetInstance(int? idOnlineDailySales = null)
@@ -154,8 +174,7 @@ namespace REP
         #region Members
 
         /// <summary>
-        /// Plain fields, not table columns. They are not filled from the reader, so they keep their
-        /// default values unless a caller sets them.
+        /// Plain fields, not table columns: the category of the row's brand, set by FillCategory.
         /// </summary>
         private string _DsCategory;
         public string DsCategory

@@ -15,24 +15,27 @@ namespace REP
     {
         /// <summary>
         /// Vehicle stock per product in one unit, read from PRD_PRODUCT_UNIT: MT_STOCK for normal
-        /// stock, MT_STOCK_DISCARDED for discarded. Products without stock in that unit are left
+        /// stock, MT_STOCK_DISCARDED for discarded. Raw cases, which no unit row holds, are the small
+        /// unit's stock times its MT_MULTIPLIER_RC. Products without stock in that unit are left
         /// out. A null brand or category and an empty size drop that filter.
         /// </summary>
         public static List<Structures.Stock> Stock(STO.StockTypes idStockType, short idUnit, int? idBrand, int? idCategory, string dsSize)
         {
             List<Structures.Stock> result = new List<Structures.Stock>();
             string stockColumn = idStockType == STO.StockTypes.Discarded ? "sto.MT_STOCK_DISCARDED" : "sto.MT_STOCK";
+            bool rawCases = idUnit == (short)PRD.Units.Rc;
             using (SqliteCommand cmd = SfaDb.GetSqlStringCommand("select"))
             {
                 StringBuilder sql = new StringBuilder();
                 sql.Append(" select ");
-                sql.Append("    prd.DS_PRODUCT_NO, prd.DS_PRODUCT, " + stockColumn + " MT_AMOUNT ");
+                sql.Append("    prd.DS_PRODUCT_NO, prd.DS_PRODUCT, " + stockColumn + (rawCases ? " * sto.MT_MULTIPLIER_RC" : string.Empty) + " MT_AMOUNT ");
                 sql.Append(" from ");
                 sql.Append("    PRD_PRODUCT prd, PRD_PRODUCT_UNIT sto ");
                 sql.Append(" where ");
-                sql.Append("    prd.ID_PRODUCT = sto.ID_PRODUCT and sto.ID_UNIT = @ID_UNIT ");
+                sql.Append("    prd.ID_PRODUCT = sto.ID_PRODUCT and " + (rawCases ? "sto.FL_SMALL_UNIT = 1 " : "sto.ID_UNIT = @ID_UNIT "));
                 sql.Append("    and " + stockColumn + " <> 0 ");
-                SfaDb.AddInParameter(cmd, "ID_UNIT", DbType.Int16, idUnit);
+                if (!rawCases)
+                    SfaDb.AddInParameter(cmd, "ID_UNIT", DbType.Int16, idUnit);
                 if (idBrand.HasValue)
                 {
                     sql.Append("    and prd.ID_BRAND = @ID_BRAND ");
