@@ -58,9 +58,7 @@ namespace Android.Host
 		public static Assembly App => app;
 		public static bool IsRunning => run != null && run.Running;
 		public static Exception Crash => run?.Crash;
-		public static IReadOnlyList<string> OutsideIntents => run?.Outside.ToList() ?? new List<string>();
 		public static Activity CurrentActivity => IsRunning ? Ui(() => run.Stack.LastOrDefault()) : null;
-		public static Dialog CurrentDialog => IsRunning ? Ui(() => run.Dialogs.LastOrDefault()) : null;
 
 		// ---- start and stop ----
 

@@ -64,7 +64,7 @@ namespace Android.Host
 			{
 				var kinds = new[] { "Id", "Layout", "String", "Color", "Drawable" };
 				var classes = app.GetTypes().Where(c => kinds.Contains(c.Name)
-					&& (c.DeclaringType != null && (c.DeclaringType.Name == "Resource" || c.DeclaringType.Name == "Resources") || (c.Namespace ?? "").EndsWith("Resources")))
+					&& c.DeclaringType != null && (c.DeclaringType.Name == "Resource" || c.DeclaringType.Name == "Resources"))
 					.OrderBy(c => c.DeclaringType?.FullName == "iSalesDroid.Resource" ? 0 : 1);
 				foreach (var c in classes)
 					foreach (var f in c.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
@@ -135,8 +135,7 @@ namespace Android.Host
 					break;
 				default:
 					var doc = LayoutFile(layout);
-					view = Build(doc.Root, context, root);
-					if (view == null) return root;
+					view = Build(doc.Root, context);
 					break;
 			}
 			if (attachToRoot && root != null) { root.AddView(view); return root; }
@@ -161,32 +160,17 @@ namespace Android.Host
 		{
 			readonly XElement e;
 			public XmlAttributeSet(XElement e) { this.e = e; }
-			public int AttributeCount => e.Attributes().Count(a => !a.IsNamespaceDeclaration);
 			public string GetAttributeValue(string namespaceUri, string name) => (string)e.Attribute(XName.Get(name, namespaceUri ?? ""));
 		}
 
-		// Makes the view of a layout element (and its children); a <merge> adds its children to the parent and gives null.
-		static View Build(XElement e, Context context, ViewGroup parent)
+		// Makes the view of a layout element (and its children).
+		static View Build(XElement e, Context context)
 		{
 			var tag = e.Name.LocalName;
-			if (tag == "merge")
-			{
-				if (parent == null) throw new InvalidOperationException("<merge /> can be used only with a valid ViewGroup root");
-				foreach (var c in e.Elements()) { var v = Build(c, context, parent); if (v != null) parent.AddView(v); }
-				return null;
-			}
-			if (tag == "include")
-			{
-				var layoutRef = (string)e.Attribute("layout") ?? "";
-				var id = Table.Id("Layout", layoutRef.Substring(layoutRef.IndexOf('/') + 1)) ?? throw new InvalidOperationException("no layout " + layoutRef);
-				var included = Build(LayoutFile(id).Root, context, parent);
-				if (included != null) ApplyAttributes(included, e, context);
-				return included;
-			}
 			var view = Create(tag, context, e);
 			ApplyAttributes(view, e, context);
 			if (view is ViewGroup g)
-				foreach (var c in e.Elements()) { var v = Build(c, context, g); if (v != null) g.AddView(v); }
+				foreach (var c in e.Elements()) g.AddView(Build(c, context));
 			var isChecked = Attr(e, "checked");
 			if (isChecked == "true" && view is CompoundButton cb) cb.Checked = true;
 			return view;

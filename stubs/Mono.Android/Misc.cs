@@ -56,7 +56,6 @@ namespace Android.Util
 	// The attributes of a view's tag in a layout file, as a custom view's (Context, IAttributeSet) constructor gets them.
 	public interface IAttributeSet
 	{
-		int AttributeCount { get; }
 		string GetAttributeValue(string namespaceUri, string name);
 	}
 }

@@ -145,8 +145,6 @@ namespace Android.Views
 	public class Display : Java.Lang.Object
 	{
 		internal Display() { }
-		public int Width => 480;
-		public int Height => 800;
 	}
 
 	public interface IMenuItem

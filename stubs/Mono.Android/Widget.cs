@@ -195,18 +195,6 @@ namespace Android.Widget
 		public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
-	public class ScrollView : FrameLayout
-	{
-		public ScrollView(Context context) : base(context) { }
-		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	public class HorizontalScrollView : FrameLayout
-	{
-		public HorizontalScrollView(Context context) : base(context) { }
-		public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
 	public class LinearLayout : ViewGroup
 	{
 		public LinearLayout(Context context) : base(context) { }

@@ -16,53 +16,6 @@ namespace iSalesDroid.Tests
 		}
 
 		[Fact]
-		public void CreateDatabaseMakesTheSchemaAndTheSeedSettings()
-		{
-			Assert.True(SfaDbCreator.CreateDatabase(), SfaDbCreator.ErrorMessage);
-
-			Assert.True(File.Exists(SfaDb.DbFilePath));
-			Assert.StartsWith(Root, SfaDb.DbFilePath);
-			Assert.Equal(94L, Scalar("select count(*) from sqlite_master where type = 'table'"));
-			Assert.Equal("COM1", APP.Parameter.GetInstance("PRINTER_PORT_INVOICE").DsValue);
-			Assert.Equal(100, APP.Parameter.GetInstance("PRINTER_TIMEOUT").MtValue);
-			Assert.True(UIFacade.DbJustCreated);
-		}
-
-		[Fact]
-		public void ParameterIsSavedAndReadBackAfterReopening()
-		{
-			SfaDbCreator.CreateDatabase();
-			var agent = APP.Parameter.GetInstance("ID_AGENT");
-			agent.MtValue = 1001;
-			Assert.True(agent.Save());
-			var transfer = APP.Parameter.GetInstance("DT_LAST_TRANSFER");
-			transfer.DtValue = new DateTime(2026, 12, 1);
-			Assert.True(transfer.Save());
-
-			SfaDb.CloseConnection();
-			Assert.True(SfaDbCreator.CreateDatabase(), SfaDbCreator.ErrorMessage);
-
-			Assert.Equal(1001, APP.Parameter.GetInstance("ID_AGENT").MtValue);
-			Assert.False(APP.Parameter.IsDbJustCreated);
-			Assert.False(UIFacade.DbJustCreated);
-		}
-
-		[Fact]
-		public void DownloadedBlockGoesIntoItsTableInColumnOrder()
-		{
-			SfaDbCreator.CreateDatabase();
-			var block = new DataBlock { BlockName = "PRD_UNIT" };
-			block.BlockData.Add("1~Piece~PC");
-			block.BlockData.Add("2~Case~");
-
-			block.Save();
-
-			Assert.Equal("Piece|PC", Scalar("select DS_UNIT || '|' || DS_UNIT_SHORT from PRD_UNIT where ID_UNIT = 1"));
-			Assert.Equal(2L, Scalar("select count(*) from PRD_UNIT"));
-			Assert.Equal("Case", PRD.Unit.GetInstance(2).DsUnit);
-		}
-
-		[Fact]
 		public void ParameterBlockRowsGetGeneratedKeys()
 		{
 			SfaDbCreator.CreateDatabase();

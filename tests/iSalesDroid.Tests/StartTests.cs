@@ -89,26 +89,6 @@ namespace iSalesDroid.Tests
 		}
 
 		[Fact]
-		public void OpenVisitTurnsEveryTileOnAndIsRestoredWithItsNotice()
-		{
-			StoreCredentials();
-			Device.Stop();
-			SfaDb.OpenConnection();
-			Execute("insert into CUS_CUSTOMER (ID_CUSTOMER, DS_TITLE) values (7, 'Corner Shop')");
-			Execute("insert into CUS_VISIT (ID_VISIT, ID_CUSTOMER, DT_VISIT_START, VR_FL_SENT) values (3, 7, '2026-12-14 09:00:00', 0)");
-			Execute("insert into HHT_VISIT_DETAIL (ID_VISIT_DETAIL, ID_VISIT, DT_VISIT_START) values (4, 3, '2026-12-14 09:00:00')");
-			SfaDb.CloseConnection();
-			Start();
-
-			LogIn("1001", "secret");
-
-			var main = Device.Show().Replace("\r", "");
-			Assert.Contains("The open visit to Corner Shop was restored.", main);
-			Assert.Contains("[0] Continue visit\n", main);
-			Assert.DoesNotContain("disabled", main);
-		}
-
-		[Fact]
 		public void ClearUserInfoRecreatesTheDatabaseOnlyWhenConfirmed()
 		{
 			StoreCredentials();

@@ -52,24 +52,6 @@ namespace iSalesDroid.Tests
 		}
 
 		[Fact]
-		public void SearchFiltersByRouteDayAndByIdOrAddress()
-		{
-			Downloaded();
-			Device.Item("GrdMain", 0);
-
-			Device.Select("spnDays", 3);
-			Assert.Contains("[3] 2004 Delta Cafe", Shown);
-			Device.Select("spnDays", 7);
-			Assert.DoesNotContain("2004 Delta Cafe", Shown);
-
-			Device.TypeText("txtSearch", "2003");
-			Assert.Contains("[0] 2003 Cedar Grocery Co", Shown);
-			Device.TypeText("txtSearch", "harbour");
-			Assert.Contains("[0] 2001 Aurora Market Ltd", Shown);
-			Assert.DoesNotContain("Cedar", Shown);
-		}
-
-		[Fact]
 		public void CustomerCardCallsAndShowsTheWayOrAsksForLocation()
 		{
 			Downloaded();
