@@ -63,9 +63,7 @@ namespace Android.Host
 			if (app != null)
 			{
 				var kinds = new[] { "Id", "Layout", "String", "Color", "Drawable" };
-				var classes = app.GetTypes().Where(c => kinds.Contains(c.Name)
-					&& c.DeclaringType != null && (c.DeclaringType.Name == "Resource" || c.DeclaringType.Name == "Resources"))
-					.OrderBy(c => c.DeclaringType?.FullName == "iSalesDroid.Resource" ? 0 : 1);
+				var classes = app.GetTypes().Where(c => kinds.Contains(c.Name) && c.DeclaringType?.Name == "Resource");
 				foreach (var c in classes)
 					foreach (var f in c.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
 						t.Add(c.Name, f.Name, (int)f.GetValue(null));
