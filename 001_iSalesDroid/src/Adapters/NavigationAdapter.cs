@@ -50,7 +50,7 @@ namespace iSalesDroid.Adapters {
     }
 
     /// <summary>
-    /// Child, Navigation and Seperator each get their own layout; any other type returns
+    /// Child, Navigation (also used for Action) and Seperator each get their own layout; any other type returns
     /// convertView unchanged, which may be null or a row of a different type.
     /// </summary>
     public override View GetView(int position, View convertView, ViewGroup parent) {
@@ -61,7 +61,7 @@ namespace iSalesDroid.Adapters {
         convertView.FindViewById<TextView>(Resource.Id.txtItem).Text = SelectedItem.DsEntry;
         convertView.FindViewById<TextView>(Resource.Id.navigationItemInformation).Text = SelectedItem.DsEntryInfo;
     	}
-    	else if(SelectedItem.IdItemType == ItemType.Navigation) {
+    	else if(SelectedItem.IdItemType == ItemType.Navigation || SelectedItem.IdItemType == ItemType.Action) {
         convertView = Inflater.Inflate(Resource.Layout.Row_Navigation, null);
         convertView.FindViewById<TextView>(Resource.Id.txtItem).Text = SelectedItem.DsEntry;
         convertView.FindViewById<TextView>(Resource.Id.navigationItemInformation).Text = SelectedItem.DsEntryInfo;
