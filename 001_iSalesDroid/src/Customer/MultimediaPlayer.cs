@@ -57,7 +57,7 @@ namespace iSalesDroid.Customer
 			long idMultimedia				= Intent.GetLongExtra("IdMultimedia", 0);
 
 			// The static list is null if this activity starts before Multimedia has built it.
-			if (Multimedia.MultimediaList.Where(m => m.IdMultimedia == idMultimedia).Any() )
+			if (Multimedia.MultimediaList != null && Multimedia.MultimediaList.Where(m => m.IdMultimedia == idMultimedia).Any() )
 			{		
 				MultimediaEntry entry				= Multimedia.MultimediaList.Where(m => m.IdMultimedia == idMultimedia).First();						
 				string file							= (Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDcim) + "/Camera/" + entry.DsPath);
