@@ -128,8 +128,11 @@ namespace iSalesDroid
                 }
                 // Choosing a day resets the visible list to the whole day set, so any typed search
                 // text is not applied again until the text changes.
-                AdapterData.ReplaceAllExistingItems(TemporaryAdapterData);
-                this.InvokeWithinThread(() => CustomerListAdapter.NotifyDataSetChanged());
+                var dayData = TemporaryAdapterData.ToList();
+                this.InvokeWithinThread(() => {
+                    AdapterData.ReplaceAllExistingItems(dayData);
+                    CustomerListAdapter.NotifyDataSetChanged();
+                });
 		    });
         }
         
@@ -155,12 +158,13 @@ namespace iSalesDroid
                 // city are compared against the uppercased key without uppercasing the field
                 // itself.
                 var searchKey = txtSearch.Text.Trim().ToUpper();
-                AdapterData.ReplaceAllExistingItems(
-                    TemporaryAdapterData
+                var filtered = TemporaryAdapterData
                         .Where(k => k.DsTitle.ToUpper().Contains(searchKey) || k.DsSignboard.ToUpper().Contains(searchKey) || k.DsAddress.ToUpper().Contains(searchKey) || k.IdCustomer.ToString().Contains(searchKey) || k.DsRegion.Contains(searchKey) || k.DsTown.Contains(searchKey) || k.DsCity.Contains(searchKey))
-						.ToList()
-                );
-                this.InvokeWithinThread(() => CustomerListAdapter.NotifyDataSetChanged());
+						.ToList();
+                this.InvokeWithinThread(() => {
+                    AdapterData.ReplaceAllExistingItems(filtered);
+                    CustomerListAdapter.NotifyDataSetChanged();
+                });
             });
         }
 		

@@ -34,8 +34,13 @@ namespace iSalesDroid.Tests
 		public void VisitTileOpensTheSearchWhereDayAndTextNarrowTheList()
 		{
 			Downloaded();
+			// Seen every five weeks from five weeks ago: due this week, whatever the months between.
+			Execute("update CUS_CUSTOMER set MT_FREQUENCY = 5, DT_INITIAL = date('now', '-35 days') where ID_CUSTOMER = 2004");
+			Device.Ui(Utils.ProActiveCache);
 
 			Device.Item("GrdMain", 0);
+			Device.Select("spnDays", 0);
+			Assert.Contains("2004 Delta Cafe", Shown);
 			Device.Select("spnDays", 2);
 
 			Assert.Equal("CustomerSearch", Screen);
