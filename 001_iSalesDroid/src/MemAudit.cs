@@ -672,6 +672,7 @@ namespace iSalesDroid
                 IsDirty = true;
 
                 AuditDetail detail = CurrentAudit.AuditDetails[SelectedDetailIndex.Value];
+                SelectedDetailIndex = null;
                 if (!detail.FlOffRoute)
                 {
                     // Details without IdMem were added during this audit and are removed outright;

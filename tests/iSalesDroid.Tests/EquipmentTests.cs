@@ -140,6 +140,10 @@ namespace iSalesDroid.Tests
 		{
 			Visiting(2001);
 			Device.Item("GrdMain", 6);
+			CheckBarcode("10000001");
+			Device.Tap("btnAuditDetail_addEquipment");
+			Device.LongItem("lvwAudits", 1);
+			Device.Menu(2);
 
 			CheckBarcode("10000009");
 			Assert.Contains("A barcode close to this one is already in the list.", Shown);
@@ -159,7 +163,10 @@ namespace iSalesDroid.Tests
 			Device.Select("spnAuditDetail_idModel", 2);
 			Device.Tap("btnAuditDetail_addEquipment");
 
-			Assert.Contains("[4] Barcode not found | 98765432 | Cooler DC-400 | XY-77", Shown);
+			var shown = Shown;
+			Assert.Contains("[4] Barcode not found | 98765432 | Cooler DC-400 | XY-77", shown);
+			// The row cleared before stays as it was.
+			Assert.Contains("[1] Cooler SC-200 | Fizz | SN-100001\n", shown);
 		}
 
 		[Fact]
