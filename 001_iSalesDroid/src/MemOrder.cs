@@ -204,6 +204,7 @@ namespace iSalesDroid
                             // Stores the line number, not the position, because edit and delete
                             // look the line up in OrderDetails by MtLineNumber after the list may
                             // have been refreshed.
+                            this.IsMenuItemSelected = false;
                             this.SelectedOrderNumber = ((MemOrderAdapter)this.OrderDetailAdapter).GetItemAtPosition(e.Position - 1).MtLineNumber;
                             this._lvwDetails.ShowContextMenu();
                         }
@@ -242,7 +243,7 @@ namespace iSalesDroid
         private int? SelectedOrderNumber { get; set; }
         /// <summary>
         /// Set when a context-menu item is chosen so that Add edits the selected line instead of
-        /// appending a new one; cleared after delete and in ClearOrderDetail.
+        /// appending a new one; cleared on a new long click, after delete and in ClearOrderDetail.
         /// </summary>
         private bool IsMenuItemSelected { get; set; }
 

@@ -85,6 +85,24 @@ namespace iSalesDroid.Tests
 		}
 
 		[Fact]
+		public void ALongPressWhoseMenuIsDismissedEndsTheEdit()
+		{
+			Visiting(2001);
+			Device.Item("GrdMain", 5);
+			AddLine(1, 2, 1, "first");
+			AddLine(2, 1, 2, "second");
+
+			Device.LongItem("memOrderListViewDetails", 1);
+			Device.Menu(1);
+			Device.LongItem("memOrderListViewDetails", 2);
+			Device.Back();
+			Device.Tap("memOrderButtonAddNew");
+			Device.Tap("memOrderButtonSave");
+
+			Assert.Equal("first;second;first", Scalar("select group_concat(DS_COMMENT, ';') from (select * from MEM_ORDER_DETAIL order by ID_ORDER_DETAIL)"));
+		}
+
+		[Fact]
 		public void AuditByScanningIsSavedAndTheVisitNoLongerAsksForIt()
 		{
 			Visiting(2001);
