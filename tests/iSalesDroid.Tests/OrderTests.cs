@@ -172,6 +172,17 @@ namespace iSalesDroid.Tests
 			Enter(CrunchSalted, "10");
 			Device.Tab(2);
 			Assert.Contains("[0] Crunch 5+1 | 2 CS Crunch chips", Shown);
+
+			// A line removed from the basket, entered again and removed again is gone.
+			Device.Tab(3);
+			Device.LongItem("lvw_basket", 1);
+			Device.DialogAction("positive");
+			Enter(CrunchSalted, "10");
+			Device.Tab(3);
+			Device.LongItem("lvw_basket", 1);
+			Device.DialogAction("positive");
+			Device.Tab(3);
+			Assert.DoesNotContain("CR-001", Shown);
 		}
 
 		[Fact]

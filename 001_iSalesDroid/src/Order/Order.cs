@@ -1551,11 +1551,11 @@ namespace iSalesDroid.Order
         {
             // For a sales row, the valid sales line of that product is taken. For a free row, the
             // first valid free-goods detail is taken, whatever its product.
-            var det = OrderHeader.OrderDetails.FirstOrDefault(e =>
-                (!e.Valid || !FlFree)
+            var det = OrderHeader.OrderDetails.FirstOrDefault(e => e.Valid &&
+                (!FlFree
                     ? (e.IdOrderDetailType == ORD.OrderDetailTypes.Sales &&
                     e.IdProduct == idProduct)
-                    : e.IdOrderDetailType == ORD.OrderDetailTypes.FreeProductFromPromotion);
+                    : e.IdOrderDetailType == ORD.OrderDetailTypes.FreeProductFromPromotion));
 
             // Update
             if (det != null)
@@ -2085,6 +2085,7 @@ namespace iSalesDroid.Order
                 }
             }
             ProductsAdapter.NotifyDataSetChanged();
+            PromotionsAdapter.NotifyDataSetChanged();
         }
 
         private int SelectedRewardID { get; set; }
