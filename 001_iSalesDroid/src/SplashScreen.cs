@@ -28,6 +28,11 @@ namespace iSalesDroid
         private ProgressBar _pbProcess;
 
         /// <summary>
+        /// Simulated load timer
+        /// </summary>
+        private System.Timers.Timer _timer;
+
+        /// <summary>
         /// Progress Bar working process
         /// </summary>
         private ProgressBar pbProcess
@@ -61,8 +66,9 @@ namespace iSalesDroid
             // Set Simulated Load Time
             //
             var Timer = new System.Timers.Timer(250);
-            // Elapsed runs on a timer thread, not the UI thread, and the timer is never stopped
-            // here: every 250 ms adds 2, so the bar gains 8 per second whatever the real start-up
+            this._timer = Timer;
+            // Elapsed runs on a timer thread, not the UI thread, and the timer is only stopped
+            // in OnDestroy: every 250 ms adds 2, so the bar gains 8 per second whatever the real start-up
             // progress is.
             Timer.Elapsed += (object param0, System.Timers.ElapsedEventArgs param1) => {
                 this.pbProcess.Progress += 2;
@@ -94,6 +100,20 @@ namespace iSalesDroid
             // The base call only finishes this activity; ExitApplication is called after it so the
             // whole app closes.
             this.ExitApplication();
+        }
+
+        /// <summary>
+        /// Releases the simulated load timer
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            if (this._timer != null)
+            {
+                this._timer.Stop();
+                this._timer.Dispose();
+                this._timer = null;
+            }
+            base.OnDestroy();
         }
 
         #endregion
