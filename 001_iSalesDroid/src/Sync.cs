@@ -395,16 +395,27 @@ namespace iSalesDroid
 		/// </summary>
 		private void AddInformationLog(string information, int mtProcess, int mtMaxProcess, bool indeterminate = false)
 		{
-			if(ListData.Any()) {
-				ListData.First().MtProcess = 100;
-				ListData.First().MtMaxProcess = 100;
-				ListData.First().Indeterminate = false;
-			}
-			
-			ListData.Insert(0, new SyncEntry { DsEntry = information, MtProcess = mtProcess, MtMaxProcess = mtMaxProcess, Indeterminate = indeterminate });
-			this.InvokeWithinThread(() => {
+			Action update = () => {
+				if(ListData.Any()) {
+					ListData.First().MtProcess = 100;
+					ListData.First().MtMaxProcess = 100;
+					ListData.First().Indeterminate = false;
+				}
+				
+				ListData.Insert(0, new SyncEntry { DsEntry = information, MtProcess = mtProcess, MtMaxProcess = mtMaxProcess, Indeterminate = indeterminate });
 				ListAdapter.NotifyDataSetChanged();
-			});
+			};
+			if(Looper.MyLooper() == Looper.MainLooper) {
+				update();
+				return;
+			}
+			using(var done = new ManualResetEventSlim(false)) {
+				this.InvokeWithinThread(() => {
+					update();
+					done.Set();
+				});
+				done.Wait();
+			}
 		}
 
 		private void ShowSentList()

@@ -20,6 +20,14 @@ namespace Android.OS
 		public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(ExternalStorageDirectory, type);
 	}
 
+	// The main thread's message loop; worker threads have none.
+	public sealed class Looper : Java.Lang.Object
+	{
+		public static Looper MainLooper { get; } = new Looper();
+
+		public static Looper MyLooper() => Device.IsUiThread ? MainLooper : null;
+	}
+
 	public static class Process
 	{
 		public static int MyPid() => System.Diagnostics.Process.GetCurrentProcess().Id;
