@@ -126,8 +126,8 @@ namespace iSalesDroid
         private void StartUp()
         {
             // Days are dropped, so a visit from 09:15:30 to 11:02:07 shows "01:46:37", and 26h05m
-            // shows "02:05:00". Value requires a visit start time.
-            var now = DateTime.Now; var tsDiff = now - Visit.DtVisitStart.Value; var timeDiff = tsDiff.Hours.ToString().PadLeft(2,'0') + ":" + tsDiff.Minutes.ToString().PadLeft(2,'0') + ":" + tsDiff.Seconds.ToString().PadLeft(2,'0');
+            // shows "02:05:00". A visit without a start time shows "00:00:00".
+            var now = DateTime.Now; var tsDiff = now - Visit.DtVisitStart.GetValueOrDefault(now); var timeDiff = tsDiff.Hours.ToString().PadLeft(2,'0') + ":" + tsDiff.Minutes.ToString().PadLeft(2,'0') + ":" + tsDiff.Seconds.ToString().PadLeft(2,'0');
             // Distinct SKUs are counted only when the order amount is non-zero. Otherwise "0" is
             // shown.
             var skuLines = "0"; if (Visit.MtOrder != 0m) { skuLines = ORD.OrderDetail.RetrieveDistinctSKUs(Visit.IdCustomer.Value).ToString(); }
