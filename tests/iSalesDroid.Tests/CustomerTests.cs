@@ -24,6 +24,8 @@ namespace iSalesDroid.Tests
 		{
 			Downloaded();
 			Execute("insert into ACC_TRANSACTION_HISTORY (ID_CUSTOMER, ID_TRANSACTION, DT_TRANSACTION, DS_DOC_NUMBER, MT_DEBIT, MT_UNCLOSED, ID_TRANSACTION_TYPE) values (2001, 9010, '2026-10-01 00:00:00', 'INV-0999', 40, 0, 1)");
+			// An invoice made on the device and not sent yet, partly collected.
+			Execute("insert into ORD_INVOICE_HEADER (ID_INVOICE, ID_CUSTOMER, DT_INVOICE, DS_INVOICE_SERIAL, DS_INVOICE_SEQUENCE, MT_TOTAL_AMOUNT, VR_MT_UNCLOSED_AMOUNT, MT_DUE_DAYS, VR_FL_SENT, ID_INVOICE_STATUS) values (1, 2001, '2026-12-01 00:00:00', 'A', '0101', 60, 20, 30, 0, 1)");
 
 			OpenFromCard(0, 7);
 
@@ -34,6 +36,7 @@ namespace iSalesDroid.Tests
 			Assert.Contains("[2] Open invoices (open)", shown);
 			Assert.Contains(" | INV-1001 | 100 | 250", shown);
 			Assert.Contains(" | INV-1002 | 80.5 | 80.5", shown);
+			Assert.Contains(" | A-0101 | 20 | 60", shown);
 			Assert.DoesNotContain("INV-0999", shown);
 		}
 

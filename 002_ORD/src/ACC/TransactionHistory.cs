@@ -268,11 +268,10 @@ namespace ACC
             sql.Append("    and MT_UNCLOSED > 0");
             sql.Append(" UNION ALL");
             sql.Append(" select ");
-            // For unsent device invoices the whole MT_TOTAL_AMOUNT fills both the debit and the
-            // unclosed amount, so partial collections recorded in VR_MT_UNCLOSED_AMOUNT are not
-            // reflected here. DT_DUE is DT_INVOICE plus MT_DUE_DAYS added in SQL, so its meaning
-            // depends on how DT_INVOICE is stored.
-            sql.Append("    ID_INVOICE ID_TRANSACTION, DT_INVOICE, DS_INVOICE_SERIAL + '-' + DS_INVOICE_SEQUENCE DS_DOC_NUMBER, MT_TOTAL_AMOUNT, MT_TOTAL_AMOUNT, 1 FL_HHC, DT_INVOICE+MT_DUE_DAYS DT_DUE ");
+            // For unsent device invoices MT_TOTAL_AMOUNT fills the debit and VR_MT_UNCLOSED_AMOUNT
+            // the unclosed amount, so partial collections are reflected here. DT_DUE is DT_INVOICE
+            // plus MT_DUE_DAYS days, computed with the SQLite datetime function.
+            sql.Append("    ID_INVOICE ID_TRANSACTION, DT_INVOICE, DS_INVOICE_SERIAL || '-' || DS_INVOICE_SEQUENCE DS_DOC_NUMBER, MT_TOTAL_AMOUNT, VR_MT_UNCLOSED_AMOUNT, 1 FL_HHC, datetime(DT_INVOICE, '+' || MT_DUE_DAYS || ' days') DT_DUE ");
             sql.Append(" from ");
             sql.Append("    ORD_INVOICE_HEADER");
             sql.Append(" where ");
@@ -301,7 +300,7 @@ namespace ACC
                                     , reader["MT_DEBIT"].ToDecimal().ToString(), Utils.SfaDsHomeCurrency),
                                     MtUnclosed = Convert.ToDecimal(reader["MT_UNCLOSED"]),
                                     FlHHC = Convert.ToBoolean(reader["FL_HHC"]),
-                                    DtDue = Convert.ToDateTime(reader["DT_DUE"]),
+                                    DtDue = reader["DT_DUE"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["DT_DUE"]),
                                     
                                     DtTransaction = Convert.ToDateTime(reader["DT_TRANSACTION"]).ToShortDateString(),
                                     DsDocNumber = Convert.ToString(reader["DS_DOC_NUMBER"]),
@@ -342,7 +341,7 @@ namespace ACC
                 sql.Append("    and MT_UNCLOSED > 0");
             sql.Append(" UNION ALL");
             sql.Append(" select ");
-            sql.Append("    ID_INVOICE ID_TRANSACTION, DT_INVOICE, DS_INVOICE_SERIAL + '-' + DS_INVOICE_SEQUENCE DS_DOC_NUMBER, MT_TOTAL_AMOUNT, MT_TOTAL_AMOUNT, 1 FL_HHC ");
+            sql.Append("    ID_INVOICE ID_TRANSACTION, DT_INVOICE, DS_INVOICE_SERIAL || '-' || DS_INVOICE_SEQUENCE DS_DOC_NUMBER, MT_TOTAL_AMOUNT, VR_MT_UNCLOSED_AMOUNT, 1 FL_HHC ");
             sql.Append(" from ");
             sql.Append("    ORD_INVOICE_HEADER");
             sql.Append(" where ");
