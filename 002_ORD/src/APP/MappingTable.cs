@@ -175,9 +175,10 @@ namespace APP
                         }
 
                     //add last table
-                    Utils.SfaMappingTableCache.Add(mt.DsClassName, mt);
+                    if (mt != null)
+                        Utils.SfaMappingTableCache.Add(mt.DsClassName, mt);
                     // After the loop, the last table is still pending and is added here; with zero
-                    // rows mt is null and this add throws.
+                    // rows mt is null and nothing is added.
                     mt = null;
 
                     //update mapping table to sfacache
