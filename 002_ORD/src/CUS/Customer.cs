@@ -822,13 +822,14 @@ namespace CUS
 			// the frequency cycle.
 			DateTime firstDay = DtInitial.AddDays((visitDay - (DtInitial.DayOfWeek == 0 ? 7 : (int)DtInitial.DayOfWeek) + 7) % 7);
 			// This steps from today to the next cycle boundary measured from firstDay.
-			retVal = DateTime.Today.AddDays(MtFrequency * 7 - firstDay.Subtract(DateTime.Today).Days % (MtFrequency * 7));
+			int frequency = MtFrequency == 0 ? 1 : MtFrequency;
+			retVal = DateTime.Today.AddDays(frequency * 7 - DateTime.Today.Subtract(firstDay).Days % (frequency * 7));
 			// Searches for a planned day starting at today's DayOfWeek, where Sunday is 0. A match
 			// other than the first planned day may give an earlier date.
 			int todayInWeek = DsDays.IndexOf("1", (int)DateTime.Today.DayOfWeek) + 1;
 			if (todayInWeek > 0 && todayInWeek != visitDay) {
 				int roundNo = todayInWeek - visitDay;
-				DateTime day = retVal.AddDays(roundNo + (MtFrequency * 7 *- 1));
+				DateTime day = retVal.AddDays(roundNo + (frequency * 7 *- 1));
 				// The earlier candidate is used only if it is still after today.
 				if (day > DateTime.Today)
 					retVal = day;
