@@ -173,9 +173,9 @@ namespace CUS
             sb.Append("    AND CUS.ID_DEALER IS NOT NULL ");
             sb.Append("    AND CUS.ID_CUSTOMER <> {0} ");
             sb.Append("    AND (( ");
-            // This repeats the IsThisCorrectVisitWeek rule in SQL, but it subtracts day-of-month
-            // values, not whole dates.
-            sb.Append("            STRFTIME('%d', 'now') - STRFTIME('%d', DATE(CUS.DT_INITIAL, ");
+            // This repeats the IsThisCorrectVisitWeek rule in SQL, subtracting whole dates as
+            // day counts.
+            sb.Append("            JULIANDAY(DATE('now')) - JULIANDAY(DATE(CUS.DT_INITIAL, ");
             sb.Append("            REPLACE('+& day','&', (SELECT (STRFTIME('%w', DATE('now')) - STRFTIME('%w', CUS.DT_INITIAL) + 7) % 7)) ");
             sb.Append("        ))) % (7 * CUS.MT_FREQUENCY)) = 0 ");
             sb.Append("    AND CUS.MT_FREQUENCY > 1 ");
