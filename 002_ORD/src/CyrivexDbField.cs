@@ -30,7 +30,7 @@ public class CyrivexDbField
                 if (_Value == null || ReferenceEquals(_Value, DBNull.Value))
                     _IsDirty = value != null && !ReferenceEquals(value, DBNull.Value);
                 else
-                    _IsDirty = value == null || ReferenceEquals(value, DBNull.Value) || _Value != value;
+                    _IsDirty = value == null || ReferenceEquals(value, DBNull.Value) || !_Value.Equals(value);
             }
 
             _Value = value;
