@@ -315,6 +315,11 @@ public class CyrivexDbObject
             }
         }
 
+        if (RetVal)
+        {
+            Fields[MappingData.DsMemberPk] = new CyrivexDbField(MappingData.DsMemberPk, this[MappingData.DsMemberPk]);
+        }
+
         DirtyFields = null;
 
         return RetVal;
