@@ -189,7 +189,7 @@ public static class Extension
         if (valueAsObject == null) return null;
         if (valueAsObject.GetType().Name.Equals(typeof(string).Name) && valueAsObject.Equals(string.Empty)) return null;
         if (valueAsObject == DBNull.Value) return null;
-        else if (valueAsObject is Enum) return (T)Enum.ToObject(typeof(T), valueAsObject);
+        else if (typeof(T).IsEnum) return (T)Enum.ToObject(typeof(T), valueAsObject);
         else return (T)Convert.ChangeType(valueAsObject, typeof(T));
     }
 
