@@ -98,9 +98,9 @@ namespace MobileLibrary
 
                 // getting network status  
                 IsNetworkEnabled = locationManager.IsProviderEnabled(LocationManager.NetworkProvider);
-                // Both providers are consulted only when GPS is enabled. With GPS off,
+                // Providers are consulted when either one is enabled. With both off,
                 // CanGetLocation is left as it was and no updates are requested.
-                if (IsGPSEnabled)
+                if (IsGPSEnabled || IsNetworkEnabled)
                 {
                     // GetLocation only ever sets this to true.
                     CanGetLocation = true;
