@@ -199,7 +199,7 @@ namespace ORD
             DocumentSequence invoiceSequence = DocumentSequence.GetInstance("I");
             invoiceSequence.DsDocumentType = "I";
             invoiceSequence.DsSerialNo = invoiceHeader.DsInvoiceSerial;
-            invoiceSequence.DsSequenceNo = invoiceHeader.DsInvoiceSequence + 1.ToString();
+            invoiceSequence.DsSequenceNo = invoiceHeader.DsInvoiceSequence.Increment();
 
             // A failed save adds "sequence" to the header errors and returns false. The page count
             // is still set on the header.
@@ -227,7 +227,7 @@ namespace ORD
             DocumentSequence waybillSequence = DocumentSequence.GetInstance("W");
             waybillSequence.DsDocumentType = "W";
             waybillSequence.DsSerialNo = waybillHeader.DsWaybillSerial;
-            waybillSequence.DsSequenceNo = waybillHeader.DsWaybillSequence + 1.ToString();
+            waybillSequence.DsSequenceNo = waybillHeader.DsWaybillSequence.Increment();
 
             // A failed save adds "sequence" to the waybill errors and returns false. PageCount is
             // still assigned.
