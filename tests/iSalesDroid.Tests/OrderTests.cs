@@ -186,6 +186,22 @@ namespace iSalesDroid.Tests
 		}
 
 		[Fact]
+		public void ARulesQuantityCountsOnlyTheLinesItMatched()
+		{
+			Visiting(2001);
+			// Crunch 5+1 asks for 5 cases in all, from 1 case a line.
+			Execute("update PRM_PROMOTION_RULE set MT_AMOUNT = 5 where ID_PROMOTION_RULE = 2");
+			Execute("update PRM_PROMOTION_RULE_DETAIL set MT_AMOUNT_FROM = 1 where ID_PROMOTION_RULE_DETAIL = 2");
+			Device.Ui(Utils.ProActiveCache);
+			OpenOrder();
+
+			Enter(FizzCola05, "4");
+			Enter(CrunchSalted, "1");
+			Device.Tab(2);
+			Assert.DoesNotContain("Crunch 5+1", Shown);
+		}
+
+		[Fact]
 		public void SaveRefusesAMissingGroupCodeAndAPastShipmentDate()
 		{
 			Visiting(2001);

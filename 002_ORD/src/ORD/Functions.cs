@@ -223,7 +223,7 @@ namespace ORD
                         // for that detail.
                         if (!orderDetailMatches)
                             break;
-                        orderMatchedQuantity += Extension.ToInt32(orderQuantity);
+                        orderMatchedQuantity = Extension.ToInt32(orderQuantity);
                         orderCompleteValue += orderValue;
                         orderCompleteQuantity += orderMatchedQuantity;
                     }
@@ -824,7 +824,7 @@ namespace ORD
             foreach (PromoFreeProductOptions freeProductOption in
                 (from k in freeProductOptions
                  where k.Valid
-                     && k.IdProduct != null && k.FlOptional
+                     && k.IdProduct != null && !k.FlOptional
                      && k.ApplicationMode == ApplicationModes.Mandatory
                  select k).ToList())
             {
@@ -845,9 +845,9 @@ namespace ORD
                     freeOrderDetail.IdProductType = product.ProductType;
                     freeOrderDetail.DsProduct = product.DsProduct;
                     freeOrderDetail.DsProductNo = product.DsProductNo;
-                    if (product.ProductType == ProductTypes.ServiceGiven)
+                    if (product.ProductType != ProductTypes.ServiceGiven)
                     {
-                        // Service products are capped at the stock figure. For example, 5 offered
+                        // Stocked products are capped at the stock figure. For example, 5 offered
                         // with a stock of 3 gives 3.
                         if (product.MtStock > freeProductOption.MtQuantity)
                         {

@@ -64,7 +64,7 @@ namespace STO
                                 {
                                     unit.MtStockDiscarded = unit.MtStockDiscarded + (Math.Round((detail.MtQuantitySmall / unit.MtMultiplier), 3)) * (stoTransaction.Valid == true ? +1 : -1);
                                     baseStock = unit.MtStockDiscarded;
-                                    stockCheck = (detail.MtQuantitySmall < 0 && unit.MtStockDiscarded < 0);
+                                    stockCheck = (detail.MtQuantitySmall * (stoTransaction.Valid == true ? +1 : -1) < 0 && unit.MtStockDiscarded < 0);
                                 }
                             }
                             else
