@@ -328,12 +328,14 @@ namespace ORD
                     }
                 }
             }
+            else if (!MtDiscountPromotion.HasValue)
+                MtDiscountPromotion = 0m;
 
             // The customer discount applies after promotions: with gross 100, promotions 14.5 and
             // rate 10, it is 8.55.
             MtDiscountCustomerAmount = Math.Round(Convert.ToDecimal((MtPriceGross - MtDiscountPromotion) * MtDiscountCustomerRate / 100m), decimalDigits);
-            // Value is read without a check, so this throws if MtDiscountPromotion is null on a
-            // one-to-one return line.
+            // Value is read without a check; an empty promotion total on a one-to-one return line
+            // has already been set to zero above.
             MtDiscountTotal = MtDiscountPromotion.Value + MtDiscountCustomerAmount.Value;
 
             // The agent discount applies after both earlier discounts: continuing the example, 2
