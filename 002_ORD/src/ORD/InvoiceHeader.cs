@@ -813,7 +813,7 @@ namespace ORD
         {
             get
             {
-                return Utils.NumberToText((this.MtTotalAmount * 100) / 100) + "TL," + Utils.NumberToText(((this.MtTotalAmount - this.MtTotalAmount) * 100) / 100) + "Kr.";
+                return Utils.NumberToText(Math.Truncate(this.MtTotalAmount)) + "TL," + Utils.NumberToText(Math.Truncate((this.MtTotalAmount - Math.Truncate(this.MtTotalAmount)) * 100)) + "Kr.";
             }
         }
 
