@@ -613,9 +613,10 @@ namespace ORD
                             // Spreads the order-level discount over lines in proportion to gross.
                             // Example: line gross 60, order gross 200, discount total 20, quantity
                             // 3 gives (60 - 20*60/200)/3 = 18.00 per unit and a spread gross of
-                            // 54. A zero MtAmountGross or a zero MtQuantity throws here, and the
-                            // catch below leaves the rest of the spread fields unset.
-                            detail.MtPriceUnitSpread = Math.Round((detail.MtPriceGross - MtDiscountTotal * detail.MtPriceGross / MtAmountGross) / detail.MtQuantity, 2);
+                            // 54. A zero MtAmountGross gives the line no discount share, and a zero
+                            // MtQuantity keeps the plain unit price.
+                            Decimal spreadShare = MtAmountGross == 0 ? 0 : MtDiscountTotal * detail.MtPriceGross / MtAmountGross;
+                            detail.MtPriceUnitSpread = detail.MtQuantity == 0 ? detail.MtPriceUnit : Math.Round((detail.MtPriceGross - spreadShare) / detail.MtQuantity, 2);
                             // Gross is rebuilt from the rounded unit price, so the line sum can
                             // differ from the unrounded share by up to half a cent times the
                             // quantity.
