@@ -46,5 +46,18 @@ namespace iSalesDroid.Tests
 			Assert.Equal(new int?[] { -1, 1 }, orders.Select(o => o.IdOrder).ToArray());
 			Assert.Equal("10", statistics.Single(s => s.Key == "Drinks").Value);
 		}
+
+		[Fact]
+		public void AFavouriteListThatLeavesTheCustomerOutHidesOnlyThatList()
+		{
+			SfaDbCreator.CreateDatabase();
+			Execute("insert into CUS_CUSTOMER (ID_CUSTOMER, DS_TITLE) values (7, 'Corner Shop')");
+			Execute("insert into PRD_FAVORITE_DETAIL (ID_FAVORITE_DETAIL, ID_FAVORITE, ID_PRODUCT, MT_QUANTITY, ID_UNIT) values (1, 1, 3, 2, 2), (2, 2, 4, 1, 2)");
+			Execute("insert into CUS_COVERAGE (ID_COVERAGE, ID_FAVORITE, ID_CUSTOMER, FL_EXCLUDE) values (1, 1, 7, 0), (2, 2, 7, 0), (3, 2, 7, 1)");
+
+			var favourites = CUS.Customer.GetInstance(7).FavoriteProducts;
+
+			Assert.Equal(new[] { 3 }, favourites.Select(f => f.IdProduct).ToArray());
+		}
 	}
 }

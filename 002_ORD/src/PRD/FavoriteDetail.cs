@@ -240,7 +240,7 @@ namespace PRD
 				// every "cov1" in the coverage clause must be spelled exactly that way; any other
 				// alias would not be renamed and would point back at the outer row.
 				strSQL.Append(strCoverageSQL.ToString().Replace("cov1", "cov2"));
-				strSQL.Append("   and cov2.FL_EXCLUDE = 1 ) ");
+				strSQL.Append("   and cov2.FL_EXCLUDE = 1 and cov2.ID_FAVORITE = cov1.ID_FAVORITE ) ");
 			    strSQL.Append(" ) ");
 				
 				cmd.CommandText = strSQL.ToString();
