@@ -40,7 +40,7 @@ namespace PRM
                         sqlIsUsageExists =
                             @"update PRM_PROMOTION_USAGE set MT_USAGE = MT_USAGE + @MT_USAGE where ID_CUSTOMER = @id_customer and ID_PROMOTION = @id_promotion";
                         // The limit applies only when adding; a decrement is never blocked by it.
-                        if (increment)
+                        if (increment && mtUsageLimit.HasValue)
                         {
                             sqlIsUsageExists = sqlIsUsageExists + " and MT_USAGE < @mt_usage_limit";
                             SfaDb.AddInParameter(cmdUsage, "MT_USAGE_LIMIT", System.Data.DbType.Int16, mtUsageLimit);
