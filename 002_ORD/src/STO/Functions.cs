@@ -55,10 +55,11 @@ namespace STO
                                     // multiplier 1, stock 5 gives 17, or -7 when reversed.
                                     unit.MtStock = unit.MtStock + (Math.Round((detail.MtQuantitySmall / unit.MtMultiplier), 3)) * (stoTransaction.Valid == true ? +1 : -1);
                                     baseStock = unit.MtStock;
-                                    // Only a negative quantity that leaves stock below zero counts
-                                    // as a shortage; a stock that was already negative is not
+                                    // Only a negative movement (quantity with the transaction's
+                                    // sign applied) that leaves stock below zero counts as a
+                                    // shortage; a stock that was already negative is not
                                     // flagged by a positive movement.
-                                    stockCheck = (detail.MtQuantitySmall < 0 && unit.MtStock < 0);
+                                    stockCheck = (detail.MtQuantitySmall * (stoTransaction.Valid == true ? +1 : -1) < 0 && unit.MtStock < 0);
                                 }
                                 else if (detail.IdStockType == StockTypes.Discarded)
                                 {
