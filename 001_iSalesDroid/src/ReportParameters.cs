@@ -1978,7 +1978,7 @@ namespace iSalesDroid
                         }).OrderBy(k => k.IdCustomer).ThenBy(k => k.DsBrand).ToList();
                     }
 
-                    int count = 0;
+                    int previousIdCustomer = 0;
 
                     for (int i = 0; i < list.Count; i++)
                     {
@@ -2010,12 +2010,12 @@ namespace iSalesDroid
                             totalNeeded += item.MtQuantityKg.Value;
                         }
 
-                        // The customer title is printed only on the first row of each customer:
-                        // count holds the previous row's IdCustomer, so later rows of the same
-                        // customer get an empty title. A first customer whose IdCustomer is 0
-                        // would also get no title, since count starts at 0.
+                        // The customer title is printed only on the first row of each customer,
+                        // so later rows of the same customer get an empty title. A first customer
+                        // whose IdCustomer is 0 would also get no title, since previousIdCustomer
+                        // starts at 0.
                         datas.AppendLine(string.Format(REP.OnlineBrand.DataPattern,
-                            count == item.IdCustomer ? string.Empty : EncodeJsString(item.DsTitle),
+                            previousIdCustomer == item.IdCustomer ? string.Empty : EncodeJsString(item.DsTitle),
                             EncodeJsString(FilterByIndex == 0 ? item.DsCategory : item.DsBrand),
                             quantity.ToString("N2").Replace(",", ".")
                         ));
@@ -2033,7 +2033,7 @@ namespace iSalesDroid
                             // keeps accumulating across all customers for the final row.
                             totalNeeded = 0;
                         }
-                        count = item.IdCustomer;
+                        previousIdCustomer = item.IdCustomer;
                     }
 
                     datas.AppendLine(string.Format(REP.OnlineBrand.DataPattern, Resources.GetString(Resource.String.total), string.Empty,

@@ -70,23 +70,23 @@ namespace iSalesDroid
             // Elapsed runs on a timer thread, not the UI thread, and the timer is only stopped
             // in OnDestroy: every 250 ms adds 2, so the bar gains 8 per second whatever the real start-up
             // progress is.
-            Timer.Elapsed += (object param0, System.Timers.ElapsedEventArgs param1) => {
+            Timer.Elapsed += (object sender, System.Timers.ElapsedEventArgs e) => {
                 this.pbProcess.Progress += 2;
             };
             Timer.Start();
 
             // The callback runs from OnPostExecute on the UI thread; true opens Login and closes
             // the splash, false shows the error and exits the app once it is acknowledged.
-            new StartUpTask(this, (key, value) => {
-                if (key)
+            new StartUpTask(this, (succeeded, message) => {
+                if (succeeded)
                 {
                     this.Finish();
 					StartActivity(new Intent(this, typeof(Login)));
                 }
                 else
                 {
-                    // On failure, value holds the message that RunInBackground stored in Result.
-                    Utils.NotificationShow(this, value, Resource.String.Registration, () => this.ExitApplication());
+                    // On failure, message holds the text that RunInBackground stored in Result.
+                    Utils.NotificationShow(this, message, Resource.String.Registration, () => this.ExitApplication());
                 }
             }).Execute(this);
         }

@@ -94,7 +94,7 @@ namespace iSalesDroid
 
             lvwMain.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(lvwMain_ItemClick);
             btnVisit.Text = Resources.GetString(Resource.String.visit_finalize);
-            btnVisit.Click += (param0, param1) => { Save(); };
+            btnVisit.Click += (sender, e) => { Save(); };
 
             StartUp();
         }

@@ -101,14 +101,14 @@ namespace iSalesDroid.Adapters
 
             // Dealer stock is shown in the package unit only; a product without that unit shows 0
             // rather than a blank.
-            ProductUnit Unit3 = RowItem.Units.FirstOrDefault(k => k.IdUnit.Equals(Extension.ToInt16(Units.Package)));
+            ProductUnit packageUnit = RowItem.Units.FirstOrDefault(k => k.IdUnit.Equals(Extension.ToInt16(Units.Package)));
 
-            if (Unit3 != null)
+            if (packageUnit != null)
             {
                 // N0 adds group separators and PadLeft(5) right-aligns short numbers, so 1234
                 // becomes "1,234" and 7 becomes "    7" under the culture's separator; values
                 // wider than five characters are not cut.
-                rowHolder.lblStock.Text = AdapterContext.GetString(Resource.String.order_product_list_stock_label).With(Unit3.MtStockDealer.ToString("N0").PadLeft(5, ' '));
+                rowHolder.lblStock.Text = AdapterContext.GetString(Resource.String.order_product_list_stock_label).With(packageUnit.MtStockDealer.ToString("N0").PadLeft(5, ' '));
             }
             else
             {

@@ -298,7 +298,7 @@ namespace iSalesDroid.Order
             // refilled.
             ProductList.Clear();
             
-            var promoWarehouse = UIFacade.PricedProducts;
+            var pricedProductIds = UIFacade.PricedProducts;
             List<ProductCache> products = null;
             // ForcedProductGroup must be set before this screen opens, because every filter below
             // reads its member IDs.
@@ -355,7 +355,7 @@ namespace iSalesDroid.Order
                 // A product is listed only if it is in the forced group, matches the filters and
                 // appears in UIFacade.PricedProducts; with the warehouse box checked it also needs
                 // MtStockDealer above zero.
-                if (promoWarehouse.Any(e => e == _product.IdProduct))
+                if (pricedProductIds.Any(e => e == _product.IdProduct))
                 {
                     if (chkWarehouse.Checked ? _product.MtStockDealer > 0 : true)
                     {
