@@ -111,20 +111,20 @@ namespace iSalesDroid
 				{
 				case DataSourceTypes.CustomerSearch:
 					// Value is read without a null check, so a row with no IdCustomer throws here.
-					return ((object)itemList as List<CUS.CustomerSearch>)[position].IdCustomer.Value.ToInt64();
+					return (itemList as List<CUS.CustomerSearch>)[position].IdCustomer.Value.ToInt64();
 
 				case DataSourceTypes.CustomerMessages:
-					return ((object)itemList as List<HHT.Message>)[position].IdMessage.ToInt64();
+					return (itemList as List<HHT.Message>)[position].IdMessage.ToInt64();
 
 				case DataSourceTypes.AccountingHistoryPayments:
-					return ((object)itemList as List<ACC.TransactionHistory>)[position].IdTransaction.Value.ToInt64();
+					return (itemList as List<ACC.TransactionHistory>)[position].IdTransaction.Value.ToInt64();
 
 				case DataSourceTypes.AccountingHistoryInvoices:
-					ACC.TransactionHistory.CustomerDebits ch = ((object)itemList as List<ACC.TransactionHistory.CustomerDebits>)[position];
+					ACC.TransactionHistory.CustomerDebits ch = (itemList as List<ACC.TransactionHistory.CustomerDebits>)[position];
 					return ch.IdTransactionDebit.Value.ToInt64();
 
 				case DataSourceTypes.Survey:
-					return ((object)itemList as List<SUR.Survey>)[position].IdSurvey.Value.ToInt64();
+					return (itemList as List<SUR.Survey>)[position].IdSurvey.Value.ToInt64();
 
 				default:
 					return 1;
@@ -144,7 +144,7 @@ namespace iSalesDroid
 				{
 					convertView = inflater.Inflate(ListItemLayoutTypes.AccountingHistoryPayments.ToInt32(), null);
 					
-					ACC.TransactionHistory				th				= ((object)itemList as List<ACC.TransactionHistory>)[position];
+					ACC.TransactionHistory				th				= (itemList as List<ACC.TransactionHistory>)[position];
 					
 					TextView							lblDate			= convertView.FindViewById<TextView>(Resource.Id.infoRowCellText1);
 					lblDate.Text 	= th.DtTransaction.Value.ToShortDateString();
@@ -164,7 +164,7 @@ namespace iSalesDroid
 					// looked up below.
 					convertView = inflater.Inflate(ListItemLayoutTypes.CustomerPromotions.ToInt32(), null);
 					
-					ACC.TransactionHistory.CustomerDebits		ch				= ((object)itemList as List<ACC.TransactionHistory.CustomerDebits>)[position];
+					ACC.TransactionHistory.CustomerDebits		ch				= (itemList as List<ACC.TransactionHistory.CustomerDebits>)[position];
 					
 					TextView							lblDtTransaction	= convertView.FindViewById<TextView>(Resource.Id.infoRowCellText1);
 					// DtTransaction is already text on CustomerDebits, unlike the payment date
@@ -189,7 +189,7 @@ namespace iSalesDroid
 				{
 					convertView = inflater.Inflate(ListItemLayoutTypes.CustomerInfo.ToInt32(), null);
 
-					HHT.Message				message				= ((object)itemList as List<HHT.Message>)[position];										
+					HHT.Message				message				= (itemList as List<HHT.Message>)[position];										
 					TextView				lblMessage			= convertView.FindViewById<TextView>(Resource.Id.infoRowCellText1);
 					lblMessage.Text							= message.DsMessage;
 					lblMessage.SetTextAppearance(context, Android.Resource.Attribute.TextAppearanceLarge);
@@ -200,7 +200,7 @@ namespace iSalesDroid
 				{
 					convertView = inflater.Inflate(ListItemLayoutTypes.Survey.ToInt32(), null);
 					
-					SUR.Survey				survey				= ((object)itemList as List<SUR.Survey>)[position];										
+					SUR.Survey				survey				= (itemList as List<SUR.Survey>)[position];										
 					TextView				lblSurvey			= convertView.FindViewById<TextView>(Resource.Id.navitemlist_item);
 					lblSurvey.Text							= survey.DsSurvey;
 				}

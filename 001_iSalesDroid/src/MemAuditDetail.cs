@@ -277,8 +277,8 @@ namespace iSalesDroid
 							Problems.Add(0, string.Empty);
 							// With no barcode the only choice is CodeNotFound, preselected at
 							// position 1 past the blank row and locked.
-							var mem = allProblems.First(e => e.IdProblem == ((AuditProblems)MEM.AuditProblems.CodeNotFound).ToInt16());
-							Problems.Add(mem.IdProblem, mem.DsProblem);
+							var codeNotFound = allProblems.First(e => e.IdProblem == MEM.AuditProblems.CodeNotFound.ToInt16());
+							Problems.Add(codeNotFound.IdProblem, codeNotFound.DsProblem);
 							indexOfProblem = 1;
 							spnProblem.Enabled = false;
 						}
@@ -297,9 +297,9 @@ namespace iSalesDroid
 						//initializes for swap/replacement for assigned equipment
 						Problems.Clear();
 						Problems.Add(0, string.Empty);
-						Problems.Add(((AuditProblems)AuditProblems.BadSerial).ToInt16(), allProblems.First(e => e.IdProblem == ((AuditProblems)AuditProblems.BadSerial).ToInt16()).DsProblem);
-						Problems.Add(((AuditProblems)AuditProblems.BadLogo).ToInt16(), allProblems.First(e => e.IdProblem == ((AuditProblems)AuditProblems.BadLogo).ToInt16()).DsProblem);
-						Problems.Add(((AuditProblems)AuditProblems.MisMatch).ToInt16(), allProblems.First(e => e.IdProblem == ((AuditProblems)AuditProblems.MisMatch).ToInt16()).DsProblem);
+						Problems.Add(AuditProblems.BadSerial.ToInt16(), allProblems.First(e => e.IdProblem == AuditProblems.BadSerial.ToInt16()).DsProblem);
+						Problems.Add(AuditProblems.BadLogo.ToInt16(), allProblems.First(e => e.IdProblem == AuditProblems.BadLogo.ToInt16()).DsProblem);
+						Problems.Add(AuditProblems.MisMatch.ToInt16(), allProblems.First(e => e.IdProblem == AuditProblems.MisMatch.ToInt16()).DsProblem);
 						llProblem.Visibility = ViewStates.Visible;
 					}
 
@@ -327,35 +327,35 @@ namespace iSalesDroid
 		private void RetrieveEquipment()
 		{
 			var problems = new System.Collections.Generic.List<AuditProblem>();
-			AuditProblems? index = null;
+			AuditProblems? defaultProblem = null;
 			if (!String.IsNullOrEmpty(txtBarcode.Text.Trim()))
 			{
 				//barcode is not empty, check from customer inventory if barcode exists
-				var barcode = CustomerInventory.FirstOrDefault(e => e.DsBarcode == txtBarcode.Text.Trim());
-				if (barcode != null)
+				var inventoryItem = CustomerInventory.FirstOrDefault(e => e.DsBarcode == txtBarcode.Text.Trim());
+				if (inventoryItem != null)
 				{
 					//barcode exist, set out the setting for non problematic equipment					
-					indexOfModel = Models.Keys.ToList().IndexOf(barcode.IdModel);
-					indexOfLogo = Logos.Keys.ToList().IndexOf(barcode.IdLogoType);
-					txtSerial.Text = barcode.DsSerial;
-					IdMem = barcode.IdMem;
+					indexOfModel = Models.Keys.ToList().IndexOf(inventoryItem.IdModel);
+					indexOfLogo = Logos.Keys.ToList().IndexOf(inventoryItem.IdLogoType);
+					txtSerial.Text = inventoryItem.DsSerial;
+					IdMem = inventoryItem.IdMem;
 				}
 				else //barcode does not exist in the customer inventory
 				{
 					llProblem.Visibility = ViewStates.Gone;
-					problems.Add(allProblems.First(e => e.IdProblem == ((AuditProblems)AuditProblems.BarcodeNotFound).ToInt16()));
-					index = AuditProblems.BarcodeNotFound;
+					problems.Add(allProblems.First(e => e.IdProblem == AuditProblems.BarcodeNotFound.ToInt16()));
+					defaultProblem = AuditProblems.BarcodeNotFound;
 
 					//retrieve equipment serials for future swapping
 					FillAssignedEquipmentsSerials();
 					if (Serials.Any())
 					{
 						//equipment serial are retrieved, where this serials can be use to swap
-						problems.Add(allProblems.First(e => e.IdProblem == ((AuditProblems)AuditProblems.Swapped).ToInt16()));
+						problems.Add(allProblems.First(e => e.IdProblem == AuditProblems.Swapped.ToInt16()));
 						// Added after the Any check so the "other" entry alone never turns on
 						// swapping.
 						Serials.Add(-1, Resources.GetString(Resource.String.MemAuditOtherSerial));
-						index = AuditProblems.Swapped;
+						defaultProblem = AuditProblems.Swapped;
 
 						txtSerial.Visibility = ViewStates.Gone;
 						spnSerial.Visibility = ViewStates.Visible;
@@ -366,8 +366,8 @@ namespace iSalesDroid
 			{
 				//barcode is empty, so default problem flag is CODE_NOT_FOUND
 				llProblem.Visibility = ViewStates.Gone;
-				problems.Add(allProblems.First(e => e.IdProblem == ((AuditProblems)AuditProblems.CodeNotFound).ToInt16()));
-				index = AuditProblems.CodeNotFound;
+				problems.Add(allProblems.First(e => e.IdProblem == AuditProblems.CodeNotFound.ToInt16()));
+				defaultProblem = AuditProblems.CodeNotFound;
 			}
 
 			// Problems is cleared even for a matching barcode, leaving it empty so that no problem
@@ -385,13 +385,13 @@ namespace iSalesDroid
 			if (llProblem.Visibility == ViewStates.Visible)
 				llProblem.Visibility = problems.Any() ? ViewStates.Visible : ViewStates.Gone;
 
-			if (llProblem.Visibility == ViewStates.Visible && index != null)
-				indexOfProblem = Problems.Keys.ToList().IndexOf(((AuditProblems)index).ToInt16());
+			if (llProblem.Visibility == ViewStates.Visible && defaultProblem != null)
+				indexOfProblem = Problems.Keys.ToList().IndexOf(((AuditProblems)defaultProblem).ToInt16());
 
 			// Repeats the assignment above without the visibility condition, so the preselection
 			// applies even when the problem box is hidden.
-			if (index != null)
-				indexOfProblem = Problems.Keys.ToList().IndexOf(((AuditProblems)index).ToInt16());
+			if (defaultProblem != null)
+				indexOfProblem = Problems.Keys.ToList().IndexOf(((AuditProblems)defaultProblem).ToInt16());
 		}
 
 		private void FillAssignedEquipmentsSerials()
@@ -467,8 +467,8 @@ namespace iSalesDroid
 				// MtRemark is a bit set; each flag is tested by masking, e.g. stored 3 with
 				// RepairRequired 1 and RoundOutRequired 2 checks both boxes, assuming those
 				// values.
-				chkRepairRequired.Checked = (RetrievedAuditDetail.MtRemark.Value & ((AuditRemarks)AuditRemarks.RepairRequired).ToInt16()) == (int)AuditRemarks.RepairRequired;
-				chkRoundoutRequired.Checked = (RetrievedAuditDetail.MtRemark.Value & ((AuditRemarks)AuditRemarks.RoundOutRequired).ToInt16()) == (int)AuditRemarks.RoundOutRequired;
+				chkRepairRequired.Checked = (RetrievedAuditDetail.MtRemark.Value & AuditRemarks.RepairRequired.ToInt16()) == (int)AuditRemarks.RepairRequired;
+				chkRoundoutRequired.Checked = (RetrievedAuditDetail.MtRemark.Value & AuditRemarks.RoundOutRequired.ToInt16()) == (int)AuditRemarks.RoundOutRequired;
 			}
 
 			llProblem.Visibility = ViewStates.Gone;
@@ -508,7 +508,7 @@ namespace iSalesDroid
 						{
 							// Moves the selection to BarcodeNotFound; if that key is absent
 							// IndexOf gives -1.
-							spnProblem.SetSelection(Problems.Keys.ToList().IndexOf(((AuditProblems)AuditProblems.BarcodeNotFound).ToInt32()));
+							spnProblem.SetSelection(Problems.Keys.ToList().IndexOf(AuditProblems.BarcodeNotFound.ToInt32()));
 						}
 					}
 			}
@@ -546,15 +546,15 @@ namespace iSalesDroid
 				// Flags are summed as bit values, so each must be a distinct power of two for the
 				// test in RetrieveAuditDetail to read them back; with no box checked MtRemark
 				// keeps its prior value.
-				var dsRemarks = (short)0;
+				var remarks = (short)0;
 				if (chkRepairRequired.Checked)
-					dsRemarks += ((AuditRemarks)AuditRemarks.RepairRequired).ToInt16();
+					remarks += AuditRemarks.RepairRequired.ToInt16();
 
 				if (chkRoundoutRequired.Checked)
-					dsRemarks += ((AuditRemarks)AuditRemarks.RoundOutRequired).ToInt16();
+					remarks += AuditRemarks.RoundOutRequired.ToInt16();
 
-				if (dsRemarks > 0)
-					MtRemark = dsRemarks;
+				if (remarks > 0)
+					MtRemark = remarks;
 
 				IsCanceledByUser = false;
 				SetResult(Result.Ok);

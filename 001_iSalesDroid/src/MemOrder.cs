@@ -205,7 +205,7 @@ namespace iSalesDroid
                             // look the line up in OrderDetails by MtLineNumber after the list may
                             // have been refreshed.
                             this.IsMenuItemSelected = false;
-                            this.SelectedOrderNumber = ((MemOrderAdapter)this.OrderDetailAdapter).GetItemAtPosition(e.Position - 1).MtLineNumber;
+                            this.SelectedLineNumber = this.OrderDetailAdapter.GetItemAtPosition(e.Position - 1).MtLineNumber;
                             this._lvwDetails.ShowContextMenu();
                         }
 
@@ -240,7 +240,7 @@ namespace iSalesDroid
         private List<Inventory> MemInventory { get; set; }
         private DateTime ShipmentDate { get; set; }
         private bool IsDirty { get; set; }
-        private int? SelectedOrderNumber { get; set; }
+        private int? SelectedLineNumber { get; set; }
         /// <summary>
         /// Set when a context-menu item is chosen so that Add edits the selected line instead of
         /// appending a new one; cleared on a new long click, after delete and in ClearOrderDetail.
@@ -439,11 +439,11 @@ namespace iSalesDroid
 
             // Both conditions must hold to edit: a line chosen by long click and a menu item
             // picked for it. Otherwise a fresh line is built and appended below.
-            if (this.SelectedOrderNumber != null && this.IsMenuItemSelected)
+            if (this.SelectedLineNumber != null && this.IsMenuItemSelected)
             {
                 // First throws if no line has that number; the number came from a visible valid
                 // line, so it is expected to exist.
-                orderDetail = OrderHeader.OrderDetails.First(k => k.MtLineNumber.Equals(SelectedOrderNumber.Value));
+                orderDetail = OrderHeader.OrderDetails.First(k => k.MtLineNumber.Equals(SelectedLineNumber.Value));
             }
             else
             {
@@ -464,7 +464,7 @@ namespace iSalesDroid
 			orderDetail.DsComment = this.txtComment.Text.Trim().Replace("~", string.Empty);
 			orderDetail.Valid = true;
 				
-            if (!(this.SelectedOrderNumber != null && this.IsMenuItemSelected))
+            if (!(this.SelectedLineNumber != null && this.IsMenuItemSelected))
                 this.OrderHeader.OrderDetails.Add(orderDetail);
 
             this.RefreshListData();
@@ -494,9 +494,9 @@ namespace iSalesDroid
 
         private void RetrieveOrderDetail()
         {
-            if (this.SelectedOrderNumber != null && this.IsMenuItemSelected)
+            if (this.SelectedLineNumber != null && this.IsMenuItemSelected)
             {
-                var selectedDetail = this.OrderHeader.OrderDetails.First(k => k.MtLineNumber.Equals(SelectedOrderNumber.Value));
+                var selectedDetail = this.OrderHeader.OrderDetails.First(k => k.MtLineNumber.Equals(SelectedLineNumber.Value));
 
                 // FindIndex returns -1 when the stored id is no longer in the list; what the
                 // spinner does with -1 depends on CustomSpinner.
@@ -509,13 +509,13 @@ namespace iSalesDroid
 
         private void DeleteOrderDetail()
         {
-            if (this.SelectedOrderNumber != null && this.IsMenuItemSelected)
+            if (this.SelectedLineNumber != null && this.IsMenuItemSelected)
             {
                 // On cancel only the selected line number is cleared; IsMenuItemSelected is
                 // cleared below whatever the answer, because the dialog does not block.
                 Utils.ConfirmShow(this, Resource.String.memOrderDetailEraze, () => 
                 {
-                    var selectedDetail = this.OrderHeader.OrderDetails.First(k => k.MtLineNumber.Equals(SelectedOrderNumber.Value));
+                    var selectedDetail = this.OrderHeader.OrderDetails.First(k => k.MtLineNumber.Equals(SelectedLineNumber.Value));
                     // Lines are marked invalid rather than removed, so MtLineNumber lookups stay
                     // stable and the saved order still carries the line.
                     selectedDetail.Valid = false;
@@ -523,7 +523,7 @@ namespace iSalesDroid
 
                     this.RefreshListData();
                     this.ClearOrderDetail();
-                }, () => { this.SelectedOrderNumber = null; });
+                }, () => { this.SelectedLineNumber = null; });
             }
 
             this.IsMenuItemSelected = false;
@@ -539,28 +539,28 @@ namespace iSalesDroid
             this.spnCategory.SetSelectedItem(0);
             this.spnType.SetSelectedItem(0);
             this.txtComment.Text = string.Empty;
-            this.SelectedOrderNumber = null;
+            this.SelectedLineNumber = null;
             this.IsMenuItemSelected = false;
             this.DisplayQuantity();
         }
 
         private void DisplayQuantity()
         {
-            List<Inventory> _tmpList = this.MemInventory;
+            List<Inventory> filteredInventory = this.MemInventory;
 
             // Each spinner with a real selection narrows the stock list; unselected ones (id 0)
             // leave it unfiltered, e.g. choosing only a category sums every type and business in
             // it.
             if (this.spnBusiness.SelectedItemId > 0)
-                _tmpList = _tmpList.Where(k => k.IdBusinessCategory.Equals(this.spnBusiness.SelectedItemId.ToInt16())).ToList();
+                filteredInventory = filteredInventory.Where(k => k.IdBusinessCategory.Equals(this.spnBusiness.SelectedItemId.ToInt16())).ToList();
 
             if (this.spnCategory.SelectedItemId > 0)
-                _tmpList = _tmpList.Where(k => k.IdModelCategory.Equals(this.spnCategory.SelectedItemId.ToInt16())).ToList();
+                filteredInventory = filteredInventory.Where(k => k.IdModelCategory.Equals(this.spnCategory.SelectedItemId.ToInt16())).ToList();
 
             if (this.spnType.SelectedItemId > 0)
-                _tmpList = _tmpList.Where(k => k.IdModelType.Equals(this.spnType.SelectedItemId.ToInt16())).ToList();
+                filteredInventory = filteredInventory.Where(k => k.IdModelType.Equals(this.spnType.SelectedItemId.ToInt16())).ToList();
 
-            this.txtInventory.Text = _tmpList.Sum(k => k.MtQuantity).ToString();
+            this.txtInventory.Text = filteredInventory.Sum(k => k.MtQuantity).ToString();
         }
 
         private void SetShipmentDate(DateTime date)

@@ -434,8 +434,6 @@ namespace iSalesDroid.Order
                     _inputDialogPromo.IsEnabledUnits = false;
                     _inputDialogPromo.ValueChanged += delegate(object sender, EventArgs e)
                     {
-                        var _product = _inputDialogPromo.Product;
-
                         if (_inputDialogPromo.Product.MtQuantity != null)
                         {
                             // A quantity above the promotion's maximum is cut down to the maximum
@@ -715,7 +713,7 @@ namespace iSalesDroid.Order
             // at 6.
             if (e.Position == 0)
             {
-                MobileLibrary.Utils.SingleSelectDialogShow(this, Resources.GetString(Resource.String.order), CustomerOrders.Values.ToList(), SelectedOrderPosition, (Action<int>)delegate(int index)
+                MobileLibrary.Utils.SingleSelectDialogShow(this, Resources.GetString(Resource.String.order), CustomerOrders.Values.ToList(), SelectedOrderPosition, delegate(int index)
                 {
                     if (SelectedOrderPosition != index)
                     {
@@ -864,11 +862,11 @@ namespace iSalesDroid.Order
                 if (TabHost.CurrentTab == (int)TabIDs.Products)
                 {
                     var submenu = menu.AddSubMenu(Resources.GetString(Resource.String.order_recommended));
-                    submenu.Add(0, 1, 0, Resources.GetString(Resource.String.order_recommended_ExactlyAsRecommended));
-                    submenu.Add(0, 2, 1, Resources.GetString(Resource.String.order_recommended_ToCaseRoundUp));
-                    submenu.Add(0, 3, 2, Resources.GetString(Resource.String.order_recommended_ToCaseRoundDown));
-                    submenu.Add(0, 4, 3, Resources.GetString(Resource.String.order_recommended_ToMinSalesQuantityRoundUp));
-                    submenu.Add(0, 5, 4, Resources.GetString(Resource.String.order_recommended_ToMinSalesQuantityRoundDown));
+                    submenu.Add(0, (int)OrderRecommendationType.ExactlyAsRecommended, 0, Resources.GetString(Resource.String.order_recommended_ExactlyAsRecommended));
+                    submenu.Add(0, (int)OrderRecommendationType.ToCaseRoundUp, 1, Resources.GetString(Resource.String.order_recommended_ToCaseRoundUp));
+                    submenu.Add(0, (int)OrderRecommendationType.ToCaseRoundDown, 2, Resources.GetString(Resource.String.order_recommended_ToCaseRoundDown));
+                    submenu.Add(0, (int)OrderRecommendationType.ToMinSalesQuantityRoundUp, 3, Resources.GetString(Resource.String.order_recommended_ToMinSalesQuantityRoundUp));
+                    submenu.Add(0, (int)OrderRecommendationType.ToMinSalesQuantityRoundDown, 4, Resources.GetString(Resource.String.order_recommended_ToMinSalesQuantityRoundDown));
 
                     menu.Add(3, 1, 0, Resources.GetString(Resource.String.sortBy));
 
@@ -985,11 +983,11 @@ namespace iSalesDroid.Order
             {
                 // Entries with id 0 are kept for every category.
                 Brands.ReplaceAllExistingItems(
-                    MobileLibrary.UIFacade.Brands.Where(k => k.IdCategory == e.Id || (int)k.IdBrand == 0).Select(k => k.DsBrand).Distinct().ToList()
+                    MobileLibrary.UIFacade.Brands.Where(k => k.IdCategory == e.Id || k.IdBrand == 0).Select(k => k.DsBrand).Distinct().ToList()
                     );
 
                 Sizes.ReplaceAllExistingItems(
-                    MobileLibrary.UIFacade.CategorySubDetails.Where(k => k.IdCategory == e.Id || (int)k.IdCategorySubDetail == 0).Select(k => k.DsCategorySubDetail).Distinct().ToList()
+                    MobileLibrary.UIFacade.CategorySubDetails.Where(k => k.IdCategory == e.Id || k.IdCategorySubDetail == 0).Select(k => k.DsCategorySubDetail).Distinct().ToList()
                     );
             }
 
@@ -1187,7 +1185,7 @@ namespace iSalesDroid.Order
         /// This fills a detail from the product cache and recalculates it. For free-goods lines it
         /// also records the promotion and shrinks the remaining free-goods options.
         /// </summary>
-        private void CalculateOrder2(ORD.OrderDetail orderDetail, bool isNewDetail)
+        private void CalculateOrderDetail(ORD.OrderDetail orderDetail, bool isNewDetail)
         {
             var _product = orderDetail.ProductCache;
 
@@ -2181,19 +2179,19 @@ namespace iSalesDroid.Order
                {
                    try
                    {
-                       MobileLibrary.AgentSyncService.ReceiverRequest r = new MobileLibrary.AgentSyncService.ReceiverRequest();
-                       r.IdAgent = MobileLibrary.Utils.SfaAgentId;
-                       r.DsPassword = MobileLibrary.Utils.SfaAgentPassword;
-                       r.DsVersion = "1.0.15";
-                       r.IdApplication = "3";
-                       r.DsCulture = "tr-TR";
-                       r.FlOnlyChanged = true;
+                       MobileLibrary.AgentSyncService.ReceiverRequest request = new MobileLibrary.AgentSyncService.ReceiverRequest();
+                       request.IdAgent = MobileLibrary.Utils.SfaAgentId;
+                       request.DsPassword = MobileLibrary.Utils.SfaAgentPassword;
+                       request.DsVersion = "1.0.15";
+                       request.IdApplication = "3";
+                       request.DsCulture = "tr-TR";
+                       request.FlOnlyChanged = true;
 
-                       MobileLibrary.AgentSyncService.Transfer w = new MobileLibrary.AgentSyncService.Transfer();
-                       w.Url = MobileLibrary.Utils.SfaWebServiceUrl;
+                       MobileLibrary.AgentSyncService.Transfer service = new MobileLibrary.AgentSyncService.Transfer();
+                       service.Url = MobileLibrary.Utils.SfaWebServiceUrl;
                        // The timeout is in milliseconds, so 300000 allows five minutes.
-                       w.Timeout = 300000;
-                       MobileLibrary.AgentSyncService.ReceiverResponse response = w.ReceiveDealerStock(r);
+                       service.Timeout = 300000;
+                       MobileLibrary.AgentSyncService.ReceiverResponse response = service.ReceiveDealerStock(request);
                         
                        if (string.IsNullOrEmpty(response.ErrorMessage))
                        {
@@ -2201,9 +2199,9 @@ namespace iSalesDroid.Order
                            {
                                // Carriage returns are removed first, so each stock line splits
                                // cleanly on line feeds.
-                               var orderData = response.TerminalData.Replace("\r", "").Split('\n').ToList();
+                               var stockLines = response.TerminalData.Replace("\r", "").Split('\n').ToList();
 
-                               if (PRD.ProductUnit.UpdateDealerStock(orderData, false, ref errorMessage))
+                               if (PRD.ProductUnit.UpdateDealerStock(stockLines, false, ref errorMessage))
                                {
                                    // The whole product cache is reloaded so list and basket stock
                                    // come from the updated data.
@@ -2325,7 +2323,7 @@ namespace iSalesDroid.Order
 
             if (addDetail)
             {
-                CalculateOrder2(orderDetail, isNewDetail);
+                CalculateOrderDetail(orderDetail, isNewDetail);
             }
         }
 

@@ -220,7 +220,7 @@ namespace iSalesDroid.Survey
 						
 						};
 
-						var lvwCheckSource = Item.Answers.Cast<SUR.Answer>().Select(e => new GenericListEntry
+						var lvwCheckSource = Item.Answers.Select(e => new GenericListEntry
 						{
 							IdEntry = e.IdAnswer,
 							DsEntry = e.DsAnswer
@@ -253,7 +253,7 @@ namespace iSalesDroid.Survey
 
 						};
 
-						var lvwRadioSource = Item.Answers.Cast<SUR.Answer>().Select(e => new GenericListEntry
+						var lvwRadioSource = Item.Answers.Select(e => new GenericListEntry
 						{
 							IdEntry = e.IdAnswer,
 							DsEntry = e.DsAnswer
