@@ -95,12 +95,12 @@ namespace ACC
         }
 
         /// <summary>
-        /// The argument is used as the primary key in GetIt, whatever its name says.
+        /// The argument is used as the primary key in GetIt.
         /// </summary>
-        private TransactionClosure(int? idTransaction)
+        private TransactionClosure(int? idPK)
         {
-            if (idTransaction != null)
-                this.GetIt(idTransaction);
+            if (idPK != null)
+                this.GetIt(idPK);
             else
                 this.Initialize(null);
         }

@@ -146,7 +146,7 @@ namespace HHT
 
                             int idProduct = temp[0].ToInt32();
 
-                            decimal? mtOrder = temp[1].ToNullable<decimal>();
+                            decimal? mtStock = temp[1].ToNullable<decimal>();
 
                             var row = cbd.Details.Where(i => i.IdProduct == idProduct).FirstOrDefault();
 
@@ -160,16 +160,16 @@ namespace HHT
                             switch (det.MtVisitOrder)
 					        {
                                 case 1: 
-                                    row.Visit1Stock = mtOrder;
+                                    row.Visit1Stock = mtStock;
                                     break;
                                 case 2: 
-                                    row.Visit2Stock = mtOrder;
+                                    row.Visit2Stock = mtStock;
                                     break;
                                 case 3: 
-                                     row.Visit3Stock = mtOrder;
+                                     row.Visit3Stock = mtStock;
                                      break;
                                 case 4:
-                                     row.Visit4Stock = mtOrder;
+                                     row.Visit4Stock = mtStock;
                                      break;
                             }
                         }

@@ -59,11 +59,11 @@ namespace HHT
 		/// <summary>
 		/// A null id gives an empty record, initialized without a database read.
 		/// </summary>
-		private VisitDetail(int? idVisit)
+		private VisitDetail(int? idVisitDetail)
 		{
-			if (idVisit != null)
+			if (idVisitDetail != null)
 			{
-				GetIt(idVisit);
+				GetIt(idVisitDetail);
 			}
 			else
 			{

@@ -67,11 +67,11 @@ namespace MEM
         {
             Audit retorno = GetInstance(null);
 
-            using (SqliteCommand dbCommand_Stock = MobileLibrary.SfaDb.GetSqlStringCommand("SELECT * FROM MEM_AUDIT WHERE ID_CUSTOMER = @ID_CUSTOMER AND VR_FL_SENT = 0"))
+            using (SqliteCommand dbCommand = MobileLibrary.SfaDb.GetSqlStringCommand("SELECT * FROM MEM_AUDIT WHERE ID_CUSTOMER = @ID_CUSTOMER AND VR_FL_SENT = 0"))
             {
-                MobileLibrary.SfaDb.AddInParameter(dbCommand_Stock, "ID_CUSTOMER", DbType.Int32, idCustomer);
+                MobileLibrary.SfaDb.AddInParameter(dbCommand, "ID_CUSTOMER", DbType.Int32, idCustomer);
 
-                using (SqliteDataReader reader = MobileLibrary.SfaDb.ExecuteReader(dbCommand_Stock))
+                using (SqliteDataReader reader = MobileLibrary.SfaDb.ExecuteReader(dbCommand))
                     if (reader.Read())
                         retorno = new Audit(reader);
             }

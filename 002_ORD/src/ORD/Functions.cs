@@ -556,18 +556,18 @@ namespace ORD
                 {
                     var selectedRuleId = selOpt.IdPromotionRule;
                     var selectedPromotionId = selOpt.IdPromotion;
-                    var selectedOneGroup = Promotion.GetInstance(selectedPromotionId)
+                    var isSelectedGroup = Promotion.GetInstance(selectedPromotionId)
                         .IdApplicationCondition == ApplicationConditions.SelectedGroup;
                     // Discount options are hidden once a choice was made for their rule, or, for
                     // SelectedGroup promotions, for any rule of the same promotion.
-                    foreach (PromoDiscountOptions greenOpt in
+                    foreach (PromoDiscountOptions discountOption in
                         (from opt in discountOptions
                          where opt.Valid
                              && (opt.IdPromotionRule.Equals(selectedRuleId)
-                             || selectedOneGroup && opt.IdPromotion == selectedPromotionId)
+                             || isSelectedGroup && opt.IdPromotion == selectedPromotionId)
                          select opt).ToList())
                     {
-                        greenOpt.Valid = false;
+                        discountOption.Valid = false;
                     }
                 }
                 // These assignments replace the caller's lists through ref. CalculateOrders passes

@@ -358,8 +358,8 @@ namespace ORD
         /// </summary>
         public void Calculate()
         {
-            decimal discountPromotionWagon = new decimal(0);
-            decimal discountWagon = new decimal(0);
+            decimal maxPromotionRate = new decimal(0);
+            decimal remainingPromotionRate = new decimal(0);
 
             #region Calculate discount
 
@@ -367,7 +367,7 @@ namespace ORD
             // is sorted ascending and the first one is taken. It stays 0 when no promotion is
             // valid.
             if (Promotions.Any(e => e.Valid))
-                discountPromotionWagon = Promotions.OrderBy(e => e.MtMaxDiscountRate).Where(e => e.Valid).First().MtMaxDiscountRate.Value;
+                maxPromotionRate = Promotions.OrderBy(e => e.MtMaxDiscountRate).Where(e => e.Valid).First().MtMaxDiscountRate.Value;
            
             #endregion
 
@@ -383,9 +383,9 @@ namespace ORD
                 // Room left for promotions once the customer rate is counted. Each promotion rate
                 // is lowered to this, never below 0. A rate that rounds to 100 (a free item) is
                 // left as it is. The lowered rate is written back onto the promotion object.
-                discountWagon = discountPromotionWagon - this.MtDiscountCustomerRate;
-                if (discountWagon < odp.MtPromotionRate && Convert.ToInt64(odp.MtPromotionRate) != 100) 
-                    odp.MtPromotionRate = Convert.ToDecimal(discountWagon > 0 ? discountWagon : 0);
+                remainingPromotionRate = maxPromotionRate - this.MtDiscountCustomerRate;
+                if (remainingPromotionRate < odp.MtPromotionRate && Convert.ToInt64(odp.MtPromotionRate) != 100) 
+                    odp.MtPromotionRate = Convert.ToDecimal(remainingPromotionRate > 0 ? remainingPromotionRate : 0);
                 
                 // Each amount is rounded to 2 places before it is added, so the total matches the
                 // sum of the shown amounts.

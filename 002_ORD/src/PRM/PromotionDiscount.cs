@@ -77,11 +77,11 @@ namespace PRM
         /// <summary>
         /// The value given is passed to GetIt as the key of the object to load.
         /// </summary>
-        private PromotionDiscount(int? idPromotionRule)
+        private PromotionDiscount(int? idPromotionDiscount)
         {
-            if (idPromotionRule != null)
+            if (idPromotionDiscount != null)
             {
-                GetIt(idPromotionRule.Value);
+                GetIt(idPromotionDiscount.Value);
             }
             else
             {

@@ -321,16 +321,16 @@ namespace PRM
         {
             get
             {
-                string sDsRewardFree = "";
+                string sDsRewardDiscount = "";
                 if (MtDiscount != null)
                 {
-                    sDsRewardFree += String.Format("İndirim(%):{0} ", MtDiscount.ToString());
+                    sDsRewardDiscount += String.Format("İndirim(%):{0} ", MtDiscount.ToString());
                 }
                 if (MtMaxDiscount != null)
                 {
-                    sDsRewardFree += String.Format(" @ Max.İndirim(%):{0} ", MtMaxDiscount.ToString());
+                    sDsRewardDiscount += String.Format(" @ Max.İndirim(%):{0} ", MtMaxDiscount.ToString());
                 }
-                return sDsRewardFree;
+                return sDsRewardDiscount;
             }
         }
     }

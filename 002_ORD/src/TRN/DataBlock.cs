@@ -30,14 +30,14 @@ namespace TRN
             // rest. For example, "APP_PARAMETER" becomes "APP." plus ToPascalCase("PARAMETER"). A
             // name shorter than four characters throws here.
             MappingData = MappingTable.GetInstance(BlockName.Substring(0, 3) + "." + Extension.ToPascalCase(BlockName.Substring(4)));
-            SQLiteBulkInsert Transfer = new SQLiteBulkInsert(BlockName);
+            SQLiteBulkInsert bulkInsert = new SQLiteBulkInsert(BlockName);
 
             // Parameters are added in mapping column order, and each data row's fields are passed
             // in that same positional order.
             for (int i = 0; i <= MappingData.Columns.Count - 1; i++)
             {
-                var Column = MappingData.Columns[i];
-                Transfer.AddParameter(Column.DsColumnName, Extension.GetDBColumnType(Column.DsDbType));
+                var column = MappingData.Columns[i];
+                bulkInsert.AddParameter(column.DsColumnName, Extension.GetDBColumnType(column.DsDbType));
             }
 
             for (int i = 0; i <= BlockData.Count - 1; i++)
@@ -59,11 +59,11 @@ namespace TRN
                   Fields = lstFields.ToArray();
                 }
 
-                Transfer.Insert(Fields);
+                bulkInsert.Insert(Fields);
             }
 
             // Flush is called once, after every row has been handed to Insert.
-            Transfer.Flush();
+            bulkInsert.Flush();
         }
 
         public static bool DatabaseContainsUnsentData()
