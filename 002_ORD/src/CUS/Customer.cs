@@ -465,7 +465,7 @@ namespace CUS
 				// DayOfWeek gives Sunday as 0, so it is mapped to 7. This makes Monday 1 through
 				// Sunday 7, matching the 1-based position in DS_DAYS. For example, on a Sunday the
 				// seventh character is read.
-				SfaDb.AddInParameter (cmd, "DAY_OF_WEEK", DbType.Int32, DateTime.Today.DayOfWeek == 0 ? 7 : DateTime.Today.DayOfWeek.ToInt32 ());
+				SfaDb.AddInParameter (cmd, "DAY_OF_WEEK", DbType.Int32, DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? 7 : DateTime.Today.DayOfWeek.ToInt32 ());
 				return Convert.ToInt32 (SfaDb.ExecuteScalar (cmd));
 			} finally {
 				if (cmd != null)
@@ -780,8 +780,8 @@ namespace CUS
 				// Frequency is in weeks, and 0 or 1 means every week. For larger values, today
 				// counts only when it lies a whole number of cycles from the anchor.
 				if (this.MtFrequency > 1) {
-					int number1 = DateTime.Today.DayOfWeek == 0 ? 7 : DateTime.Today.DayOfWeek.ToInt32();
-					int number2 = DtInitial.DayOfWeek == 0 ? 7 : DtInitial.DayOfWeek.ToInt32();
+					int number1 = DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? 7 : DateTime.Today.DayOfWeek.ToInt32();
+					int number2 = DtInitial.DayOfWeek == DayOfWeek.Sunday ? 7 : DtInitial.DayOfWeek.ToInt32();
 					// num is the number of days from DtInitial's weekday forward to today's
 					// weekday. Adding it gives the same weekday as today in the anchor week. For
 					// example, with frequency 2, a Monday anchor and a Wednesday today: 3 - 1 = 2,
@@ -800,11 +800,11 @@ namespace CUS
 			get {				
 				// Mid is 1-based. Only a "1" at today's position plans a visit, so other non-zero
 				// characters count here even though PlannedVisitsQuantity counts them.
-				bool retVal = (Extension.Mid(DsDays, DateTime.Today.DayOfWeek == 0 ? 7 : ((int)DateTime.Today.DayOfWeek), 1) == "1");
+				bool retVal = (Extension.Mid(DsDays, DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? 7 : ((int)DateTime.Today.DayOfWeek), 1) == "1");
 				if (retVal && MtFrequency > 1)
 				{
-					int number1 = DateTime.Today.DayOfWeek == 0 ? 7 : DateTime.Today.DayOfWeek.ToInt32();
-					int number2 = DtInitial.DayOfWeek == 0 ? 7 : DtInitial.DayOfWeek.ToInt32();
+					int number1 = DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? 7 : DateTime.Today.DayOfWeek.ToInt32();
+					int number2 = DtInitial.DayOfWeek == DayOfWeek.Sunday ? 7 : DtInitial.DayOfWeek.ToInt32();
 					int num = (number1 - number2 + 7) % 7;
 					retVal = DtInitial.AddDays(num).Subtract(DateTime.Today).Days % (7 * MtFrequency) == 0;
 				}
@@ -820,7 +820,7 @@ namespace CUS
 			int visitDay = DsDays.IndexOf("1") + 1;
 			// firstDay is the first planned weekday falling on or after DtInitial, which anchors
 			// the frequency cycle.
-			DateTime firstDay = DtInitial.AddDays((visitDay - (DtInitial.DayOfWeek == 0 ? 7 : (int)DtInitial.DayOfWeek) + 7) % 7);
+			DateTime firstDay = DtInitial.AddDays((visitDay - (DtInitial.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)DtInitial.DayOfWeek) + 7) % 7);
 			// This steps from today to the next cycle boundary measured from firstDay.
 			int frequency = MtFrequency == 0 ? 1 : MtFrequency;
 			retVal = DateTime.Today.AddDays(frequency * 7 - DateTime.Today.Subtract(firstDay).Days % (frequency * 7));

@@ -60,7 +60,7 @@ namespace ORD
                         newDepositLine.DsProductNo = deposit.DepositProduct.DsProductNo;
                         // New deposit lines always use unit 1. Its price comes from the matching
                         // unit, or 0 when that unit has no price.
-                        newDepositLine.IdUnit = 1;
+                        newDepositLine.IdUnit = PRD.Units.Pi.ToInt16();
                         // For a new line the whole new quantity is used, because nothing was
                         // counted before.
                         newDepositLine.MtQuantity = newQuantity * deposit.MtRatio;
@@ -514,19 +514,16 @@ namespace ORD
                 }
                 foreach (int rule in removeFromRules)
                 {
-                    long ruleTmp = rule;
                     for (int option = 0; option <= discountOptions.Count - 1; option++)
                     {
-                        int tmpInt = discountOptions[option].IdPromotionRule;
-                        if (tmpInt == ruleTmp)
+                        if (discountOptions[option].IdPromotionRule == rule)
                         {
                             discountOptions[option].Valid = false;
                         }
                     }
                     for (int option = 0; option <= dueOptions.Count - 1; option++)
                     {
-                        int tmpInt = dueOptions[option].IdPromotionRule;
-                        if (tmpInt == ruleTmp)
+                        if (dueOptions[option].IdPromotionRule == rule)
                         {
                             dueOptions[option].Valid = false;
                         }
