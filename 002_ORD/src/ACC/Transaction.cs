@@ -55,7 +55,7 @@ namespace ACC
 
         public TransactionTypes IdTransactionType
         {
-            get { return (TransactionTypes)this["IdTransactionType"].ObjectToEnum<TransactionTypes>(); }
+            get { return this["IdTransactionType"].ObjectToEnum<TransactionTypes>(); }
             set { this["IdTransactionType"] = value; }
         }
 
@@ -67,13 +67,13 @@ namespace ACC
 
         public string DsDocSerial
         {
-            get { return (string)this["DsDocSerial"].ToString(); }
+            get { return this["DsDocSerial"].ToString(); }
             set { this["DsDocSerial"] = value; }
         }
 
         public string DsDocSequence
         {
-            get { return (string)this["DsDocSequence"].ToString(); }
+            get { return this["DsDocSequence"].ToString(); }
             set { this["DsDocSequence"] = value; }
         }
 
@@ -133,7 +133,7 @@ namespace ACC
 
         public string DsChequeNo
         {
-            get { return (string)this["DsChequeNo"].ToString(); }
+            get { return this["DsChequeNo"].ToString(); }
             set { this["DsChequeNo"] = value; }
         }
 
@@ -145,19 +145,19 @@ namespace ACC
 
         public string DsBranch
         {
-            get { return (string)this["DsBranch"].ToString(); }
+            get { return this["DsBranch"].ToString(); }
             set { this["DsBranch"] = value; }
         }
 
         public string DsAccountNo
         {
-            get { return (string)this["DsAccountNo"].ToString(); }
+            get { return this["DsAccountNo"].ToString(); }
             set { this["DsAccountNo"] = value; }
         }
 
         public string DsPayrollNo
         {
-            get { return (string)this["DsPayrollNo"].ToString(); }
+            get { return this["DsPayrollNo"].ToString(); }
             set { this["DsPayrollNo"] = value; }
         }
 
@@ -175,7 +175,7 @@ namespace ACC
 
         public TransactionStatuses IdTransactionStatus
         {
-            get { return (TransactionStatuses)this["IdTransactionStatus"].ObjectToEnum<TransactionStatuses>(); }
+            get { return this["IdTransactionStatus"].ObjectToEnum<TransactionStatuses>(); }
             set { this["IdTransactionStatus"] = value; }
         }
 

@@ -26,7 +26,7 @@ namespace MEM
 		
 		private BusinessCategory(SqliteDataReader reader)
 		{
-			_idBusinessCategory = ((object)reader["ID_BUSINESS_CATEGORY"]).ToInt16();
+			_idBusinessCategory = reader["ID_BUSINESS_CATEGORY"].ToInt16();
 			// Appending an empty string turns a DBNull or null column into "" rather than null.
 			_dsBusinessCategory = reader["DS_BUSINESS_CATEGORY"] + string.Empty;
 		}

@@ -25,7 +25,7 @@ namespace MEM
 
 		private EquipmentStatus (SqliteDataReader reader)
 		{
-			_idEquipmentStatus = ((object)reader["ID_EQUIPMENT_STATUS"]).ToInt16();
+			_idEquipmentStatus = reader["ID_EQUIPMENT_STATUS"].ToInt16();
 			_dsEquipmentStatus = reader["DS_EQUIPMENT_STATUS"] + string.Empty;
 		}
 

@@ -23,7 +23,7 @@ namespace MEM
 		
 		private LogoType(SqliteDataReader reader)
 		{
-			_idLogoType = ((object)reader["ID_LOGO_TYPE"]).ToInt16();
+			_idLogoType = reader["ID_LOGO_TYPE"].ToInt16();
 			_dsLogoType = reader["DS_LOGO_TYPE"] + string.Empty;
 		}
 

@@ -23,7 +23,7 @@ namespace MEM
 		
 		private Model(SqliteDataReader reader)
 		{
-			_idModel = ((object)reader["ID_MODEL"]).ToInt16();
+			_idModel = reader["ID_MODEL"].ToInt16();
 			_dsModel = reader["DS_MODEL"] + string.Empty;
 		}
 

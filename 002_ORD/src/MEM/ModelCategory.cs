@@ -37,7 +37,7 @@ namespace MEM
 
 		private ModelCategory(SqliteDataReader reader)
 		{
-			_idModelCategory = ((object)reader["ID_MODEL_CATEGORY"]).ToInt16();
+			_idModelCategory = reader["ID_MODEL_CATEGORY"].ToInt16();
 			_dsModelCategory = reader["DS_MODEL_CATEGORY"] + string.Empty;
 			_dsModelClass = reader["DS_MODEL_CLASS"] + string.Empty;
 		}

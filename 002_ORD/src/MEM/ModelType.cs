@@ -24,7 +24,7 @@ namespace MEM
 
 		private ModelType(SqliteDataReader reader)
 		{
-			_idModelType = ((object)reader["ID_MODEL_TYPE"]).ToInt16();
+			_idModelType = reader["ID_MODEL_TYPE"].ToInt16();
 			_dsModelType = reader["DS_MODEL_TYPE"] + string.Empty;
 		}
 

@@ -15,27 +15,27 @@ namespace MEM
 	{
 		public int? IdOrderDetail
 		{
-			get { return ((object)(this["IdOrderDetail"])).ToNullable<int>(); }
+			get { return this["IdOrderDetail"].ToNullable<int>(); }
 			set { this["IdOrderDetail"] = value; }
 		}
 		public int? IdOrder
 		{
-			get { return ((object)(this["IdOrder"])).ToNullable<int>(); }
+			get { return this["IdOrder"].ToNullable<int>(); }
 			set { this["IdOrder"] = value; }
 		}
 		public short? IdModelCategory
 		{
-			get { return ((object)(this["IdModelCategory"])).ToNullable<short>(); }
+			get { return this["IdModelCategory"].ToNullable<short>(); }
 			set { this["IdModelCategory"] = value; }
 		}
 		public short? IdModelType
 		{
-			get { return ((object)(this["IdModelType"])).ToNullable<short>(); }
+			get { return this["IdModelType"].ToNullable<short>(); }
 			set { this["IdModelType"] = value; }
 		}
 		public short? IdBusinessCategory
 		{
-			get { return ((object)(this["IdBusinessCategory"])).ToNullable<short>(); }
+			get { return this["IdBusinessCategory"].ToNullable<short>(); }
 			set { this["IdBusinessCategory"] = value; }
 		}
 		public string DsComment
@@ -60,7 +60,7 @@ namespace MEM
 		}
 		public bool Valid
 		{
-			get { return ((object)(this["Valid"])).ToBoolean(); }
+			get { return this["Valid"].ToBoolean(); }
 			// Stored as 1 or 0. RetrieveAll returns only rows with VALID = 1.
 			set { this["Valid"] = value ? 1 : 0; }
 		}

@@ -13,44 +13,44 @@ namespace MEM
 	{
 		public int? IdOrder
 		{
-			get { return ((object)(this["IdOrder"])).ToNullable<int>(); }
+			get { return this["IdOrder"].ToNullable<int>(); }
 			set { this["IdOrder"] = value; }
 		}
 		public DateTime? DtOrder
 		{
-			get { return ((object)(this["DtOrder"])).ToNullable<DateTime>(); }
+			get { return this["DtOrder"].ToNullable<DateTime>(); }
 			set { this["DtOrder"] = value; }
 		}
 		public DateTime? DtShipment
 		{
 			// Unlike DtOrder, this getter goes through ToDateTime instead of ToNullable, so an
 			// empty value may not come back as null.
-			get { return ((object)(this["DtShipment"])).ToDateTime(); }
+			get { return this["DtShipment"].ToDateTime(); }
 			set { this["DtShipment"] = value; }
 		}
 		public OrderStatuses IdStatus
 		{
-			get { return ((object)(this["IdStatus"])).ObjectToEnum<OrderStatuses>(); }
+			get { return this["IdStatus"].ObjectToEnum<OrderStatuses>(); }
 			set { this["IdStatus"] = value; }
 		}
 		public int? IdCustomer
 		{
-			get { return ((object)(this["IdCustomer"])).ToNullable<int>(); }
+			get { return this["IdCustomer"].ToNullable<int>(); }
 			set { this["IdCustomer"] = value; }
 		}
 		public int? IdAgent
 		{
-			get { return ((object)(this["IdAgent"])).ToNullable<int>(); }
+			get { return this["IdAgent"].ToNullable<int>(); }
 			set { this["IdAgent"] = value; }
 		}
 		public int? IdDealer
 		{
-			get { return ((object)(this["IdDealer"])).ToNullable<int>(); }
+			get { return this["IdDealer"].ToNullable<int>(); }
 			set { this["IdDealer"] = value; }
 		}
 		public int? IdWarehouse
 		{
-			get { return ((object)(this["IdWarehouse"])).ToNullable<int>(); }
+			get { return this["IdWarehouse"].ToNullable<int>(); }
 			set { this["IdWarehouse"] = value; }
 		}
 		public string DsComment
@@ -60,7 +60,7 @@ namespace MEM
 		}
 		public bool FlSent
 		{
-			get { return ((object)(this["VrFlSent"])).ToBoolean(); }
+			get { return this["VrFlSent"].ToBoolean(); }
 			// The flag is stored as 1 or 0 to match the VR_FL_SENT = 0 filters in the queries.
 			set { this["VrFlSent"] = value ? 1 : 0; }
 		}

@@ -15,32 +15,32 @@ namespace MEM
 
 		public int? IdReceipt
 		{
-			get { return ((object)(this["IdReceipt"])).ToNullable<int>(); }
+			get { return this["IdReceipt"].ToNullable<int>(); }
 			set { this["IdReceipt"] = value; }
 		}
 		public int IdSupplier
 		{
-			get { return ((object)(this["IdSupplier"])).ToInt32(); }
+			get { return this["IdSupplier"].ToInt32(); }
 			set { this["IdSupplier"] = value; }
 		}
 		public int IdDealer
 		{
-			get { return ((object)(this["IdDealer"])).ToInt32(); }
+			get { return this["IdDealer"].ToInt32(); }
 			set { this["IdDealer"] = value; }
 		}
 		public int IdAgent
 		{
-			get { return ((object)(this["IdAgent"])).ToInt32(); }
+			get { return this["IdAgent"].ToInt32(); }
 			set { this["IdAgent"] = value; }
 		}
 		public int IdWarehouse
 		{
-			get { return ((object)(this["IdWarehouse"])).ToInt32(); }
+			get { return this["IdWarehouse"].ToInt32(); }
 			set { this["IdWarehouse"] = value; }
 		}
         public int IdUser
         {
-            get { return ((object)(this["IdUser"])).ToInt32(); }
+            get { return this["IdUser"].ToInt32(); }
             set { this["IdUser"] = value; }
         }
 		public string DsDocumentNo
@@ -50,22 +50,22 @@ namespace MEM
 		}
 		public DateTime? DtDocument
 		{
-			get { return ((object)(this["DtDocument"])).ToNullable<DateTime>(); }
+			get { return this["DtDocument"].ToNullable<DateTime>(); }
 			set { this["DtDocument"] = value; }
 		}
 		public DateTime? DtReceipt
 		{
-			get { return ((object)(this["DtReceipt"])).ToNullable<DateTime>(); }
+			get { return this["DtReceipt"].ToNullable<DateTime>(); }
 			set { this["DtReceipt"] = value; }
 		}
 		public int IdStatus
 		{
-			get { return ((object)(this["IdStatus"])).ToInt32(); }
+			get { return this["IdStatus"].ToInt32(); }
 			set { this["IdStatus"] = value; }
 		}
 		public bool FlSent
 		{
-			get { return ((object)(this["VrFlSent"])).ToBoolean(); }
+			get { return this["VrFlSent"].ToBoolean(); }
 			// The flag is stored as 1 or 0 to match the VR_FL_SENT = 0 filters.
 			set { this["VrFlSent"] = value ? 1 : 0; }
 		}

@@ -16,12 +16,12 @@ namespace MEM
 		public int IdReceiptDetail
 		{
             // ToInt32 is used here, so this id is not nullable.
-            get { return ((object)(this["IdReceiptDetail"])).ToInt32(); }
+            get { return this["IdReceiptDetail"].ToInt32(); }
 			set { this["IdReceiptDetail"] = value; }
 		}
 		public int IdReceipt
 		{
-            get { return ((object)(this["IdReceipt"])).ToInt32(); }
+            get { return this["IdReceipt"].ToInt32(); }
 			set { this["IdReceipt"] = value; }
 		}
 		public string DsBarcode
@@ -41,19 +41,19 @@ namespace MEM
 		}
 		public short IdLogoType
 		{
-            get { return ((object)(this["IdLogoType"])).ToInt16(); }
+            get { return this["IdLogoType"].ToInt16(); }
 			set { this["IdLogoType"] = value; }
 		}
 		public short IdWearRate
 		{
             // ToInt16 requires the stored value to fit a short. Values out of that range cannot be
             // read back as-is.
-            get { return ((object)(this["IdWearRate"])).ToInt16(); }
+            get { return this["IdWearRate"].ToInt16(); }
 			set { this["IdWearRate"] = value; }
 		}
 		public short IdEquipmentStatus
 		{
-            get { return ((object)(this["IdEquipmentStatus"])).ToInt16(); }
+            get { return this["IdEquipmentStatus"].ToInt16(); }
 			set { this["IdEquipmentStatus"] = value; }
 		}
 		public string DsModel
@@ -78,7 +78,7 @@ namespace MEM
 		}
 		public bool Valid
 		{
-			get { return ((object)(this["Valid"])).ToBoolean(); }
+			get { return this["Valid"].ToBoolean(); }
 			// Stored as 1 or 0. RetrieveAll returns only rows with VALID = 1.
 			set { this["Valid"] = value ? 1 : 0; }
 		}

@@ -66,7 +66,7 @@ namespace ORD
         public Nullable<int> IdAddressDelivery
         {
             get { return base["IdAddressDelivery"].ToNullable<int>(); }
-            set { base["IdAddressDelivery"] = (object)value; }
+            set { base["IdAddressDelivery"] = value; }
         }
 
         public Nullable<int> IdCustomerAgreement
@@ -183,13 +183,13 @@ namespace ORD
         public Nullable<decimal> MtDepositDebit
         {
             get { return base["MtDepositDebit"].ToNullable<decimal>(); }
-            set { base["MtDepositDebit"] = (object)value; }
+            set { base["MtDepositDebit"] = value; }
         }
 
         public Nullable<decimal> MtDepositCredit
         {
             get { return base["MtDepositCredit"].ToNullable<decimal>(); }
-            set { base["MtDepositCredit"] = (object)value; }
+            set { base["MtDepositCredit"] = value; }
         }
 
         public InvoiceStatuses IdInvoiceStatus

@@ -100,7 +100,7 @@ namespace PRD
 				if (customer.IdMainCustomer != null)
 					SfaDb.AddInParameter(cmd, "ID_MAIN_CUSTOMER", DbType.Int64, customer.IdMainCustomer);
 				else
-					SfaDb.AddInParameter(cmd, "ID_MAIN_CUSTOMER", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_MAIN_CUSTOMER", DbType.Int64, DBNull.Value);
 				
 				SfaDb.AddInParameter(cmd, "ID_CUSTOMER", DbType.Int64, customer.IdCustomer);
 				SfaDb.AddInParameter(cmd, "ID_CHANNEL1", DbType.Int64, customer.IdChannel1);
@@ -111,122 +111,122 @@ namespace PRD
 				if (customer.IdGroupCode1 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE1", DbType.Int64, customer.IdGroupCode1);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE1", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE1", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdGroupCode2 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE2", DbType.Int64, customer.IdGroupCode2);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE2", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE2", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdGroupCode3 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE3", DbType.Int64, customer.IdGroupCode3);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE3", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE3", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdGroupCode4 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE4", DbType.Int64, customer.IdGroupCode4);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE4", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE4", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdGroupCode5 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE5", DbType.Int64, customer.IdGroupCode5);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE5", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE5", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdGroupCode6 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE6", DbType.Int64, customer.IdGroupCode6);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE6", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE6", DbType.Int64, DBNull.Value);
 
 				if (customer.IdGroupCode7 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE7", DbType.Int64, customer.IdGroupCode7);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE7", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE7", DbType.Int64, DBNull.Value);
 
 				if (customer.IdGroupCode8 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE8", DbType.Int64, customer.IdGroupCode8);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE8", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE8", DbType.Int64, DBNull.Value);
 
 				if (customer.IdGroupCode9 != null)
 					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE9", DbType.Int64, customer.IdGroupCode9);
 				else
-					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE9", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_GROUP_CODE9", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdDynamicVolume1 != null)
 					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME1", DbType.Int64, customer.IdDynamicVolume1);
 				else
-					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME1", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME1", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdDynamicVolume2 != null)
 					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME2", DbType.Int64, customer.IdDynamicVolume2);
 				else
-					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME2", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME2", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdDynamicVolume3 != null)
 					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME3", DbType.Int64, customer.IdDynamicVolume3);
 				else
-					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME3", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME3", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdDynamicVolume4 != null)
 					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME4", DbType.Int64, customer.IdDynamicVolume4);
 				else
-					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME4", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME4", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdDynamicVolume5 != null)
 					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME5", DbType.Int64, customer.IdDynamicVolume5);
 				else
-					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME5", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_DYNAMIC_VOLUME5", DbType.Int64, DBNull.Value);
 				
 				if (customer.MtMultiSelect1 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT1", DbType.Int64, customer.MtMultiSelect1);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT1", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT1", DbType.Int64, DBNull.Value);
 				
 				if (customer.MtMultiSelect2 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT2", DbType.Int64, customer.MtMultiSelect2);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT2", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT2", DbType.Int64, DBNull.Value);
 				
 				if (customer.MtMultiSelect3 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT3", DbType.Int64, customer.MtMultiSelect3);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT3", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT3", DbType.Int64, DBNull.Value);
 				
 				if (customer.MtMultiSelect4 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT4", DbType.Int64, customer.MtMultiSelect4);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT4", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT4", DbType.Int64, DBNull.Value);
 				
 				if (customer.MtMultiSelect5 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT5", DbType.Int64, customer.MtMultiSelect5);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT5", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT5", DbType.Int64, DBNull.Value);
 				
 				if (customer.MtMultiSelect6 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT6", DbType.Int64, customer.MtMultiSelect6);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT6", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT6", DbType.Int64, DBNull.Value);
 
 				if (customer.MtMultiSelect7 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT7", DbType.Int64, customer.MtMultiSelect7);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT7", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT7", DbType.Int64, DBNull.Value);
 
 				if (customer.MtMultiSelect8 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT8", DbType.Int64, customer.MtMultiSelect8);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT8", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT8", DbType.Int64, DBNull.Value);
 				
 				if (customer.MtMultiSelect9 != null)
 					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT9", DbType.Int64, customer.MtMultiSelect9);
 				else
-					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT9", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "MT_MULTI_SELECT9", DbType.Int64, DBNull.Value);
 				
 				if (customer.IdDiscountType != null)
 					SfaDb.AddInParameter(cmd, "ID_DISCOUNT_TYPE", DbType.Int64, customer.IdDiscountType);
 				else
-					SfaDb.AddInParameter(cmd, "ID_DISCOUNT_TYPE", DbType.Int64, (object) DBNull.Value);
+					SfaDb.AddInParameter(cmd, "ID_DISCOUNT_TYPE", DbType.Int64, DBNull.Value);
 				#endregion
 				
 				strSQL.Append(strCoverageSQL.ToString());

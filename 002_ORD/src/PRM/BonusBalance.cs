@@ -52,7 +52,7 @@ namespace PRM
             {
                 SfaDb.AddInParameter(cmd, "ID_CUSTOMER", System.Data.DbType.Int32, idCustomer);
                 List<BonusBalance> retVal = new List<BonusBalance>();
-                using (SqliteDataReader reader = (SqliteDataReader)SfaDb.ExecuteReader(cmd))
+                using (SqliteDataReader reader = SfaDb.ExecuteReader(cmd))
                 {
                     while (reader.Read())
                         retVal.Add(new BonusBalance(reader));
@@ -104,7 +104,7 @@ namespace PRM
                     // A null mtWon counts as 0: a new row starts at 0 and an existing balance
                     // stays the same, yet the call still returns true.
                     SfaDb.AddInParameter(cmdUpdateBonusBalance, "MT_WIN", System.Data.DbType.Int64, mtWon ?? 0);
-                    return SfaDb.ExecuteNonQuery(cmdUpdateBonusBalance, transaction).ToInt32() > 0;
+                    return SfaDb.ExecuteNonQuery(cmdUpdateBonusBalance, transaction) > 0;
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace PRM
             {
                 SfaDb.AddInParameter(cmd, "ID_PROMOTION", System.Data.DbType.Int64, idPromotion);
                 List<PromotionBonus> retVal = new List<PromotionBonus>();
-                using (SqliteDataReader reader = (SqliteDataReader)SfaDb.ExecuteReader(cmd))
+                using (SqliteDataReader reader = SfaDb.ExecuteReader(cmd))
                 {
                     while (reader.Read())
                         retVal.Add(new PromotionBonus(reader));

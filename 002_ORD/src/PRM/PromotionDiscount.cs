@@ -52,7 +52,7 @@ namespace PRM
             {
                 SfaDb.AddInParameter(cmd, "ID_PROMOTION", System.Data.DbType.Int64, idPromotion);
                 List<PromotionDiscount> retVal = new List<PromotionDiscount>();
-                using (SqliteDataReader reader = (SqliteDataReader)SfaDb.ExecuteReader(cmd))
+                using (SqliteDataReader reader = SfaDb.ExecuteReader(cmd))
                 {
                     while (reader.Read())
                         retVal.Add(new PromotionDiscount(reader));

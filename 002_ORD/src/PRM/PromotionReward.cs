@@ -157,7 +157,7 @@ namespace PRM
             using (SqliteCommand cmd =
                 SfaDb.GetSqlStringCommand("SELECT * FROM PRM_PROMOTION_REWARD"))
             {
-                using (SqliteDataReader rdr = (SqliteDataReader)SfaDb.ExecuteReader(cmd))
+                using (SqliteDataReader rdr = SfaDb.ExecuteReader(cmd))
                 {
                     while (rdr.Read())
                     {
@@ -215,7 +215,7 @@ namespace PRM
                 SfaDb.AddInParameter(cmd, "ID_ORDER", System.Data.DbType.Int64, idOrder);
                 List<PromoSelectedOptions> lst = new List<PromoSelectedOptions>();
                 PromoSelectedOptions obj = new PromoSelectedOptions();
-                using (SqliteDataReader reader = (SqliteDataReader)SfaDb.ExecuteReader(cmd))
+                using (SqliteDataReader reader = SfaDb.ExecuteReader(cmd))
                 {
                     while (reader.Read())
                     {

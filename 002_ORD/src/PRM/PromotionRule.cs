@@ -81,7 +81,7 @@ namespace PRM
                 // The SQL uses @id_promotion while the parameter is added as ID_PROMOTION; both
                 // spellings must keep resolving to the same parameter for the filter to apply.
                 SfaDb.AddInParameter(cmd, "ID_PROMOTION", System.Data.DbType.Int64, idPromotion);
-                using (SqliteDataReader reader = (SqliteDataReader)SfaDb.ExecuteReader(cmd))
+                using (SqliteDataReader reader = SfaDb.ExecuteReader(cmd))
                 {
                     while (reader.Read())
                         retVal.Add(new PromotionRule(reader));

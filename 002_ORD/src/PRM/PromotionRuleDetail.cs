@@ -75,7 +75,7 @@ namespace PRM
 			{
 				SfaDb.AddInParameter(cmd, "ID_PROMOTION_RULE", System.Data.DbType.Int64, idPromotionRule);
 				List<PromotionRuleDetail> retVal = new List<PromotionRuleDetail>();
-				using (SqliteDataReader reader = (SqliteDataReader)SfaDb.ExecuteReader(cmd))
+				using (SqliteDataReader reader = SfaDb.ExecuteReader(cmd))
 				{
 					while (reader.Read())
 						retVal.Add(new PromotionRuleDetail(reader));

@@ -50,7 +50,7 @@ namespace PRM
                         SfaDb.AddInParameter(cmdUsage, "ID_PROMOTION", System.Data.DbType.Int64, idPromotion);
                         SfaDb.AddInParameter(cmdUsage, "MT_USAGE", System.Data.DbType.Int64, increment ? 1 : -1);
                     }
-                    return SfaDb.ExecuteNonQuery(cmdUsage, transaction).ToInt32() > 0;
+                    return SfaDb.ExecuteNonQuery(cmdUsage, transaction) > 0;
                 }
             }
         }
