@@ -16,7 +16,6 @@ namespace Android.App
 	{
 		public string Label { get; set; }
 		public string Icon { get; set; }
-		public string Theme { get; set; }
 		public bool MainLauncher { get; set; }
 		public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
 		public SoftInput WindowSoftInputMode { get; set; }
@@ -133,10 +132,8 @@ namespace Android.App
 		internal View ContentView;
 
 		public Dialog(Context context) { Context = context; }
-		public Dialog(Context context, int theme) : this(context) { }
 
 		public Context Context { get; }
-		public Window Window { get; } = new Window();
 		internal bool IsShowing { get; set; }
 		internal string TitleText { get; set; }
 		internal bool Cancelable { get; set; } = true;
@@ -185,7 +182,6 @@ namespace Android.App
 	public class AlertDialog : Dialog
 	{
 		internal string Message;
-		internal int Icon;
 		internal string[] Items;
 		internal int CheckedItem = -1;
 		internal bool[] CheckedItems;
@@ -209,7 +205,7 @@ namespace Android.App
 			Dismiss();
 		}
 
-		// A tap on a list item: a plain list closes after its listener, a choice list marks the item.
+		// A tap on a list item: a choice list marks the item.
 		internal void ClickItem(int which)
 		{
 			if (Choice == ChoiceMode.Multiple)
@@ -220,7 +216,6 @@ namespace Android.App
 			}
 			if (Choice == ChoiceMode.Single) CheckedItem = which;
 			ItemClick?.Invoke(this, new DialogClickEventArgs(which));
-			if (Choice == ChoiceMode.None) Dismiss();
 		}
 
 		public class Builder : Java.Lang.Object
@@ -234,7 +229,7 @@ namespace Android.App
 			public Builder SetTitle(int titleId) { d.SetTitle(context.GetString(titleId)); return this; }
 			public Builder SetMessage(string message) { d.Message = message; return this; }
 			public Builder SetMessage(int messageId) { d.Message = context.GetString(messageId); return this; }
-			public Builder SetIcon(int iconId) { d.Icon = iconId; return this; }
+			public Builder SetIcon(int iconId) => this;
 			public Builder SetCancelable(bool cancelable) { d.Cancelable = cancelable; return this; }
 			public Builder SetView(View view) { d.ContentView = view; return this; }
 
@@ -242,14 +237,6 @@ namespace Android.App
 			public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(context.GetString(textId), handler);
 			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { d.Buttons[ButtonNegative] = (text, handler); return this; }
 			public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(context.GetString(textId), handler);
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { d.Buttons[ButtonNeutral] = (text, handler); return this; }
-			public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(context.GetString(textId), handler);
-
-			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
-			{
-				d.Items = items; d.Choice = ChoiceMode.None; d.ItemClick = handler;
-				return this;
-			}
 
 			public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
 			{

@@ -55,7 +55,6 @@ namespace Android.Host
 			return v as T ?? throw new DeviceCommandException(name + " is a " + v.GetType().Name + ", not a " + typeof(T).Name);
 		}
 
-		public static View FindView(string name) => Ui(() => Find(name));
 		public static T FindView<T>(string name) where T : View => Ui(() => Find<T>(name));
 
 		static void Command(Action action)

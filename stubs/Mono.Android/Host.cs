@@ -55,9 +55,7 @@ namespace Android.Host
 		static Run run;
 		static Assembly app;
 
-		public static Assembly App => app;
 		public static bool IsRunning => run != null && run.Running;
-		public static Exception Crash => run?.Crash;
 		public static Activity CurrentActivity => IsRunning ? Ui(() => run.Stack.LastOrDefault()) : null;
 
 		// ---- start and stop ----
@@ -76,7 +74,7 @@ namespace Android.Host
 		}
 
 		// Starts a run with the given activity first (what the launcher icon does for the main one).
-		public static void Start(System.Type activity, Intent intent = null)
+		public static void Start(System.Type activity)
 		{
 			Stop();
 			app = activity.Assembly;
@@ -90,7 +88,7 @@ namespace Android.Host
 			run = r;
 			r.UiThread.Start();
 			r.WorkerThread.Start();
-			intent = intent ?? new Intent();
+			var intent = new Intent();
 			intent.Component = activity;
 			Post(() => Launch(intent, null, -1));
 			WaitIdle();
@@ -356,7 +354,6 @@ namespace Android.Host
 			public readonly List<MenuItem> Items = new List<MenuItem>();
 			public Activity Activity;
 			public string Header;
-			public IMenuItem Item { get; set; }
 
 			public IMenuItem Add(int groupId, int itemId, int order, string title)
 			{
@@ -371,15 +368,12 @@ namespace Android.Host
 			{
 				var sub = new ContextMenu { Activity = Activity, Header = title };
 				var i = new MenuItem(0, 0, title) { SubMenu = sub };
-				sub.Item = i;
 				Items.Add(i);
 				return sub;
 			}
 
 			public IMenuItem GetItem(int index) => Items[index];
-			public int Size() => Items.Count;
 			public IContextMenu SetHeaderTitle(int titleRes) { Header = Activity.GetString(titleRes); return this; }
-			public IContextMenu SetHeaderTitle(string title) { Header = title; return this; }
 		}
 
 		internal static bool ShowContextMenu(View v, IContextMenuContextMenuInfo info)

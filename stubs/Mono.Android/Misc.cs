@@ -22,13 +22,11 @@ namespace Android
 
 		public sealed class Id
 		{
-			public const int Empty = 16908292;
 			public const int List = 16908298;
 			public const int TabContent = 16908305;
 			public const int TabHost = 16908306;
 			public const int Tabs = 16908307;
 			public const int Text1 = 16908308;
-			public const int Text2 = 16908309;
 		}
 
 		public sealed class Layout

@@ -52,7 +52,6 @@ namespace Android.Views
 			return true;
 		}
 
-		internal bool HasClickHandler => Click != null;
 
 		public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 		public View FindViewById(int id) => id == -1 ? null : FindViewTraversal(id);
@@ -87,11 +86,6 @@ namespace Android.Views
 			child.ParentView = this;
 		}
 
-		public virtual void RemoveView(View view)
-		{
-			if (Children.Remove(view)) view.ParentView = null;
-		}
-
 		public virtual void RemoveAllViews()
 		{
 			foreach (var c in Children) c.ParentView = null;
@@ -118,7 +112,6 @@ namespace Android.Views
 		public static LayoutInflater From(Context context) => new LayoutInflater(context);
 		public static LayoutInflater FromContext(Context context) => new LayoutInflater(context);
 
-		public Context Context => context;
 		public View Inflate(int resource, ViewGroup root) => Device.Inflate(context, resource, root, root != null);
 		public View Inflate(int resource, ViewGroup root, bool attachToRoot) => Device.Inflate(context, resource, root, attachToRoot);
 	}
@@ -128,7 +121,6 @@ namespace Android.Views
 		internal Window() { }
 		public void SetFeatureDrawableResource(WindowFeatures featureId, int resId) { }
 		public void SetFormat(Format format) { }
-		public void SetSoftInputMode(SoftInput mode) { }
 	}
 
 	public interface IWindowManager
@@ -164,18 +156,15 @@ namespace Android.Views
 		IMenuItem Add(int groupId, int itemId, int order, int titleRes);
 		ISubMenu AddSubMenu(string title);
 		IMenuItem GetItem(int index);
-		int Size();
 	}
 
 	public interface ISubMenu : IMenu
 	{
-		IMenuItem Item { get; }
 	}
 
 	public interface IContextMenu : IMenu
 	{
 		IContextMenu SetHeaderTitle(int titleRes);
-		IContextMenu SetHeaderTitle(string title);
 	}
 
 	public interface IContextMenuContextMenuInfo { }
