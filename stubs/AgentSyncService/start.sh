@@ -11,7 +11,7 @@ LOG="/tmp/agentsync-$PORT.log"
 URL="http://127.0.0.1:$PORT/AgentSyncService.asmx"
 export AGENTSYNC_DB="${AGENTSYNC_DB:-/tmp/agentsync-$PORT.db3}"
 
-if [ ! -f "$DIR/bin/AgentSyncService.exe" ] || [ -n "$(find "$DIR/src" "$DIR/AgentSyncService.csproj" "$DIR/../../002_ORD/src/MobileLibrary/AgentSyncService.cs" -newer "$DIR/bin/AgentSyncService.exe" 2>/dev/null)" ]; then
+if [ ! -f "$DIR/bin/AgentSyncService.exe" ] || [ -n "$(find "$DIR/src" "$DIR/AgentSyncService.csproj" "$DIR/../../ORD/src/MobileLibrary/AgentSyncService.cs" -newer "$DIR/bin/AgentSyncService.exe" 2>/dev/null)" ]; then
   dotnet build "$DIR/AgentSyncService.csproj" -nologo -v q >"$LOG" 2>&1 || { cat "$LOG" >&2; exit 1; }
 fi
 
