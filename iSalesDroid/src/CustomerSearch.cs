@@ -128,11 +128,7 @@ namespace iSalesDroid
                 }
                 // Choosing a day resets the visible list to the whole day set, so any typed search
                 // text is not applied again until the text changes.
-                var dayData = TemporaryAdapterData.ToList();
-                this.InvokeWithinThread(() => {
-                    AdapterData.ReplaceAllExistingItems(dayData);
-                    CustomerListAdapter.NotifyDataSetChanged();
-                });
+                ShowCustomers(TemporaryAdapterData.ToList());
 		    });
         }
         
@@ -161,10 +157,18 @@ namespace iSalesDroid
                 var filtered = TemporaryAdapterData
                         .Where(k => k.DsTitle.ToUpper().Contains(searchKey) || k.DsSignboard.ToUpper().Contains(searchKey) || k.DsAddress.ToUpper().Contains(searchKey) || k.IdCustomer.ToString().Contains(searchKey) || k.DsRegion.Contains(searchKey) || k.DsTown.Contains(searchKey) || k.DsCity.Contains(searchKey))
 						.ToList();
-                this.InvokeWithinThread(() => {
-                    AdapterData.ReplaceAllExistingItems(filtered);
-                    CustomerListAdapter.NotifyDataSetChanged();
-                });
+                ShowCustomers(filtered);
+            });
+        }
+
+        /// <summary>
+        /// The list's rows are replaced on the UI thread, where the list view reads them.
+        /// </summary>
+        void ShowCustomers(List<CUS.CustomerSearch> customers)
+        {
+            this.InvokeWithinThread(() => {
+                AdapterData.ReplaceAllExistingItems(customers);
+                CustomerListAdapter.NotifyDataSetChanged();
             });
         }
 		
