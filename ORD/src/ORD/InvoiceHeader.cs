@@ -813,7 +813,7 @@ namespace ORD
         {
             get
             {
-                return Utils.NumberToText(Math.Truncate(this.MtTotalAmount)) + "TL," + Utils.NumberToText(Math.Truncate((this.MtTotalAmount - Math.Truncate(this.MtTotalAmount)) * 100)) + "Kr.";
+                return Utils.NumberToText(this.MtTotalAmount) + "TL," + Utils.NumberToText((this.MtTotalAmount - Math.Truncate(this.MtTotalAmount)) * 100) + "Kr.";
             }
         }
 
