@@ -100,6 +100,23 @@ namespace iSalesDroid.Tests
 		}
 
 		[Fact]
+		public void ACustomerWithNoPriceListTypeOrdersAtTheDealersPrices()
+		{
+			Visiting(2002);
+			Execute("update CUS_CUSTOMER set ID_PRICE_LIST_TYPE = null where ID_CUSTOMER = 2002");
+			Device.Stop();
+			Start();
+			LogIn(Agent, Password);
+			Device.DialogAction("positive");
+			OpenOrder();
+
+			// With no favourite list, Fizz Cola 0.5L is the second row.
+			Enter(1, "1");
+			Device.Tab(3);
+			Assert.Contains("FZ-001 - Fizz Cola 0.5L | 1 CS | Gross: 25 | Price: 25 |", Shown);
+		}
+
+		[Fact]
 		public void CancelASavedOrderFromThePicker()
 		{
 			Visiting(2001);

@@ -850,8 +850,8 @@ namespace CUS
 			get {
 				if (_priceList == null) {
 					// Parameter MtValue.Value throws if the default price list parameter has no
-					// value. A null IdPriceListType compares unequal and then fails at Value.
-					if (IdPriceListType != APP.Parameter.GetInstance ("ID_PRICE_LIST_DEFAULT").MtValue.Value) {
+					// value. A customer with no price list type gets the dealer list.
+					if (IdPriceListType != null && IdPriceListType != APP.Parameter.GetInstance ("ID_PRICE_LIST_DEFAULT").MtValue.Value) {
 						_priceList = PRD.PriceList.RetrieveByPriceListType (IdPriceListType.Value);
 						if (this.FlDefaultPriceListForPricelessProducts) {
 							List<int> existingProductIDs = _priceList.Select (e => e.IdProduct).Distinct ().ToList ();
