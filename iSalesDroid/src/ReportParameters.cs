@@ -2017,7 +2017,7 @@ namespace iSalesDroid
                         datas.AppendLine(string.Format(REP.OnlineBrand.DataPattern,
                             previousIdCustomer == item.IdCustomer ? string.Empty : EncodeJsString(item.DsTitle),
                             EncodeJsString(FilterByIndex == 0 ? item.DsCategory : item.DsBrand),
-                            quantity.ToString("N2").Replace(",", ".")
+                            quantity.ToString("F2").Replace(",", ".")
                         ));
 
                         // A subtotal row is written when the next row belongs to a different
@@ -2027,7 +2027,7 @@ namespace iSalesDroid
                         if ((i < list.Count - 1 && item.IdCustomer != list[i + 1].IdCustomer) || i == list.Count - 1)
                         {
                             datas.AppendLine(string.Format(REP.OnlineBrand.DataPattern, Resources.GetString(Resource.String.subtotal), string.Empty,
-                                totalNeeded.ToString("N2").Replace(",", ".")
+                                totalNeeded.ToString("F2").Replace(",", ".")
                             ));
                             // Resets the per-customer running sum after its subtotal row; total
                             // keeps accumulating across all customers for the final row.
@@ -2037,7 +2037,7 @@ namespace iSalesDroid
                     }
 
                     datas.AppendLine(string.Format(REP.OnlineBrand.DataPattern, Resources.GetString(Resource.String.total), string.Empty,
-                                total.ToString("N2").Replace(",", ".")
+                                total.ToString("F2").Replace(",", ".")
                     ));
 
                     result = GetReportHtml(string.Format(REP.OnlineBrand.Columns, FilterByIndex == 0 ? Resources.GetString(Resource.String.category) : Resources.GetString(Resource.String.brandColumn)),

@@ -84,7 +84,7 @@ namespace iSalesDroid.Tests
 			Execute("insert into REP_ONLINE_BRAND (ID_CUSTOMER, DS_TITLE, ID_CATEGORY, ID_BRAND, DS_CATEGORY, DS_BRAND, MT_QUANTITY_RC, MT_QUANTITY_CS, MT_QUANTITY_PI, MT_QUANTITY_KG, DT_TRANSFER) values "
 				+ "(2001, 'Aurora Market Ltd', 1, 1, 'Beverages', 'Fizz', 2, 2, 40, 20, '" + Today + "'), "
 				+ "(2001, 'Aurora Market Ltd', 2, 3, 'Snacks', 'Crunch', 0.2, 0.4, 10, 1, '" + Today + "'), "
-				+ "(2003, 'Cedar Grocery Co', 1, 2, 'Beverages', 'Aqua', 1, 1, 20, 10, '" + Today + "')");
+				+ "(2003, 'Cedar Grocery Co', 1, 2, 'Beverages', 'Aqua', 1, 1, 1020, 10, '" + Today + "')");
 			OpenReport(7);
 
 			Device.Tap("ButtonShowReportParameters");
@@ -94,7 +94,7 @@ namespace iSalesDroid.Tests
 			Device.DialogAction("1");
 			Device.Tap("ButtonShowReportParameters");
 
-			Assert.Contains("\\nAurora Market Ltd | Beverages | 40.00\\n | Snacks | 10.00\\nSubtotal |  | 50.00\\nCedar Grocery Co | Beverages | 20.00\\nSubtotal |  | 20.00\\nTotal |  | 70.00", pieces);
+			Assert.Contains("\\nAurora Market Ltd | Beverages | 40.00\\n | Snacks | 10.00\\nSubtotal |  | 50.00\\nCedar Grocery Co | Beverages | 1020.00\\nSubtotal |  | 1020.00\\nTotal |  | 1070.00", pieces);
 			Assert.Contains("Aurora Market Ltd | Beverages | 2.00\\n | Snacks | 0.40\\nSubtotal |  | 2.40", Shown);
 		}
 
